@@ -1,0 +1,26 @@
+using PathologicalGames;
+using UnityEngine;
+
+public class AutoMoveFX : MonoBehaviour
+{
+
+    public Vector3 moveDirection;
+    public float speed;
+    /// <summary>
+    /// Cached in Start so Update does not fetch transform every frame.
+    /// </summary>
+    private Transform myTransform;
+
+    // Use this for initialization
+    void Start()
+    {
+        myTransform = transform;
+    }
+
+    void Update()
+    {
+        // Scaled by frame time, so speed is in units per second along moveDirection.
+        Vector3 newPos = moveDirection * speed * Time.deltaTime;
+        myTransform.position += newPos;
+    }
+}

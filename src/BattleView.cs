@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// View with no overrides, so it uses every default.
+/// </summary>
+public class BattleView : View {
+}

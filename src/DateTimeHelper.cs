@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+public class DateTimeHelper
+{
+    /// <summary>
+    /// Whole seconds from now to 23:59:59.999 local time today, truncated toward zero. At 23:00:00
+    /// it returns 3599. Just before the boundary it returns 0.
+    /// </summary>
+    public static int TimeEndOfDay()
+    {
+        DateTime today = GetTimeNow();
+        DateTime endOfDay = new DateTime(today.Year, today.Month, today.Day, 23, 59, 59, 999);
+
+        return (int)(endOfDay - today).TotalSeconds;
+    }
+
+    public static DateTime GetTimeNow()
+    {
+        return DateTime.Now;
+    }
+
+    public static DateTime GetTimeNow(long ticks)
+    {
+        return new DateTime(ticks);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class FighterEffectItem {
+	public Transform prefab;
+	public Vector3 offset;
+}

@@ -1,0 +1,103 @@
+using UnityEngine;
+using System.Collections.Generic;
+using PathologicalGames;
+
+public class FingerBeam : BaseSkill
+{
+    public float height; 
+	public Transform startPoint;
+	public Transform midPoint;
+	public Transform endPoint;
+
+	public float moveSpeed = 1f;
+
+	private float _width;
+	private float _middleWidth;
+	private float _headWidth;
+	private Material _material;
+
+	private float _endCurrentPosition;
+	private BoxCollider2D _collider;
+	private SpawnPool _spawnPool;
+	private List<int> hitLists;
+	private float _front = 1f;
+
+    public override void StartSkill (BaseCharacter _owner)
+	{
+		base.StartSkill (_owner);
+		// Cached lookups run once per pooled instance; later spawns only clear the hit list.
+		if (hitLists == null) {
+			hitLists = new List<int> ();
+			_material = midPoint.GetComponent<SpriteRenderer> ().material;
+			_middleWidth = startPoint.GetComponent<SpriteRenderer> ().sprite.rect.size.x;
+			_width = midPoint.GetComponent<SpriteRenderer> ().sprite.rect.size.x;
+			_headWidth = endPoint.GetComponent<SpriteRenderer> ().sprite.rect.size.x;
+			_collider = GetComponent<BoxCollider2D> ();
+		} else {
+			hitLists.Clear();
+		}
+		CalculateDefaults ();            
+    }
+
+    private void CalculateDefaults(){
+		// A negative x scale means the beam faces left, so the end point is placed backwards.
+		_front = transform.localScale.x > 0 ? 1 : -1;
+		_endCurrentPosition = _middleWidth + _width + _headWidth;
+		Vector3 v3 = startPoint.right * _front;
+		endPoint.position = startPoint.position + v3 * _endCurrentPosition;
+		Vector2 v2 = _collider.size;
+		v2.x = _endCurrentPosition;
+		_collider.size = v2;
+		v2.y = 0;
+		// The box starts at the base and extends forward, so its centre sits at half the beam
+		// length.
+		v2.x = v2.x / 2.0f;
+		_collider.offset = v2;
+		Vector3 endScale = midPoint.localScale;
+		endScale.x = 1;
+		midPoint.localScale = endScale;
+	}
+
+	void HandleFx_DespawnEvent (SpawnPool pool)
+	{
+		_spawnPool = pool;
+	}
+
+	void Update ()
+	{
+        UpdateSize();
+        UpdateVisual();
+    }
+    
+    #region Skill Size
+    private void UpdateSize()
+    {
+        Vector3 v3 = startPoint.right * _front;
+        _endCurrentPosition += moveSpeed * Time.deltaTime;
+        endPoint.position = startPoint.position + v3 * _endCurrentPosition;
+        Vector2 v2 = _collider.size;
+        v2.x = _endCurrentPosition;
+        _collider.size = v2;
+        v2.y = 0;
+        v2.x = v2.x / 2.0f;
+        _collider.offset = v2;
+        Vector3 endScale = midPoint.localScale;
+        // The middle sprite stretches to fill the length left after the start and end sprites,
+        // e.g. 300 total, 40 start, 60 end, 100 mid gives scale 2.
+        endScale.x = (_endCurrentPosition - _middleWidth - _headWidth) / _width;
+        midPoint.localScale = endScale;
+        // Texture tiling follows the stretch so the middle sprite repeats instead of smearing.
+        _material.mainTextureScale = new Vector2(endScale.x, 1f);
+    }
+
+    private void UpdateVisual()
+    {
+    }
+
+    #endregion
+
+    private void OnDrawGizmos()
+    {
+
+    }
+}

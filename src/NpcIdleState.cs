@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Standing state. The NPC keeps turning toward its opponent, and the AI picks the next state each
+/// frame.
+/// </summary>
+public class NpcIdleState : BaseState
+{
+    private NpcControl _parent;
+
+
+    public override void EnterState()
+    {
+        _parent.animator.Play("idle_2_0");
+    }
+
+    public override void ExcuseState()
+    {
+        _parent.UpdateFacingEnemy();
+    }
+
+    public override void CheckNextState()
+    {
+        // All transitions out of idle are decided by the AI.
+        _parent.aiControl.IdleStateThinking();
+    }
+
+    public override void ExitState()
+    {
+
+    }
+
+
+}

@@ -1,0 +1,122 @@
+using UnityEngine;
+
+/// <summary>
+/// Counter stance: a forward slide that waits for a hit; ReloadState switches to the active push,
+/// which spawns timed projectiles and effects.
+/// </summary>
+public class PlayerCounterState : BasicState {
+
+	PlayerControl _parent;
+	private float _runStateTime;
+	private float _counterSpeed;
+	private Vector2 _counterDirection = Vector2.zero;
+	bool counterActive = false;
+	CounterStateData stateData;
+	int spawnProjectileIndex = 0;
+	int spawnFXIndex = 0;
+	public PlayerCounterState (PlayerControl fighter) {
+		_stateID = StateID.CounterStateID;
+		_parent = fighter;
+	}
+	public override void EnterState () {
+		// Marks the fighter as able to counter for this state only; ExitState clears it.
+		_parent.canCounterAtk = true;
+		_parent.animator.Play ("Counter_prepare");
+		_parent.ghostEffect.RunGhostFx (_parent.currentPowerData.ghostColor);
+		_parent.audioHandle.PlaySound (SoundIndex.COUNTER);
+		counterActive = false;
+		_runStateTime = 0;
+		spawnProjectileIndex = 0;
+		spawnFXIndex = 0;
+		_counterSpeed = stateData.spd;
+		_counterDirection = _parent.GetAtkDirection ();
+	}
+	public override void LoadData () {
+		stateData = _parent.currentPowerData.counterStateData;
+		// Preloads one pooled instance of every effect and projectile prefab when the data loads.
+		AddPrefabs ();
+	}
+	public override void ReloadState (ReloadStateParam reloadData = null) {
+		// Restarts the timer so projectile and effect times count from the push, not from entry.
+		counterActive = true;
+		_runStateTime = 0;
+		_parent.animator.Play ("Push");
+		_parent.ghostEffect.StopGhostFx ();
+		_parent.ForceFacingEnemy ();
+	}
+
+	public override void ExcuseState () {
+		if (counterActive) {
+			int max = stateData.projectile.Length;
+			for (int i = 0; i < max; i++) {
+				// Each entry spawns at most once, in array order, after its time; for example with
+				// times 0.1 and 0.3, at 0.2 s only entry 0 has spawned.
+				if (stateData.projectile [i].timeCreate < _runStateTime && spawnProjectileIndex <= i) {
+					SpawnProjectile (i);
+					spawnProjectileIndex++;
+				}
+			}
+			max = stateData.particleFx.Length;
+			for (int i = 0; i < max; i++) {
+				if (stateData.particleFx [i].timeCreate < _runStateTime && spawnFXIndex <= i) {
+					SpawnFX (i);
+					spawnFXIndex++;
+
+				}
+			}
+		} else if (_runStateTime < stateData.moveTime) {	
+			Vector2 friction = _counterDirection * _counterSpeed * Time.deltaTime;
+		
+			_parent.moveHandler.moveATK (friction);
+			// Friction is a per-frame multiplier here, so the slowdown depends on frame rate.
+			_counterSpeed *= stateData.friction;
+		} else {
+			_parent.ghostEffect.StopGhostFx ();
+		}
+	
+		_runStateTime += Time.deltaTime;
+	}
+
+	public override void ExitState () {
+		_parent.canCounterAtk = false;
+		_parent.ghostEffect.StopGhostFx ();
+	}
+	public override void CheckNextState () {
+		if (counterActive) {
+			// The active push ends after counterTime; an unanswered stance ends after endTime.
+			if (_runStateTime > stateData.counterTime) {
+				_parent.ChangeState (_parent.idleState);
+			}
+		} else {
+			if (_runStateTime > stateData.endTime) {
+				if (_parent.inputCtr.blockHold) {
+					_parent.ChangeState (_parent.blockState);
+				} else {
+					_parent.ChangeState (_parent.idleState);
+				}
+			}
+		}
+
+	}
+	void AddPrefabs () {
+		int max = stateData.particleFx.Length;
+		for (int i = 0; i < max; i++) {
+			_parent.effectSpam.AddNewPrefab (stateData.particleFx [i].prefab, 1, 5);
+		}
+		max = stateData.projectile.Length;
+		for (int i = 0; i < max; i++) {
+			_parent.effectSpam.AddNewPrefab (stateData.projectile [i].prefab, 1, 5);
+		}
+	}
+	void SpawnProjectile (int _index) {
+		Transform fx = _parent.effectSpam.SpawnPrefab (stateData.projectile [_index].prefab);
+		fx.position = _parent.CalculatorSpawnPosition (stateData.projectile [_index].offset);
+		fx.right = _parent.GetAtkDirection ();
+		fx.GetComponent<BaseSkill> ().StartSkill (_parent);
+	}
+	void SpawnFX (int _index) {
+		Transform fx = _parent.effectSpam.SpawnPrefab (stateData.particleFx [_index].prefab);
+		fx.position = _parent.CalculatorSpawnPosition (stateData.particleFx [_index].offset);
+		fx.right = _parent.GetAtkDirection ();
+	}
+}

@@ -1,0 +1,80 @@
+using UnityEngine;
+
+/// <summary>
+/// Teleports next to the opponent after waitTime and strikes; teleport after changeTime repeats the
+/// dash, paying the cost again.
+/// </summary>
+public class PlayerDashState : BasicState {
+	PlayerControl _parent;
+	DashStateData stateData;
+	private float _runStateTime;
+	bool isAtk;
+
+	public PlayerDashState (PlayerControl fighter) {
+		_stateID = StateID.DashStateID;
+		_parent = fighter;
+	}
+
+	public override void LoadData () {
+		stateData = _parent.currentPowerData.dashStateData;
+	}
+	public override void EnterState () {
+		_parent.animator.Play ("Teleport");
+		_runStateTime = 0;
+		isAtk = false;
+		_parent.audioHandle.PlaySound (SoundIndex.TELEPORT);
+		// The cost is taken on entry; callers are expected to have checked CanEnterState first.
+		_parent.KI -= stateData.kiCost;
+	}
+
+	public override void ExcuseState () {
+		if (!isAtk) {
+			if (_runStateTime > stateData.waitTime) {
+				Vector3 pos = _parent._oppenent._trans.position;
+				Vector2 posP = _parent.moveHandler.CalDashPosition (pos);	
+				pos.x += posP.x;
+				pos.y += posP.y;
+				_parent._trans.position = pos;
+				_parent.UpdateFacingEnemy ();
+				// The strike clip follows the larger offset axis: positive x plays combo 5,
+				// positive y plays combo 4, anything else plays combo 1.
+				if (Mathf.Abs (posP.x) > Mathf.Abs (posP.y)) {
+					if (posP.x > 0) {
+						_parent.animator.Play ("Atk_Combo_5");
+					} else {
+						_parent.animator.Play ("Atk_Combo_1");
+					}
+				} else {
+					if (posP.y > 0) {
+						_parent.animator.Play ("Atk_Combo_4");
+					} else {
+						_parent.animator.Play ("Atk_Combo_1");
+					}
+				}
+				isAtk = true;
+			}
+		}
+		_runStateTime += Time.deltaTime;
+	}
+	public override void CheckNextState () {
+		if (_runStateTime > stateData.endTime) {
+			_parent.ChangeState (_parent.idleState);
+		} else {
+			if (_runStateTime > stateData.changeTime) {
+				if (_parent.inputCtr.teleport && CanEnterState ()) {
+					_parent.animator.Play ("Teleport");
+					_runStateTime = 0;
+					isAtk = false;
+					_parent.audioHandle.PlaySound (SoundIndex.TELEPORT);
+					_parent.KI -= stateData.kiCost;
+				}	
+			}
+		}
+	}
+	public override bool CanEnterState () {
+		// A dash needs the opponent to be in a dash-attackable state and enough KI for the cost.
+		if (_parent._oppenent.canBeDashAtk && (float)_parent.KI >= stateData.kiCost)
+			return true;
+		return false;
+	}
+}

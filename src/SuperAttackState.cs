@@ -1,0 +1,98 @@
+using UnityEngine;
+
+/// <summary>
+/// Dash attack: lunges along the attack direction until it connects, then plays the strike and
+/// ends.
+/// </summary>
+public class SuperAttackState : BaseCharacterState
+{
+    private PlayerControl _parent;
+
+    private float _runStateTime;
+
+    private float _pushSpeed;
+
+    private Vector2 _atkDirection;
+
+    private bool _isHitOP;
+
+    private SuperMoveData stateData;
+
+    public override void LoadData()
+    {
+        stateData = _parent.currentPowerData.superMoveData;
+    }
+
+    public override void EnterState()
+    {
+        do
+        {
+            _runStateTime = 0;
+            _pushSpeed = stateData.spdMax;
+            _atkDirection = _parent.GetAtkDirection();
+            _isHitOP = false;
+
+            _parent.animator.Play("Atk_Strong_Dash");
+            _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
+            _parent.audioHandle.PlaySound(stateData.pushSound);
+            SingletonMono<CameraFxHandle>.I.ShakeShort();
+        } while (false);
+    }
+
+    /// <summary>
+    /// Called when the dash connects: stops the lunge and starts the strike at 0.2 into its timer.
+    /// </summary>
+    public override void ReloadState(ReloadStateParam reloadData)
+    {
+        do
+        {
+            _isHitOP = true;
+            _runStateTime = 0.2f;
+            _parent.ghostEffect.StopGhostFx();
+            _parent.animator.Play("Atk_Strong_4");
+            _parent.audioHandle.PlaySound(stateData.atkSound);
+        } while (false);
+    }
+
+    /// <summary>
+    /// Exit happens only after a hit; an unconnected dash never leaves by itself here.
+    /// </summary>
+    public override void CheckNextState()
+    {
+        do
+        {
+            if (_isHitOP)
+            {
+                if (_runStateTime > stateData.endAtkTime)
+                {
+                    _parent.ChangeState(_parent.idleState);
+                }
+            }
+        } while (false);
+    }
+
+    public override void ExcuseState()
+    {
+        // _runStateTime is never advanced in this class, so moveTime and endAtkTime are compared
+        // to a fixed value.
+        if (!_isHitOP)
+        {
+            if (_runStateTime < stateData.moveTime)
+            {
+                Vector2 pushMove = _atkDirection * _pushSpeed * Time.deltaTime;
+                _parent.moveHandler.moveATK(pushMove);
+
+                if (_pushSpeed > 0.03f)
+                {
+                    // Same exponential decay as the hit states, floored at 0.03.
+                    _pushSpeed -= stateData.friction * _pushSpeed * Time.deltaTime;
+                }
+            }
+        }
+    }
+
+    public override void ExitState()
+    {
+        _parent.ghostEffect.StopGhostFx();
+    }
+}

@@ -1,0 +1,204 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Charged ultimate: spends ki, warns the opponent during charge and fires a projectile.
+/// </summary>
+public class UltimateAttackState : BaseCharacterState
+{
+    private PlayerControl _parent;
+
+    private float _runStateTime;
+
+    private UltimateMoveData stateData;
+    /// <summary>
+    /// These lists are used without being created here, so they must be assigned before ExitState
+    /// or spawning.
+    /// </summary>
+    private List<Transform> prepareFxSpawn;
+    private List<Transform> auraFxSpawn;
+
+    private bool isSpawnProjectile;
+    private int spawnPrepareFxIndex;
+    private int spawnAuraFxIndex;
+    private Vector3 atkDirection;
+    private bool hitUltimateMove;
+    private BaseSkill superSkill;
+
+    public override void LoadData()
+    {
+        stateData = _parent.currentPowerData.ultimateMoveData;
+        AddPrefabs();
+    }
+
+    public override void EnterState()
+    {
+        _parent.ForceFacingEnemy();
+        // Ki is taken on entry; CanEnterState guards the cost.
+        _parent.KI -= stateData.kiCost;
+        _parent.audioHandle.PlaySound(SoundIndex.chargeUltimateMove);
+        _parent.animator.Play("Skill_Ultimate_5");
+        atkDirection = _parent.GetOpDirection();
+        _runStateTime = 0;
+        spawnAuraFxIndex = 0;
+        spawnPrepareFxIndex = 0;
+        isSpawnProjectile = false;
+        hitUltimateMove = false;
+    }
+
+    public override void ReloadState(ReloadStateParam reloadData)
+    {
+        if (reloadData != null)
+        {
+            // The as cast yields null for another param type, and the next line would then throw.
+            SuperSkillReloadParam superSkillReload = (reloadData as SuperSkillReloadParam);
+            // Losing the push contest hides the push button and applies a base projectile hit to
+            // this character.
+            if (superSkillReload.isLosehitFight)
+            {
+                SingletonMono<InGameGUI>.I.pushBtn.SetActive(false);
+                _parent.OnGetHit(_parent.GetHitData(HitDataIndexName.baseProject), Vector3.zero);
+            }
+        }
+    }
+
+    public override void ExcuseState()
+    {
+        do
+        {
+            if (_runStateTime < stateData.chargeEnergyTime)
+            {
+                // canBeDashAtk doubles as a once-only flag so the opponent is alerted a single
+                // time per charge.
+                if (!_parent.canBeDashAtk)
+                {
+                    _parent._oppenent.AlertUltimateMove();
+                    _parent.canBeDashAtk = true;
+                }
+            }
+        } while (false);
+    }
+
+    public override void CheckNextState()
+    {
+        do
+        {
+            // While the ultimate has connected the state is held open rather than timing out.
+            if (!hitUltimateMove)
+            {
+                if (_runStateTime > stateData.endTime)
+                {
+                    _parent.ChangeState(_parent.idleState);
+                }
+            }
+        } while (false);
+    }
+
+    public override void ExitState()
+    {
+        do
+        {
+            _parent.canBeDashAtk = false;
+            // The loop is a single pass; every path still falls through to clear the prepare
+            // effects.
+            if (auraFxSpawn.Count > 0)
+            {
+                _parent.effectSpam.DespawnPrefabs(auraFxSpawn);
+                auraFxSpawn.Clear();
+
+                if (prepareFxSpawn.Count > 0)
+                {
+                    break;
+                }
+            }
+
+            continue;
+        } while (false);
+
+        // Prepare effects are always despawned on exit, even when aura effects were empty.
+        _parent.effectSpam.DespawnPrefabs(prepareFxSpawn);
+        prepareFxSpawn.Clear();
+    }
+
+    void AddPrefabs()
+    {
+        do
+        {
+            // The loop body is empty, so no prepare prefabs are pooled here.
+            int numPrepareFx = stateData.prepareFx.Length;
+            for (int i = 0; i < numPrepareFx; ++i)
+            {
+            }
+        } while (false);
+    }
+
+    private void SpawnProjectile()
+    {
+        do
+        {
+            _parent.audioHandle.PlaySound(SoundIndex.fireUltimateMove);
+            Transform projectileFx = _parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
+            projectileFx.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
+            projectileFx.right = atkDirection;
+
+            superSkill = projectileFx.GetComponent<BaseSkill>();
+
+            superSkill.StartSkill(_parent);
+
+            // Persistent projectiles are tracked with aura effects so ExitState despawns them.
+            if (!stateData.projectile.isAutoDestroy)
+            {
+                auraFxSpawn.Add(projectileFx);
+
+                if (prepareFxSpawn.Count > 0)
+                {
+                    break;
+                }
+            }
+
+            continue;
+        } while (false);
+
+        // Firing always clears the charge-up effects.
+        _parent.effectSpam.DespawnPrefabs(prepareFxSpawn);
+        prepareFxSpawn.Clear();
+    }
+
+    void SpawnAuraEffect(int _index)
+    {
+        Transform auraFx = _parent.effectSpam.SpawnPrefab(stateData.auraFx[_index].prefab);
+        auraFx.position = _parent.CalculatorSpawnPosition(stateData.auraFx[_index].offset);
+        auraFx.right = atkDirection;
+
+        // Auto-destroying effects are not tracked; only persistent ones are despawned on exit.
+        if (!stateData.auraFx[_index].isAutoDestroy)
+        {
+            auraFxSpawn.Add(auraFx);
+        }
+    }
+
+    void SpawnPrepareEffect(int _index)
+    {
+        Transform fxPrepare = _parent.effectSpam.SpawnPrefab(stateData.prepareFx[_index].prefab);
+        fxPrepare.position = _parent.CalculatorSpawnPosition(stateData.prepareFx[_index].offset);
+        fxPrepare.right = atkDirection;
+
+        if (!stateData.prepareFx[_index].isAutoDestroy)
+        {
+            prepareFxSpawn.Add(fxPrepare);
+        }
+    }
+
+    public override bool CanEnterState()
+    {
+        do
+        {
+            if (_parent.KI >= stateData.kiCost)
+            {
+                return true;
+            }
+        } while (false);
+
+        return false;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass of CachedMonoBehaviour.
+/// </summary>
+public class ViewContainerObject : CachedMonoBehaviour
+{
+}
