@@ -47,6 +47,7 @@ public class AdsFyber : Singleton<AdsFyber>
             // stop only with AdsManager.
             SingletonMono<AdsManager>.I.StartCoroutine(RequestRewardVideoWorking());
             SingletonMono<AdsManager>.I.StartCoroutine(RequestInterstitialWorking());
+            RequestOfferWall();
         }
     }
     
@@ -174,8 +175,10 @@ public class AdsFyber : Singleton<AdsFyber>
             
                 case AdFormat.OFFER_WALL:
                     // Finishing the offer wall asks the server for the currency balance; the
-                    // payout arrives later through the currency callbacks.
+                    // payout arrives later through the currency callbacks. The next wall is
+                    // requested at once, as for the reward video.
                     RequestCurrency();
+                    RequestOfferWall();
                     break;
             }
         }

@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class AudioManager : SingletonMono<AudioManager>
 {
-    public MenuSound[] sounds;
-    public Music[] musics;
+    public SoundEffectCue[] sounds;
+    public MusicCue[] musics;
     private MusicIndex currentMusic;
 
     void Start()

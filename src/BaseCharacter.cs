@@ -148,6 +148,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 		private  ObscuredInt CurrentHP;
 		protected ObscuredFloat MaxKI;
 		protected ObscuredInt BaseAttack;
+		protected ObscuredInt defense;
 
 		protected HitDataIndexName CurrentHitDataIndex;
 

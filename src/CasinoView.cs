@@ -44,7 +44,7 @@ public class CasinoView : View
         VideoSpin
     }
 
-    private int fighterId = -1;
+    private static int fighterId = -1;
     private static CasinoReward[] rewards;
     bool isSpinning = false;
 
@@ -59,8 +59,8 @@ public class CasinoView : View
         var records = ConfigDataManager.configFighter.records;
         int count = records.Count;
         // Scans from the last record down, so the highest-index locked fighter that is not a
-        // diamond-priced fighter becomes the prize. fighterId must stay in step with rewards
-        // because Setup and GetCasinoReward index records with it.
+        // diamond-priced fighter becomes the prize. fighterId is static like rewards, so the two
+        // stay in step because Setup and GetCasinoReward index records with it.
         for (int i = count - 1; i >= 0; i--)
         {
             //If fighter is lock and it isn't premium fighter

@@ -13,6 +13,10 @@ public class ConfigFighterRecord
     public int ai_level;
     public int unlock_price;
     public CurrencyType price_type;
+    // Read only by PlayerProfile, an unused copy of GameSaveData for another fighter schema.
+    public UnlockCondition unlockCondition;
+    public int formType;
+    public int type;
 
     /// <summary>
     /// Example: "1,2,3" gives {"1","2","3"}; entries are not trimmed, and an empty string gives one
@@ -22,6 +26,12 @@ public class ConfigFighterRecord
     {
         return level_data.Split(separator: ',');
     }
+}
+
+[Serializable]
+public class UnlockCondition
+{
+    public FormCondition conditionType;
 }
 
 public class ConfigFighter : BNDataTable<ConfigFighterRecord>

@@ -22,14 +22,14 @@ public class CounterKi : BaseSkill {
         _tf.position = _tf.position + v3;
 	}
 
-	void HandleFx_DespawnEvent (SpawnPool pool)
+	void OnSpawned (SpawnPool pool)
 	{
 		_switchCalDamage = false;
 		// Despawn is delayed by lifeTime, so an unhit shot disappears after that many seconds.
 		pool.Despawn (transform, lifeTime);
 	}
 
-	void HandleFx_SpawnedEvent (SpawnPool pool)
+	void OnDespawned (SpawnPool pool)
 	{
 		// The hit effect only spawns when a hit flagged this shot, not on a plain timeout.
 		if (_switchCalDamage) {

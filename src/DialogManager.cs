@@ -45,6 +45,8 @@ public class DialogManager : SingletonMono<DialogManager>
         _options[DialogIndex.YesNoDialog] = "YesNoDialog";
         _options[DialogIndex.BoosterDialog] = "BoosterDialog";        
         _options[DialogIndex.AchievementDialog] = "AchievementDialog";
+        _options[DialogIndex.BuyPoorComboPack1Dialog] = "BuyPoorComboPack1Dialog";
+        _options[DialogIndex.BuyPoorComboPack2Dialog] = "BuyPoorComboPack2Dialog";
         _dialogHubs = new List<BaseDialog>();
         currentDialog = null;
     }

@@ -58,7 +58,7 @@ public class FingerBeam : BaseSkill
 		midPoint.localScale = endScale;
 	}
 
-	void HandleFx_DespawnEvent (SpawnPool pool)
+	void OnSpawned (SpawnPool pool)
 	{
 		_spawnPool = pool;
 	}

@@ -206,6 +206,15 @@ public partial class FyberAdsController
         RequestNextAd();
     }
 
+    // This copy is unused (AdsFyber does the requests), so its requests send nothing.
+    private void RequestNextAd()
+    {
+    }
+
+    private void RequestOfferWall()
+    {
+    }
+
     /// <summary>
     /// Returns false without storing the callback when no video is cached, so the caller must
     /// handle the no-ad case itself.

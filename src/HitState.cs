@@ -4,7 +4,7 @@ using UnityEngine;
 /// Knockback state: the character is pushed along hitDirection with speed decaying by friction,
 /// bouncing off walls and ceiling, until moveTime elapses.
 /// </summary>
-public class HitState : BaseCharacterState
+public class HitState : BasicState
 {
     private PlayerControl _parent;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Knockback for vertical hits; movement only, no wall or ground response.
 /// </summary>
-public class HitVerticalState : BaseCharacterState
+public class HitVerticalState : BasicState
 {
     private PlayerControl _parent;
     public HitData hitData;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Rest state that only keeps the character turned toward the enemy.
 /// </summary>
-public class IdleState : BaseCharacterState
+public class IdleState : BasicState
 {
     private PlayerControl _parent;
 

@@ -55,7 +55,7 @@ public class Kameha : BaseSkill
 		CheckHits();
 	}
 	//Listener function on used item
-	private void OnUsedItem( SpawnPool group_ )
+	private void OnSpawned( SpawnPool group_ )
 	{
 		group = group_;
 	}

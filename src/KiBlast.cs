@@ -26,7 +26,7 @@ public class KiBlast : BaseSkill
 		hitData = owner.GetHitData( HitDataIndexName.NORMAL_MOVE );
 	}
 	//	プールから出されたときに状態を戻す
-	private void OnResurrection( SpawnPool group_ )
+	private void OnSpawned( SpawnPool group_ )
 	{
 		// Pooled blasts keep their fields, so the hit flag is cleared each time one is spawned.
 		isFired = false;
@@ -34,7 +34,7 @@ public class KiBlast : BaseSkill
 		group_.Despawn( transform, lifeTime );
 	}
 	//	プールへ戻されたとき、何かに当たっていれば爆発を出す
-	private void OnDeath( SpawnPool group_ )
+	private void OnDespawned( SpawnPool group_ )
 	{
 		if( isFired )
 		{
@@ -66,7 +66,7 @@ public class KiBlast : BaseSkill
 		
 		if( (bool) hit_ )
 		{
-			// Setting this before despawning makes OnDeath spawn the explosion at the impact.
+			// Setting this before despawning makes OnDespawned spawn the explosion at the impact.
 			isFired = true;
 
 			//	球同士なら相手を消し、自分も消える

@@ -10,9 +10,8 @@ public partial class LoadBattle : MonoBehaviour
     private IEnumerator LoadAsync(int index)
     {
         var async = Application.LoadLevelAsync(index);
-        // Waits for the scene load to finish, so OnLevelLoad runs only once the new scene is in
-        // place.
+        // Waits for the scene load to finish; the scene's sceneLoaded handlers (GameManager) have
+        // run by then.
         yield return async;
-        Inst.OnLevelLoad();
     }
 }

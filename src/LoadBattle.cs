@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using System;
 
-public class LoadBattle : MonoBehaviour {
+public partial class LoadBattle : MonoBehaviour {
 
 	public CanvasGroup canv;
 	public Text progressTx;

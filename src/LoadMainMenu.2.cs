@@ -18,6 +18,6 @@ public partial class LoadMainMenu : MonoBehaviour
     {
         // The battle scene starts loading 1.5 seconds after this coroutine begins.
         yield return new WaitForSeconds(1.5f);
-        StartCoroutine(LoadBattleScene(_insceneIndex));
+        StartCoroutine(loadScene(_insceneIndex));
     }
 }

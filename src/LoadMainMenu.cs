@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using AFramework;
 
-public class LoadMainMenu : MonoBehaviour {
+public partial class LoadMainMenu : MonoBehaviour {
 
 	public CanvasGroup canv;
 	public Text progressTx;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Walking state; velocity eases toward stick input scaled by the power data's move speed.
 /// </summary>
-public class MoveState : BaseCharacterState
+public class MoveState : BasicState
 {
     private PlayerControl _parent;
     private Vector2 _velocity;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Ki-costing projectile attack; effect and projectile each spawn once at their configured times.
 /// </summary>
-public class NormalAttackState : BaseCharacterState
+public class PlayerNormalMoveState : BasicState
 {
     private PlayerControl _parent;
     private bool isLeftHand;
@@ -11,6 +11,12 @@ public class NormalAttackState : BaseCharacterState
     private NormalMoveData stateData;
     private bool isSpawnParticle;
     private bool isSpawnProjectile;
+
+    public PlayerNormalMoveState(PlayerControl fighter)
+    {
+        _stateID = StateID.NormalMoveStateID;
+        _parent = fighter;
+    }
 
     public override void LoadData()
     {
@@ -30,8 +36,7 @@ public class NormalAttackState : BaseCharacterState
     public override void ExcuseState()
     {
         _runStateTime += Time.deltaTime;
-        // The one-shot flags are never reset in this class, so later entries skip spawning unless
-        // cleared elsewhere.
+        // The one-shot flags are reset on entry, so each entry spawns once.
         if (_runStateTime > stateData.particleFx.timeCreate)
         {
             if (!isSpawnParticle)
@@ -80,7 +85,7 @@ public class NormalAttackState : BaseCharacterState
 
     public override void ExitState()
     {
-        // Alternates hands each attack; only the left hand picks an animation on entry.
+        // Alternates hands each attack.
         isLeftHand = !isLeftHand;
     }
 
@@ -91,11 +96,18 @@ public class NormalAttackState : BaseCharacterState
             // Ki is spent on entry, so CanEnterState must be checked first or ki can go negative.
             _parent.KI -= stateData.kiCost;
             _parent.ForceFacingEnemy();
-            _parent.audioHandle.PlaySound(SoundIndex.fireNormalProjectile);
+            _parent.audioHandle.PlaySound(SoundIndex.NORMAL_SKILL);
             if (isLeftHand)
             {
-                _parent.animator.Play("Normal_Skill_3");
+                _parent.animator.Play("Normal_Skill_0");
             }
+            else
+            {
+                _parent.animator.Play("Normal_Skill_1");
+            }
+            isSpawnParticle = false;
+            isSpawnProjectile = false;
+            _runStateTime = 0;
         } while (false);
     }
 
@@ -103,7 +115,6 @@ public class NormalAttackState : BaseCharacterState
     {
         do
         {
-            // _runStateTime is not reset on entry here, so a later entry can exit at once.
             if (_runStateTime > stateData.endTime)
             {
                 _parent.ChangeState(_parent.idleState);

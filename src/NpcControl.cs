@@ -244,7 +244,8 @@ public class NpcControl : BaseCharacter
     #region KIHandle
     public void RecoveryKI()
     {
-        KI = (float)KI + 5f;
+        // Capped at MaxKI, since IsMaxKi needs KI to land exactly on the maximum.
+        KI = Mathf.Min((float)KI + 5f, (float)MaxKI);
     }
     #endregion
 
@@ -377,6 +378,8 @@ public class NpcControl : BaseCharacter
 
     public override void OnDead()
     {
+        // Later hits on a knocked-out npc (beam ticks, blasts in flight) must not end the battle again.
+        if (Dead) return;
         // In survival mode, while the run has not ended, the next enemy is shown instead of ending
         // the battle and declaring the opponent the winner.
         if (SingletonMono<GameManager>.I.gameMode == GameMode.SURVIVAL && !SingletonMono<GameManager>.I.CheckEndSurvivalMode())

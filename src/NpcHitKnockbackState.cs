@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Knockback after a hit. The NPC flies away from its opponent, bounces off walls and the ceiling,
-/// and lands in a ground-smash pose. It only leaves this state on death.
+/// and lands in a ground-smash pose. It leaves this state after stunTime, or on death.
 /// </summary>
-public class NpcHitKnockbackState : BaseState
+public class NPCHitHardState : BasicState
 {
     private NpcControl _parent;
 
@@ -17,6 +17,12 @@ public class NpcHitKnockbackState : BaseState
     /// <summary>speed fly</summary>
     private float _hitSpeed;
 
+    public NPCHitHardState(NpcControl fighter)
+    {
+        _stateID = StateID.HitHardStateID;
+        _parent = fighter;
+    }
+
     public override void EnterState()
     {
         // The opponent may dash-attack the NPC while it is airborne. This is cleared on landing
@@ -24,15 +30,15 @@ public class NpcHitKnockbackState : BaseState
         _parent.canBeDashAtk = true;
 
         _parent.ForceFacingEnemy();
-        _parent.animator.Play("Hit_Normal_5");
+        _parent.animator.Play("Hit_Normal_1");
         _parent.ghostEffect.SetSprSortingOrder(0);
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
 
         // The push speed starts at the hit's force and decays by friction in ExcuseState.
         _hitSpeed = hitData.pushForce;
 
-        _runStateTime = -518f;
-        hitDirection = (_parent.GetOpDirection()) * -1198f;
+        _runStateTime = 0;
+        hitDirection = (_parent.GetOpDirection()) * -1;
 
         // Stops any running AI task so the AI cannot steer the NPC during knockback.
         _parent.aiControl.ForceStopTask();
@@ -48,18 +54,17 @@ public class NpcHitKnockbackState : BaseState
 
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
 
-        _parent.animator.Play("Hit_Normal_7");
+        _parent.animator.Play("Hit_Normal_1");
         _parent.UpdateFacingEnemy();
-        hitDirection = _parent.GetOpDirection() * 1071f;
+        hitDirection = _parent.GetOpDirection() * -1;
 
         _hitSpeed = hitData.pushForce;
-        _runStateTime = -401f;
+        _runStateTime = 0;
     }
 
     public override void ExcuseState()
     {
-        // Motion runs only while the timer is under the hit's move time. No line here advances
-        // _runStateTime.
+        // Motion runs only while the timer is under the hit's move time.
         if (_runStateTime < hitData.moveTime)
         {
             if (_parent.moveHandler.hitWall)
@@ -78,25 +83,26 @@ public class NpcHitKnockbackState : BaseState
             // be dash-attacked.
             if (_parent.moveHandler.becameGroundedThisFrame)
             {
-                hitDirection.x = 205f;
+                hitDirection.x = 0;
                 _parent.animator.Play("Hit_die");
                 _parent.effectSpam.SpawnGroundSmashFX();
 
                 _parent.UpdateFacingEnemy();
                 _parent.canBeDashAtk = false;
 
-                _parent.audioHandle.PlaySound(SoundIndex.HIT_GROUND);
+                _parent.audioHandle.PlaySound(SoundIndex.GROUND_SMASH);
             }
             _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
 
             // Friction is proportional to the current speed, so the speed decays exponentially.
             // For example, with friction 2 and speed 10 at 60 fps, each frame removes about 10 × 2
             // / 60 ≈ 0.33.
-            if (_hitSpeed > 1383f)
+            if (_hitSpeed > 0)
             {
                 _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
             }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void CheckNextState()
@@ -104,6 +110,10 @@ public class NpcHitKnockbackState : BaseState
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.stunTime)
+        {
+            _parent.ChangeState(_parent.idleState);
         }
     }
 

@@ -1,10 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A lighter hit that pushes the NPC without the knockback setup. Only vertical hits change the
-/// animation.
+/// A lighter hit that pushes the NPC without the knockback setup, then a stun of stunTime.
 /// </summary>
-public class NpcHitPushState : BaseState
+public class NPCHitNormalState : BasicState
 {
     private NpcControl _parent;
     public HitData hitData;
@@ -16,43 +15,54 @@ public class NpcHitPushState : BaseState
     /// <summary>speed fly</summary>
     private float _hitSpeed;
 
-    public override void EnterState()
+    public NPCHitNormalState(NpcControl fighter)
     {
-        // Facing is forced on every hit, but only vertical hits play a dedicated clip. Other hits
-        // keep the current animation.
-        _parent.ForceFacingEnemy();
-
-        if (hitData.hitDirection == HitDirection.Vertical)
-        {
-            _parent.animator.Play("Hit_Normal_5");
-        }
+        _stateID = StateID.HitNormalStateID;
+        _parent = fighter;
     }
 
+    public override void EnterState()
+    {
+        ReloadState();
+
+        // Stops any pending AI task so a delayed state change cannot end the stun early.
+        _parent.aiControl.ForceStopTask();
+    }
+
+    /// <summary>
+    /// A new hit while stunned restarts the push and the stun timer. Facing is forced on every hit;
+    /// a hitDirection other than Vertical or Horizontal keeps the current animation.
+    /// </summary>
     public override void ReloadState(ReloadStateParam reloadData = null)
     {
         _parent.ForceFacingEnemy();
 
         if (hitData.hitDirection == HitDirection.Vertical)
         {
-            _parent.animator.Play("Hit_Normal_4");
+            _parent.animator.Play("Hit_Normal_0");
         }
+        else if (hitData.hitDirection == HitDirection.Horizontal)
+        {
+            _parent.animator.Play("Hit_Normal_1");
+        }
+        hitDirection = _parent.GetOpDirection() * -1;
+        _hitSpeed = hitData.pushForce;
+        _runStateTime = 0;
     }
 
     public override void ExcuseState()
     {
-        // _hitSpeed, hitDirection and _runStateTime are never assigned in this class. They keep
-        // whatever values they already hold, or any values set from outside through the public
-        // hitDirection field.
         if (_runStateTime < hitData.moveTime)
         {
             _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
 
             // Speed-proportional friction, the same as the knockback state.
-            if (_hitSpeed > 798f)
+            if (_hitSpeed > 0)
             {
                 _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
             }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void CheckNextState()
@@ -60,6 +70,10 @@ public class NpcHitPushState : BaseState
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.stunTime)
+        {
+            _parent.ChangeState(_parent.idleState);
         }
     }
 

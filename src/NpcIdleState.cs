@@ -4,14 +4,19 @@ using UnityEngine;
 /// Standing state. The NPC keeps turning toward its opponent, and the AI picks the next state each
 /// frame.
 /// </summary>
-public class NpcIdleState : BaseState
+public class NPCIdleState : BasicState
 {
     private NpcControl _parent;
 
+    public NPCIdleState(NpcControl fighter)
+    {
+        _stateID = StateID.IdleStateID;
+        _parent = fighter;
+    }
 
     public override void EnterState()
     {
-        _parent.animator.Play("idle_2_0");
+        _parent.animator.Play("idle_3_1");
     }
 
     public override void ExcuseState()

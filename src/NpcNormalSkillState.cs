@@ -4,7 +4,7 @@ using UnityEngine;
 /// Energy shot fired from alternating hands. The muzzle particle spawns first, then the projectile,
 /// each once per shot.
 /// </summary>
-public class NpcNormalSkillState : BaseState
+public class NpcNormalSkillState : BasicState
 {
     private NpcControl _parent;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Dash strike. The NPC lunges along the attack direction with decaying speed until it connects.
 /// ReloadState then plays the strike and the AI takes over after endAtkTime.
 /// </summary>
-public class NpcSuperMoveState : BaseState
+public class NpcSuperMoveState : BasicState
 {
     private NpcControl _parent;
 

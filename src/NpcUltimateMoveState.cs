@@ -5,7 +5,7 @@ using UnityEngine;
 /// Ultimate beam. It charges while timed prepare and aura effects spawn, then fires one projectile.
 /// Effects that do not destroy themselves are tracked so they can be despawned later.
 /// </summary>
-public class NpcUltimateMoveState : BaseState
+public class NpcUltimateMoveState : BasicState
 {
     private NpcControl _parent;
 

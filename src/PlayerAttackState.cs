@@ -4,7 +4,7 @@ using UnityEngine;
 /// One hit of the player's five-step combo. It lunges forward until it connects or is blocked. The
 /// combo index selects both the data and the clip.
 /// </summary>
-public class PlayerAttackState : BaseState
+public class PlayerAttackState : BasicState
 {
     private int _comboIndex;
     private PlayerControl _parent;

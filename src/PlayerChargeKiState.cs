@@ -4,7 +4,7 @@ using UnityEngine;
 /// Holding to charge KI. It plays the aura once, unless KI and power level are both maxed. Block
 /// input switches to the counter state.
 /// </summary>
-public class PlayerChargeKiState : BaseState
+public class PlayerChargeKiState : BasicState
 {
     private PlayerControl _parent;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 public class PlayerControl : BaseCharacter
 {
     [HideInInspector]
-    public InputManager inputCtr;
+    public PlayerInput inputCtr;
 
     #region State
     public PlayerIdleState idleState;
@@ -80,7 +80,7 @@ public class PlayerControl : BaseCharacter
             HP = SingletonMono<GameManager>.I.currentHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1 : 2);
 
         }
-        def = currentPowerData.def;
+        defense = currentPowerData.def;
         LoadData();
     }
 
@@ -177,7 +177,7 @@ public class PlayerControl : BaseCharacter
         // HP rises by the growth in max HP, so damage already taken carries over. For example, 600
         // of 1000, moving to 1200, gives 800.
         HP += MaxHP - (int)(previousPowerData.maxHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1f : 1.5f));
-        def = currentPowerData.def;
+        defense = currentPowerData.def;
         LoadData();
         audioHandle.LoadAudio(currentPowerData.soundData);
     }
@@ -258,7 +258,7 @@ public class PlayerControl : BaseCharacter
 
         moveHandler = GetComponent<FighterMoveController2D>();
 
-        inputCtr = new InputManager();
+        inputCtr = new PlayerInput();
 
         // Fixes the sprite size, then resets the body scale to plus or minus 1 on each axis,
         // keeping the sign. A zero x or y scale would divide by zero.

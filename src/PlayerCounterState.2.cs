@@ -4,7 +4,7 @@ using UnityEngine;
 /// Counter. It waits in a prepare pose until ReloadState triggers the counter, then fires its
 /// projectiles on schedule and returns to idle after counterTime.
 /// </summary>
-public class PlayerCounterState : BaseState
+public class PlayerCounterState2 : BasicState
 {
     private PlayerControl _parent;
 

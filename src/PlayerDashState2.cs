@@ -4,7 +4,7 @@ using UnityEngine;
 /// Teleport dash. It costs KI, then after waitTime snaps next to the opponent at an offset from
 /// CalDashPosition.
 /// </summary>
-public class PlayerDashState2 : BaseState
+public class PlayerDashState2 : BasicState
 {
     private PlayerControl _parent;
 

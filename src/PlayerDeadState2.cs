@@ -4,7 +4,7 @@ using UnityEngine;
 /// Defeat. When already on the ground, it plays the KO, effects and sound and flags the GUI. In the
 /// air, it applies gravity and horizontal friction.
 /// </summary>
-public class PlayerDeadState2 : BaseState
+public class PlayerDeadState2 : BasicState
 {
     private PlayerControl _parent;
 

@@ -1,7 +1,7 @@
 /// <summary>
-/// One reward slot with its number and claim status.
+/// One daily task's progress number and claim status, saved in GameSaveData.dailyTask.
 /// </summary>
-public class RewardSlot
+public class DailyTaskData
 {
     public int number { get; set; }
 

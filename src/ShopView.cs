@@ -335,13 +335,13 @@ public class ShopView : View
 
     /// <summary>
     /// Checks funds again before unlocking: COIN and DIAMOND need a balance of at least
-    /// |unlock_price|, while ADS always passes because the ad count was checked by the caller.
-    /// DIRECT_ADS matches none of these branches and ends in the not-enough-resources message.
+    /// |unlock_price|, while ADS and DIRECT_ADS always pass because the ad count was checked by
+    /// the caller.
     /// </summary>
     private void UnlockFighter(int fighterIndex)
     {
         ConfigFighterRecord configFighterRecord = ConfigDataManager.configFighter.records[fighterIndex];
-        if ((configFighterRecord.price_type == CurrencyType.COIN && SingletonMono<DataManager>.I.zeni >= Mathf.Abs(configFighterRecord.unlock_price)) || (configFighterRecord.price_type == CurrencyType.DIAMOND && SingletonMono<DataManager>.I.diamond >= Mathf.Abs(configFighterRecord.unlock_price)) || configFighterRecord.price_type == CurrencyType.ADS)
+        if ((configFighterRecord.price_type == CurrencyType.COIN && SingletonMono<DataManager>.I.zeni >= Mathf.Abs(configFighterRecord.unlock_price)) || (configFighterRecord.price_type == CurrencyType.DIAMOND && SingletonMono<DataManager>.I.diamond >= Mathf.Abs(configFighterRecord.unlock_price)) || configFighterRecord.price_type == CurrencyType.ADS || configFighterRecord.price_type == CurrencyType.DIRECT_ADS)
         {
             SingletonMono<DataManager>.I.UnlockNewCharacter(configFighterRecord.price_type, Mathf.Abs(configFighterRecord.unlock_price), configFighterRecord.name);
             // Balances are redrawn after UnlockNewCharacter because a coin or diamond purchase

@@ -9,7 +9,7 @@ public class Singleton<T> where T : class, new()
     /// Built once, when the type is first used. Each closed type T has its own static instance.
     /// </summary>
     private static readonly T singleton = new T();
-    public static T Instance{ get { return singleton; } }
+    public static T I{ get { return singleton; } }
 }
 
 /// <summary>
@@ -30,7 +30,7 @@ public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
     {
         gameObject.name = typeof(T).Name;
     }
-    public static T Instance
+    public static T I
     {
         get
         {

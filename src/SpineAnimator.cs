@@ -79,6 +79,9 @@ public class SpineAnimator : MonoBehaviour
                 case "Atk_Combo_3":
                     baseCharacter.SetHitDataIndex(HitDataIndexName.ATK_COMBO_4);
                     break;
+                case "Atk_Strong_Dash":
+                    baseCharacter.SetHitDataIndex(HitDataIndexName.SUPER_ATK_PUSH);
+                    break;
                 case "Atk_Strong_1":
                     baseCharacter.SetHitDataIndex(HitDataIndexName.SUPER_ATK_1);
                     break;

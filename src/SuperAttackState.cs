@@ -4,7 +4,7 @@ using UnityEngine;
 /// Dash attack: lunges along the attack direction until it connects, then plays the strike and
 /// ends.
 /// </summary>
-public class SuperAttackState : BaseCharacterState
+public class PlayerSuperMoveState : BasicState
 {
     private PlayerControl _parent;
 
@@ -17,6 +17,12 @@ public class SuperAttackState : BaseCharacterState
     private bool _isHitOP;
 
     private SuperMoveData stateData;
+
+    public PlayerSuperMoveState(PlayerControl fighter)
+    {
+        _stateID = StateID.SuperMoveStateID;
+        _parent = fighter;
+    }
 
     public override void LoadData()
     {
@@ -40,22 +46,22 @@ public class SuperAttackState : BaseCharacterState
     }
 
     /// <summary>
-    /// Called when the dash connects: stops the lunge and starts the strike at 0.2 into its timer.
+    /// Called when the dash connects: stops the lunge and starts the strike, restarting the timer.
     /// </summary>
     public override void ReloadState(ReloadStateParam reloadData)
     {
         do
         {
             _isHitOP = true;
-            _runStateTime = 0.2f;
+            _runStateTime = 0;
             _parent.ghostEffect.StopGhostFx();
-            _parent.animator.Play("Atk_Strong_4");
+            _parent.animator.Play("Atk_Strong_1");
             _parent.audioHandle.PlaySound(stateData.atkSound);
         } while (false);
     }
 
     /// <summary>
-    /// Exit happens only after a hit; an unconnected dash never leaves by itself here.
+    /// After a hit it ends at endAtkTime; a dash that misses ends at endMoveTime.
     /// </summary>
     public override void CheckNextState()
     {
@@ -68,13 +74,15 @@ public class SuperAttackState : BaseCharacterState
                     _parent.ChangeState(_parent.idleState);
                 }
             }
+            else if (_runStateTime > stateData.endMoveTime)
+            {
+                _parent.ChangeState(_parent.idleState);
+            }
         } while (false);
     }
 
     public override void ExcuseState()
     {
-        // _runStateTime is never advanced in this class, so moveTime and endAtkTime are compared
-        // to a fixed value.
         if (!_isHitOP)
         {
             if (_runStateTime < stateData.moveTime)
@@ -88,7 +96,12 @@ public class SuperAttackState : BaseCharacterState
                     _pushSpeed -= stateData.friction * _pushSpeed * Time.deltaTime;
                 }
             }
+            else
+            {
+                _parent.ghostEffect.StopGhostFx();
+            }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void ExitState()

@@ -3,11 +3,17 @@ using UnityEngine;
 /// <summary>
 /// Victory transformation: records the win and current HP, then plays the transform once grounded.
 /// </summary>
-public class TransformState : BaseCharacterState
+public class PlayerWinState : BasicState
 {
     private PlayerControl _parent;
-    private float gravity;
+    private float gravity = 500;
     private Vector2 _velocity;
+
+    public PlayerWinState(PlayerControl fighter)
+    {
+        _stateID = StateID.NullStateID;
+        _parent = fighter;
+    }
 
     public override void EnterState()
     {
@@ -18,10 +24,14 @@ public class TransformState : BaseCharacterState
             SingletonMono<GameManager>.I.currentHP = (int)_parent.HP;
             _parent.StopFacingEnemy();
 
-            // Airborne characters fall first; landing triggers a different transform clip.
+            // Airborne characters fall first; landing plays the win pose.
             if (_parent.moveHandler.isGrounded)
             {
-                _parent.animator.Play("Tranform_5_3");
+                _parent.animator.Play("Tranform_2_2");
+            }
+            else
+            {
+                _parent.animator.Play("Move_Down");
             }
         } while (false);
     }
@@ -32,16 +42,14 @@ public class TransformState : BaseCharacterState
         {
             if (!_parent.moveHandler.isGrounded)
             {
-                // gravity is not set in this class, so it stays zero unless assigned elsewhere.
                 _velocity.y -= gravity * Time.deltaTime;
                 _parent.moveHandler.move(_velocity * Time.deltaTime);
                 // Reads the resolved velocity back so collisions stop the fall.
                 _velocity = _parent.moveHandler.velocity;
-
-                if (_parent.moveHandler.becameGroundedThisFrame)
-                {
-                    _parent.animator.Play("Tranform_2_6");
-                }
+            }
+            if (_parent.moveHandler.becameGroundedThisFrame)
+            {
+                _parent.animator.Play("Tranform_2_2");
             }
         } while (false);
     }

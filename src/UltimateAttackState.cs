@@ -4,17 +4,13 @@ using UnityEngine;
 /// <summary>
 /// Charged ultimate: spends ki, warns the opponent during charge and fires a projectile.
 /// </summary>
-public class UltimateAttackState : BaseCharacterState
+public class PlayerUltimateMoveState : BasicState
 {
     private PlayerControl _parent;
 
     private float _runStateTime;
 
     private UltimateMoveData stateData;
-    /// <summary>
-    /// These lists are used without being created here, so they must be assigned before ExitState
-    /// or spawning.
-    /// </summary>
     private List<Transform> prepareFxSpawn;
     private List<Transform> auraFxSpawn;
 
@@ -24,6 +20,14 @@ public class UltimateAttackState : BaseCharacterState
     private Vector3 atkDirection;
     private bool hitUltimateMove;
     private BaseSkill superSkill;
+
+    public PlayerUltimateMoveState(PlayerControl fighter)
+    {
+        _stateID = StateID.UltimateMoveStateID;
+        _parent = fighter;
+        prepareFxSpawn = new List<Transform>();
+        auraFxSpawn = new List<Transform>();
+    }
 
     public override void LoadData()
     {
@@ -36,8 +40,8 @@ public class UltimateAttackState : BaseCharacterState
         _parent.ForceFacingEnemy();
         // Ki is taken on entry; CanEnterState guards the cost.
         _parent.KI -= stateData.kiCost;
-        _parent.audioHandle.PlaySound(SoundIndex.chargeUltimateMove);
-        _parent.animator.Play("Skill_Ultimate_5");
+        _parent.audioHandle.PlaySound(SoundIndex.FINAL_SKILL_CHARGE);
+        _parent.animator.Play("Skill_Ultimate_1");
         atkDirection = _parent.GetOpDirection();
         _runStateTime = 0;
         spawnAuraFxIndex = 0;
@@ -52,12 +56,22 @@ public class UltimateAttackState : BaseCharacterState
         {
             // The as cast yields null for another param type, and the next line would then throw.
             SuperSkillReloadParam superSkillReload = (reloadData as SuperSkillReloadParam);
-            // Losing the push contest hides the push button and applies a base projectile hit to
+            // Losing the push contest hides the push button and applies the ultimate-lose hit to
             // this character.
             if (superSkillReload.isLosehitFight)
             {
                 SingletonMono<InGameGUI>.I.pushBtn.SetActive(false);
-                _parent.OnGetHit(_parent.GetHitData(HitDataIndexName.baseProject), Vector3.zero);
+                _parent.OnGetHit(_parent.GetHitData(HitDataIndexName.ULTIMATE_MOVE_LOSE), Vector3.zero);
+            }
+            else if (superSkillReload.isEndSkill)
+            {
+                _parent.ChangeState(_parent.idleState);
+            }
+            else if (superSkillReload.isHitSuperSkill)
+            {
+                // A beam clash: the push button shows and each screen tap pushes.
+                SingletonMono<InGameGUI>.I.pushBtn.SetActive(true);
+                hitUltimateMove = true;
             }
         }
     }
@@ -76,7 +90,40 @@ public class UltimateAttackState : BaseCharacterState
                     _parent.canBeDashAtk = true;
                 }
             }
+            else
+            {
+                _parent.canBeDashAtk = false;
+            }
         } while (false);
+
+        // Each effect spawns once, after its timeCreate; the arrays are ordered by timeCreate.
+        for (int i = 0; i < stateData.prepareFx.Length; i++)
+        {
+            if (stateData.prepareFx[i].timeCreate < _runStateTime && spawnPrepareFxIndex <= i)
+            {
+                SpawnPrepareEffect(i);
+                spawnPrepareFxIndex++;
+            }
+        }
+        for (int i = 0; i < stateData.auraFx.Length; i++)
+        {
+            if (stateData.auraFx[i].timeCreate < _runStateTime && spawnAuraFxIndex <= i)
+            {
+                SpawnAuraEffect(i);
+                spawnAuraFxIndex++;
+            }
+        }
+        if (stateData.projectile.timeCreate < _runStateTime && !isSpawnProjectile)
+        {
+            SingletonMono<CameraFxHandle>.I.ShakeShort();
+            SpawnProjectile();
+            isSpawnProjectile = true;
+        }
+        if (hitUltimateMove && _parent.inputCtr.screenTab)
+        {
+            superSkill.OwnerPushSpeed(stateData.pushSpeed);
+        }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void CheckNextState()
@@ -124,19 +171,25 @@ public class UltimateAttackState : BaseCharacterState
     {
         do
         {
-            // The loop body is empty, so no prepare prefabs are pooled here.
             int numPrepareFx = stateData.prepareFx.Length;
             for (int i = 0; i < numPrepareFx; ++i)
             {
+                _parent.effectSpam.AddNewPrefab(stateData.prepareFx[i].prefab, 1, 5);
             }
         } while (false);
+        for (int i = 0; i < stateData.auraFx.Length; ++i)
+        {
+            _parent.effectSpam.AddNewPrefab(stateData.auraFx[i].prefab, 1, 5);
+        }
+        // One projectile is pooled, since the beam fires once per use.
+        _parent.effectSpam.AddNewPrefab(stateData.projectile.prefab, 1, 1);
     }
 
     private void SpawnProjectile()
     {
         do
         {
-            _parent.audioHandle.PlaySound(SoundIndex.fireUltimateMove);
+            _parent.audioHandle.PlaySound(SoundIndex.FINAL_SKILL_LAUNCH);
             Transform projectileFx = _parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
             projectileFx.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
             projectileFx.right = atkDirection;

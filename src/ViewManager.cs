@@ -168,6 +168,7 @@ public class ViewManager : SingletonMono<ViewManager>
         dicPrefabPath[ViewIndex.IAPShopView] = "IAPShopView";
         dicPrefabPath[ViewIndex.TutorialView] = "TutorialView";
         dicPrefabPath[ViewIndex.CasinoView] = "CasinoView";
+        dicPrefabPath[ViewIndex.UnlockFighterView] = "UnlockFighterView";
         
         // Init pool 
         viewPool = PathologicalGames.PoolManager.Pools["ViewManager"];

@@ -1,0 +1,76 @@
+using UnityEngine;
+
+/// <summary>
+/// Charging fills KI up to maxKI; entering with full KI spends 50 to level up, unless the level is
+/// already the highest. The AI ends the task at full KI or breaks off to answer the opponent.
+/// </summary>
+public class NPCChargeEnergyState : BasicState {
+	NpcControl _parent;
+	private bool isActiveCharge;
+	private float waitTime;
+	private bool isMaxKi;
+
+	public NPCChargeEnergyState (NpcControl fighter) {
+		_stateID = StateID.ChargeEnergyStateID;
+		_parent = fighter;
+	}
+	public override void EnterState () {
+		isMaxKi = false;
+		// Full KI at the top power level only plays the idle pose and charges nothing more.
+		if ((float)_parent.KI >= _parent.currentPowerData.maxKI) {
+			if (_parent.isMaxPowerLevel) {
+				isMaxKi = true;
+				_parent.animator.Play ("idle_3_1");
+			} else {
+				// PowerUpLevel runs after the cost is paid, so currentPowerData below already
+				// belongs to the new level.
+				_parent.KI -= 50;
+				_parent.PowerUpLevel ();
+				_parent.effectSpam.ShowAuraTranform (true, _parent.currentPowerData.kiColor);
+				_parent.animator.Play ("Tranform_1_1");
+				_parent.audioHandle.PlaySound (SoundIndex.TRANSFORM);
+				_parent.effectSpam.ActiveSuperAuraFX ();
+				waitTime = _parent.currentPowerData.chargeEnergyData.tranformTime;
+				isActiveCharge = false;
+			}
+		} else {
+			_parent.animator.Play ("buff_power_2_1_2");
+			waitTime = _parent.currentPowerData.chargeEnergyData.waitTime;
+			isActiveCharge = false;
+		}
+	}
+	public override void CheckNextState () {
+		_parent.aiControl.ChargeEnergyStateThinking (isMaxKi);
+	}
+	public override void ExcuseState () {
+		if (!isMaxKi) {
+			if (!isActiveCharge) {
+				// The aura and camera shake start once waitTime has passed; KI only rises after
+				// that.
+				if (waitTime < 0) {
+					isActiveCharge = true;
+					SingletonMono<CameraFxHandle>.I.ShakeNormal ();
+					_parent.animator.Play ("buff_power_2_1_2");
+					_parent.effectSpam.ShowAuraTranform (false, Color.white);
+					_parent.effectSpam.ShowAura (true, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
+				}
+				waitTime -= Time.deltaTime;
+			} else {
+				if (_parent.KI < _parent.currentPowerData.maxKI) {
+					// KI stops exactly at maxKI, so NpcControl.IsMaxKi sees it full.
+					_parent.KI = Mathf.Min (_parent.KI + Time.deltaTime * _parent.currentPowerData.chargeEnergyData.recoverySpd, _parent.currentPowerData.maxKI);
+				} else {
+					isMaxKi = true;
+					_parent.effectSpam.ShowAura (false, true, Color.white);
+					_parent.animator.Play ("idle_3_1");
+				}
+			}
+		}
+		_parent.UpdateFacingEnemy ();
+	}
+
+	public override void ExitState () {
+		_parent.effectSpam.ShowAuraTranform (false, Color.white);
+		_parent.effectSpam.ShowAura (false, true, Color.white);
+	}
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+/// <summary>
+/// Death fall: on the ground it finishes at once; in the air it is knocked backward and falls until
+/// it lands, then plays the ground impact. NpcControl.OnDead has already ended the fight.
+/// </summary>
+public class NPCDeadState : BasicState
+{
+	NpcControl _parent;
+	private float gravity = 900;
+	private float friction = 300;
+	private Vector2 _velocity = Vector2.zero;
+
+	public NPCDeadState (NpcControl fighter)
+	{
+		// Uses NullStateID rather than an ID of its own.
+		_stateID = StateID.NullStateID;
+		_parent = fighter;
+	}
+	public override void EnterState ()
+	{
+		if (_parent.moveHandler.isGrounded) {
+			_parent.animator.Play ("Hit_die");
+			_parent.effectSpam.SpawnGroundSmashFX ();
+			_parent.UpdateFacingEnemy ();
+			_parent.audioHandle.PlaySound (SoundIndex.GROUND_SMASH);
+		} else {
+			_parent.ghostEffect.RunGhostFx (_parent.currentPowerData.ghostColor);
+			_parent.animator.Play ("Hit_die");
+			// The knockback is opposite the facing direction, at 500 units per second.
+			if (_parent.isFacingRight) {
+				_velocity.x = -500;
+			} else {
+				_velocity.x = 500;
+			}
+		}
+	}
+	public override void ExcuseState ()
+	{
+		if (!_parent.moveHandler.isGrounded) {
+			_velocity.y -= gravity * Time.deltaTime;
+			// Friction only reduces positive x; negative x is zeroed on the next airborne frame.
+			if (_velocity.x > 0) {
+				_velocity.x -= friction * Time.deltaTime;
+			} else {
+				_velocity.x = 0;
+			}
+			_parent.moveHandler.move (_velocity * Time.deltaTime);
+			_velocity = _parent.moveHandler.velocity;
+		}
+		if (_parent.moveHandler.becameGroundedThisFrame) {
+			_parent.ghostEffect.StopGhostFx ();
+			_parent.animator.Play ("Hit_die");
+			_parent.effectSpam.SpawnGroundSmashFX ();
+			_parent.UpdateFacingEnemy ();
+			_parent.audioHandle.PlaySound (SoundIndex.GROUND_SMASH);
+		}
+	}
+}
