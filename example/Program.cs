@@ -70,9 +70,20 @@ namespace Example
             return Screen();
         }
 
+        /// <summary>
+        /// The buttons a player can tap: an open dialog covers everything behind it.
+        /// </summary>
         static IEnumerable<Button> VisibleButtons()
         {
-            return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy && b.interactable);
+            BaseDialog dialog = OpenDialog();
+            return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy && b.interactable
+                && (dialog == null || b.transform.IsChildOf(dialog.transform)));
+        }
+
+        static BaseDialog OpenDialog()
+        {
+            BaseDialog dialog = DialogManager.CurrentDialog();
+            return dialog != null && dialog.gameObject.activeInHierarchy ? dialog : null;
         }
 
         static string PathOf(Transform t)
@@ -81,28 +92,28 @@ namespace Example
         }
 
         /// <summary>
-        /// A button by its name or the end of its path; the open dialog's buttons come first.
+        /// A button by its name or the end of its path; "name#2" takes the second of several alike.
         /// </summary>
         static Button FindButton(string name)
         {
-            List<Button> found = VisibleButtons().Where(b => b.name == name || PathOf(b.transform).EndsWith("/" + name)).ToList();
-            BaseDialog dialog = DialogManager.CurrentDialog();
-            return found.FirstOrDefault(b => dialog != null && b.transform.IsChildOf(dialog.transform)) ?? found.FirstOrDefault();
+            int nth = 1;
+            int mark = name.LastIndexOf('#');
+            if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth))
+                name = name.Substring(0, mark);
+            return VisibleButtons().Where(b => b.name == name || PathOf(b.transform).EndsWith("/" + name)).Skip(nth - 1).FirstOrDefault();
         }
 
         public static string Screen()
         {
             StringBuilder sb = new StringBuilder();
             ViewManager views = UnityEngine.Object.FindObjectOfType<ViewManager>();
-            BaseDialog dialog = DialogManager.CurrentDialog();
-            if (dialog != null && !dialog.gameObject.activeInHierarchy)
-                dialog = null;
+            BaseDialog dialog = OpenDialog();
             sb.AppendLine(string.Format("scene {0} | view {1} | dialog {2}", SceneManager.GetActiveScene().buildIndex,
                 views != null ? views.currentViewIndex.ToString() : "-", dialog != null ? dialog.name : "-"));
             foreach (Hub hub in UnityEngine.Object.FindObjectsOfType<Hub>().Where(h => h.gameObject.activeInHierarchy).OrderBy(h => h.name))
                 sb.AppendLine(string.Format("{0}: HP {1:0}% KI {2}", hub.name, hub.IMG_HP.fillAmount * 100, hub.TXT_KI.text));
             IEnumerable<string> texts = UnityEngine.Object.FindObjectsOfType<Text>()
-                .Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text);
+                .Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text.Replace("\n", " "));
             sb.AppendLine("texts: " + string.Join(" | ", texts));
             sb.Append("buttons: " + string.Join(", ", VisibleButtons().Select(b => b.name)));
             return sb.ToString();

@@ -16,8 +16,9 @@ namespace Example
             {
                 case 0:
                     new GameObject("BootGameManager").AddComponent<BootGameManager>();
-                    // The overlays, ViewManager and DialogManager with their pools; kept across scenes by GlobalData.
-                    Spawn("UI/GlobalGUI");
+                    // The menu backgrounds, ViewManager and DialogManager with their pools, the overlays: kept across
+                    // scenes by GlobalData, so the main menu scene (2) holds nothing of its own.
+                    Object.Instantiate(Resources.Load<GameObject>("UI/GlobalGUI")).name = "GlobalGUI";
                     GameObject data = new GameObject("GlobalData");
                     data.AddComponent<GlobalData>();
                     data.AddComponent<ConfigDataManager>();
@@ -34,20 +35,10 @@ namespace Example
                     data.AddComponent<DetectCheat>();
                     data.AddComponent<DetectLeaks>();
                     break;
-                case 2:
-                    // The menu backgrounds that the views switch between.
-                    Spawn("UI/UI2DManager");
-                    break;
                 case 3:
                     BattleScene.Build();
                     break;
             }
-        }
-
-        static void Spawn(string path)
-        {
-            GameObject prefab = Resources.Load<GameObject>(path);
-            Object.Instantiate(prefab).name = prefab.name;
         }
     }
 }

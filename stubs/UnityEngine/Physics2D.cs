@@ -43,9 +43,12 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        // The project's Physics2D setting: a ray that starts inside a collider does not detect it.
+        public static bool queriesStartInColliders = false;
+
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            return BoxCastAll(origin, Vector2.zero, 0f, direction, distance, layerMask).FirstOrDefault();
+            return BoxCastAll(origin, Vector2.zero, 0f, direction, distance, layerMask).FirstOrDefault(h => queriesStartInColliders || h.distance > 0f);
         }
 
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)

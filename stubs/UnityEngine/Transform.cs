@@ -100,11 +100,10 @@ namespace UnityEngine
 
         public Vector3 lossyScale { get { return parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale); } }
 
-        // Setting it turns the object around Z (2D).
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.Euler(0f, 0f, (float)System.Math.Atan2(value.y, value.x) * Mathf.Rad2Deg); }
+            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
         }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
