@@ -20,6 +20,7 @@ public class BuyStarterPackDialog : BaseDialog {
 		// dialog hides instead of starting a countdown.
 		if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds >= 3600000 * 99.999) {
 			DialogManager.Hide();
+			this.LBL_LIMIT.gameObject.SetActive(false);
 		} else {
 			// The coroutine is started only while the GameObject is active, because StartCoroutine
 			// fails on an inactive object.
@@ -29,7 +30,6 @@ public class BuyStarterPackDialog : BaseDialog {
 				StartCoroutine(ShowIAPPromotionLimitTime());
 			}
 		}
-		this.LBL_LIMIT.gameObject.SetActive(false);
 	}
 
 	private IEnumerator ShowIAPPromotionLimitTime() {

@@ -392,9 +392,9 @@ public class CasinoView : View
                         {
                             multiple = 2;
                             SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_DONE", "placement", "Casino_Reward");
+                            SingletonMono<DataManager>.I.ViewRewaredAds();
                         }
 
-                        SingletonMono<DataManager>.I.ViewRewaredAds();
                         GetCasinoReward(type, amount * multiple);
                     });
             };

@@ -315,6 +315,7 @@ public class DataManager : SingletonMono<DataManager>
                 }
             }
         }
+        SaveGameData();
     }
 
     public void AddZeni(int zeni)

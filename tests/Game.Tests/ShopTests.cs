@@ -1,0 +1,246 @@
+using System;
+using FyberPlugin;
+using OnePF;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShopTests
+    {
+        static GameSaveData Save { get { return DataManager.I.saveData; } }
+
+        // The menu offers the starter pack on every boot but a process's first: close it.
+        static string Boot()
+        {
+            string screen = Play.Boot();
+            return screen.Contains("dialog BuyStarterPackDialog") ? Play.Do("press BtnClose") : screen;
+        }
+
+        static string Complete(string sku)
+        {
+            OpenIAB.CompletePurchaseForTest(sku, "");
+            return Play.Do("wait 1");
+        }
+
+        [Fact]
+        public void FighterShopSellsForZeniAndDiamondsAndRefusesWhatYouCannotAfford()
+        {
+            Boot();
+            // A new profile owns every diamond fighter (GameSaveData.InitData); an older save lacks one.
+            Save.unlockCharacter.Remove("NEW SAIYAN");
+            Save.zeni = 60;
+            Save.diamond = 100;
+            string screen = Play.Do("press BtnShop");
+            Assert.Contains("LblPrice: x50 | LblPrice: x300 | LblPrice: x100 | LblViewAds: View total 5 Ads to unlock", screen);
+
+            Assert.Contains("Are you sure you want to buy TOPU 1?", Play.Do("press BtnUnlock#1"));
+            Assert.Contains("You have unlocked a new warrior!!", Play.Do("press BtnYes"));
+            Play.Do("press BtnOK");
+            Assert.Contains("Are you sure you want to buy NEW SAIYAN?", Play.Do("press BtnUnlock#2"));
+            screen = Play.Do("press BtnYes");
+            Assert.Contains("LblZeni: 10 | LblDiamond: 0", screen);
+            Assert.Contains("You have unlocked a new warrior!!", screen);
+            Assert.Contains("\"TOPU 1\",\"NEW SAIYAN\"", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("SAVE_GAME_DATA", ""));
+
+            Play.Do("press BtnOK");
+            Assert.Contains("Are you sure you want to buy CHAMPA U6?", Play.Do("press BtnUnlock#1"));
+            Assert.Contains("You don't have enough resources to unlock!!", Play.Do("press BtnYes"));
+            Assert.Equal(10, Save.zeni);
+            Assert.False(DataManager.I.IsUnlockCharacter("CHAMPA U6"));
+        }
+
+        [Fact]
+        public void AdFightersUnlockByWatchedVideosAndKeepThemAfterARestart()
+        {
+            Boot();
+            Play.Do("wait 10");
+            Play.Do("press BtnShop");
+            Assert.Contains("dialog AchievementDialog", Play.Do("press BtnUnlock#3"));
+            Play.Do("press BtnClose");
+
+            Assert.Contains("View 1/2 Ads", Play.Do("press BtnUnlock#4"));
+            Assert.Contains("You have unlocked a new warrior!!", Play.Do("press BtnUnlock#4"));
+            Play.Do("press BtnOK");
+            for (int i = 0; i < 3; i++)
+                Play.Do("press BtnUnlock#4");
+            // Five videos in all: FRIEZA GOLD's own three reach its price, the total reaches ZENO's five.
+            Assert.Contains("You have unlocked a new warrior through view Ads!!", Play.Do("wait 1"));
+            Assert.True(DataManager.I.IsUnlockCharacter("FUTURE 17") && DataManager.I.IsUnlockCharacter("FRIEZA GOLD"));
+
+            Example.Host.Start();
+            Assert.True(DataManager.I.IsUnlockCharacter("ZENO"));
+            Assert.Equal(5, DataManager.I.saveData.totalAdsWatched);
+        }
+
+        [Fact]
+        public void AVideoCutShortCountsNothing()
+        {
+            Boot();
+            Play.Do("wait 10");
+            Play.Do("press BtnShop");
+            Fyber.CutVideoShort = true;
+            try
+            {
+                Assert.Contains("View 0/2 Ads", Play.Do("press BtnUnlock#4"));
+            }
+            finally
+            {
+                Fyber.CutVideoShort = false;
+            }
+            Assert.Equal(0, Save.totalAdsWatched);
+        }
+
+        [Fact]
+        public void StoreOnlyFightersLeadToTheStore()
+        {
+            Boot();
+            Play.Do("press BtnShop");
+            Assert.Contains("view IAPShopView", Play.Do("press BtnGoToStore#1"));
+        }
+
+        [Fact]
+        public void StorePurchasesFailUnpaidAndGrantOnlyWhenTheStoreCompletesThem()
+        {
+            Boot();
+            Play.Do("press BtnShop");
+            Play.Do("press BtnIAP");
+            string screen = Play.Do("press BtnDiamondPack1");
+            Assert.Contains("dialog -", screen);
+            Assert.Equal(0, Save.diamond);
+            Assert.Empty(Save.iapPurchased);
+
+            screen = Complete("com.dragon.tinydiamond");
+            Assert.Contains("LblDiamond: 60", screen);
+            Assert.Contains("LblDiamond: x60", screen);
+            Play.Do("press BtnOK");
+            Assert.Contains("LblDiamond: x40", Complete("com.dragon.tinydiamond"));
+            Assert.Equal(2, Save.iapPurchased["com.dragon.tinydiamond"]);
+            Play.Do("press BtnOK");
+
+            screen = Complete("com.dragon.starterpack");
+            Assert.Contains("Starter Pack 1 purchase success", screen);
+            Assert.DoesNotContain("BtnStarterPack", screen);
+            Assert.True(Save.zeni == 50 && Save.diamond == 150 && DataManager.I.IsUnlockCharacter("VEGETA"));
+            Play.Do("press BtnOK");
+            Assert.Contains("Buff Win Gold purchase success", Complete("com.dragon.goldbuff"));
+            Assert.True(Save.buffgold);
+            Play.Do("press BtnOK");
+            Assert.Contains("Combo Pack 1 purchase success", Complete("com.dragon.combo5.5"));
+            Assert.True(DataManager.I.IsUnlockCharacter("GOD BLACK GOKU"));
+            Play.Do("press BtnOK");
+            Assert.Contains("Combo Pack 2 purchase success", Complete("com.dragon.combo10.7"));
+            Assert.True(DataManager.I.IsUnlockCharacter("BLUE VEGETA"));
+            Assert.Contains("\"com.dragon.combo10.7\":1", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("SAVE_GAME_DATA", ""));
+        }
+
+        [Fact]
+        public void DiamondsBuyZeniWhileTheyLast()
+        {
+            Boot();
+            Save.diamond = 40;
+            Play.Do("press BtnShop");
+            Play.Do("press BtnIAP");
+            string screen = Play.Do("press BtnZeni100");
+            Assert.Contains("LblZeni: 100 | LblDiamond: 0", screen);
+            Assert.Contains("LblZeni: x100", screen);
+            Play.Do("press BtnOK");
+            Assert.Contains("You don't have enough resources to buy!!", Play.Do("press BtnZeni100"));
+            Assert.Equal(100, Save.zeni);
+        }
+
+        [Fact]
+        public void MenuOffersStarterThenComboPacksAsTheyAreBought()
+        {
+            Boot();
+            string screen = Play.Do("press BtnStarterPack");
+            Assert.Contains("dialog BuyStarterPackDialog", screen);
+            Assert.Contains("LblLimit: Limit times: 9999", screen);
+            screen = Play.Do("press BtnBuy");
+            Assert.Contains("dialog -", screen);
+            Assert.Empty(Save.iapPurchased);
+
+            Complete("com.dragon.starterpack");
+            Play.Do("press BtnOK");
+            Play.Do("press BtnShop");
+            Play.Do("press BtnBack");
+            Play.Do("press BtnShop");
+            Play.Do("press BtnBack");
+            Assert.Contains("dialog BuyComboPack1Dialog", Play.Do("wait 1"));
+            Assert.Contains("dialog -", Play.Do("press BtnClose"));
+
+            Save.iapPurchased["com.dragon.combo5.5"] = 1;
+            Play.Do("press BtnShop");
+            Play.Do("press BtnBack");
+            Play.Do("press BtnShop");
+            Play.Do("press BtnBack");
+            Assert.Contains("dialog BuyComboPack2Dialog", Play.Do("wait 1"));
+            Play.Do("press BtnBuy");
+            Assert.Contains("Combo Pack 2 purchase success", Complete("com.dragon.combo10.7"));
+        }
+
+        [Fact]
+        public void CasinoFreeSpinPaysOncePerThreeHoursAndOffersDoubleByVideo()
+        {
+            Boot();
+            Play.Do("wait 10");
+            Assert.Contains("LblFree: FREE", Play.Do("press BtnCasino"));
+            UnityEngine.Random.InitState(0);
+            string screen = Play.Do("press BtnFreeSpin");
+            Assert.Contains("LblFree: 02:59:5", screen);
+            Assert.EndsWith("buttons: BtnBack", screen);
+            Assert.Contains("Watch ads to x2 your reward (20 Zeni)!!", Play.Do("wait 6"));
+            Assert.Contains("Congratulations! You get 20 Zeni from casino!!", Play.Do("press BtnOption"));
+            Assert.Equal(20, Save.zeni);
+            Assert.Equal(1, Save.dailyTask[4].number);
+            Play.Do("press BtnOK");
+
+            Assert.Contains("BtnFreeSpin, BtnBuySpin", Play.Do("press BtnFreeSpin"));
+            Save.lastFreeCasino = DateTime.Now.AddHours(-3);
+            Assert.EndsWith("buttons: BtnBack", Play.Do("press BtnFreeSpin"));
+            Play.Do("wait 6");
+            Play.Do("press BtnBack");
+            Play.Do("press BtnOK");
+            Assert.Contains("view MenuView", Play.Do("press BtnBack"));
+        }
+
+        [Fact]
+        public void CasinoDiamondSpinCostsTenAndCanWinAFighter()
+        {
+            Boot();
+            Play.Do("press BtnCasino");
+            Assert.Contains("You don't have enough resources to spin!!", Play.Do("press BtnBuySpin"));
+            Play.Do("press BtnOK");
+            Save.diamond = 10;
+            int owned = Save.unlockCharacter.Count;
+            UnityEngine.Random.InitState(146);
+            Assert.Contains("LblDiamond: 0", Play.Do("press BtnBuySpin"));
+            Assert.Contains("Congratulations! You unlock ", Play.Do("wait 6"));
+            Assert.Equal(owned + 1, Save.unlockCharacter.Count);
+        }
+
+        [Fact]
+        public void CasinoVideoSpinNeedsAVideoAndACutShortDoubleCountsNoVideo()
+        {
+            Boot();
+            Play.Do("wait 10");
+            Play.Do("press BtnCasino");
+            Save.rewardVideoView = 20;
+            Assert.Contains("Ads not available! Please come back later!", Play.Do("press BtnAdsSpin"));
+            Play.Do("press BtnOK");
+            Save.rewardVideoView = 0;
+            Play.Do("press BtnAdsSpin");
+            Assert.Equal(1, Save.totalAdsWatched);
+            Assert.Contains("Watch ads to x2", Play.Do("wait 6"));
+            Fyber.CutVideoShort = true;
+            try
+            {
+                Assert.Contains("Congratulations! You get", Play.Do("press BtnOption"));
+            }
+            finally
+            {
+                Fyber.CutVideoShort = false;
+            }
+            Assert.Equal(1, Save.totalAdsWatched);
+        }
+    }
+}
