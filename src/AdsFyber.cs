@@ -40,6 +40,9 @@ public class AdsFyber : Singleton<AdsFyber>
             .With(appId)
             .WithSecurityToken(appToken)
             .Start();
+        // A fresh SDK start has no request in flight; a flag left by an answer that never came
+        // would block every later request.
+        _fyberRequestingAd = false;
 
         if (AutoRequestAds)
         {
@@ -199,8 +202,8 @@ public class AdsFyber : Singleton<AdsFyber>
     private bool CanSendAdsRequest()
     {
         // One shared flag blocks all formats: while any request is in flight, no reward video,
-        // interstitial or offer wall request is sent. The flag is cleared only by the available,
-        // not-available and request-fail callbacks.
+        // interstitial or offer wall request is sent. The flag is cleared by the available,
+        // not-available and request-fail callbacks, and by Init.
         return !(Application.internetReachability == NetworkReachability.NotReachable || _fyberRequestingAd || _rewardVideoAd != null);
     }
 

@@ -10,6 +10,8 @@ namespace Game.Tests
             string screen = Play.Boot();
             Assert.Contains("scene 2 | view MenuView", screen);
             Assert.Contains("LblCasinoTime: FREE SPIN", screen);
+            if (screen.Contains("dialog BuyStarterPackDialog"))
+                Play.Do("press BtnClose");
 
             Play.Do("press BtnDailyLogin");
             Play.Do("press BtnOK");
