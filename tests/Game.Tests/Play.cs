@@ -23,5 +23,31 @@ namespace Game.Tests
         {
             return Example.Host.Do(command);
         }
+
+        /// <summary>
+        /// Boots and enters a fight through the menus as a player does: the mode's button ("BtnAdventure",
+        /// "BtnSurvival", "BtnVersus", "BtnTraining"), the preselected fighters, no booster. Returns the battle's screen.
+        /// difficulty: how many times to press BtnDifficulty (EASY, then MEDIUM, HARD).
+        /// </summary>
+        public static string EnterBattle(string mode, int difficulty = 0)
+        {
+            if (Boot().Contains("dialog BuyStarterPackDialog"))
+                Do("press BtnClose");
+            Do("press BtnStartGame");
+            Do("press " + mode);
+            for (int i = 0; i < difficulty; i++)
+                Do("press BtnDifficulty");
+            Do("press BtnGo");
+            if (mode == "BtnVersus" || mode == "BtnTraining")
+            {
+                Do("press BtnP1Done");
+                Do("press CharacterItem(Clone)#2");
+                Do("press BtnP2Done");
+            }
+            else
+                Do("press BtnFight");
+            Do("press BtnNext");
+            return Do("wait 4");
+        }
     }
 }
