@@ -102,6 +102,7 @@ public class GameManager : SingletonMono<GameManager>
     public void ResetNewMatch()
     {
         currentHP = 0;
+        totalBonus = 0;
         winNpc.Clear();
         Npc();
         RandomMap();
@@ -165,7 +166,7 @@ public class GameManager : SingletonMono<GameManager>
 
     public bool CheckEndSurvivalMode()
     {
-        // A survival run ends after exactly four wins.
+        // Checked before the current win is recorded, so the run ends with the fifth win.
         if (winNpc.Count == 4)
         {
             return true;

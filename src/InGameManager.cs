@@ -114,6 +114,9 @@ public class InGameManager : SingletonMono<InGameManager>
     {
         yield return new WaitForSeconds(3f);
         CheckPerfectWin();
+        // A survival run ends with its RESULT (the run's bonus), even after the fifth win.
+        if (SingletonMono<GameManager>.I.gameMode == GameMode.SURVIVAL)
+            SingletonMono<GameManager>.I.isWin = false;
         ViewManager.SwitchView(ViewIndex.RewardView);
     }
 
