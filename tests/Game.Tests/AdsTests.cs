@@ -11,19 +11,12 @@ namespace Game.Tests
 {
     public class AdsTests
     {
-        // A later boot in the same process opens the starter pack offer over the menu.
-        static string Boot()
-        {
-            string screen = Play.Boot();
-            return screen.Contains("BtnClose") ? Play.Do("press BtnClose") : screen;
-        }
-
         static GameSaveData Save { get { return SingletonMono<DataManager>.I.saveData; } }
 
         [Fact]
         public void DailyTaskDoubleVideoWatchedToTheEndPays()
         {
-            Boot();
+            Play.Menu();
             Play.Do("wait 10");
             Play.Do("press BtnDailyMission");
             string screen = Play.Do("press BtnDoubleReward");
@@ -36,7 +29,7 @@ namespace Game.Tests
         [Fact]
         public void VideoCutShortNoneReadyOrPastTheDailyCapPaysNothing()
         {
-            Boot();
+            Play.Menu();
             Play.Do("wait 10");
             try
             {
@@ -64,13 +57,13 @@ namespace Game.Tests
         [Fact]
         public void BoosterVideoPaysAfterARestartDuringACasinoVideo()
         {
-            Boot();
+            Play.Menu();
             Play.Do("press BtnCasino");
             UnityEngine.Object.FindObjectOfType<CasinoView>().AdsSpin();
             // The video has ended and the next one is requested when the game restarts.
             EngineHost.Step();
             EngineHost.Step();
-            Boot();
+            Play.Menu();
             Play.Do("wait 10");
             foreach (string button in new[] { "BtnStartGame", "BtnAdventure", "BtnGo", "BtnFight", "BtnPower" })
                 Play.Do("press " + button);
@@ -82,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void InterstitialRequestedAtStartShowsOnce()
         {
-            Boot();
+            Play.Menu();
             Play.Do("wait 55");
             Assert.True(AdsManager.I.ShowInterstitial());
             Assert.False(AdsManager.I.ShowInterstitial());
@@ -91,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void OfferWallPaysTheReportedCoinsOncePerTransaction()
         {
-            Boot();
+            Play.Menu();
             string screen;
             try
             {
@@ -117,7 +110,7 @@ namespace Game.Tests
             Console.SetError(log);
             try
             {
-                Boot();
+                Play.Menu();
                 Play.Do("press BtnFreeDiamond");
             }
             finally
@@ -131,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void CheatDetectionShowsTheCheatMask()
         {
-            Assert.DoesNotContain("CHEAT DETECTED", Boot());
+            Assert.DoesNotContain("CHEAT DETECTED", Play.Menu());
             InjectionDetector.SimulateDetection();
             Assert.Contains("LblCheat: CHEAT DETECTED", Play.Do("wait 1"));
         }
@@ -139,7 +132,7 @@ namespace Game.Tests
         [Fact]
         public void LeakOverlayCountsLiveObjectsEverySecond()
         {
-            Boot();
+            Play.Menu();
             new GameObject("Leak");
             new GameObject("Leak");
             Play.Do("wait 1");

@@ -328,8 +328,7 @@ namespace Game.Tests
         [Fact]
         public void BoostersGiveHpKiAndDamage()
         {
-            if (Play.Boot().Contains("dialog BuyStarterPackDialog"))
-                Play.Do("press BtnClose");
+            Play.Menu();
             Save.boostPower = Save.boostHp = Save.boostKi = 1;
             Play.Do("press BtnStartGame");
             Play.Do("press BtnVersus");

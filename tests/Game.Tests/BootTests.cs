@@ -7,11 +7,9 @@ namespace Game.Tests
         [Fact]
         public void BootShowsTheMainMenuAndARestartFindsTheSameSave()
         {
-            string screen = Play.Boot();
+            string screen = Play.Menu();
             Assert.Contains("scene 2 | view MenuView", screen);
             Assert.Contains("LblCasinoTime: FREE SPIN", screen);
-            if (screen.Contains("dialog BuyStarterPackDialog"))
-                Play.Do("press BtnClose");
 
             Play.Do("press BtnDailyLogin");
             Play.Do("press BtnOK");

@@ -10,25 +10,11 @@ namespace Game.Tests
         static GameSaveData Save { get { return SingletonMono<DataManager>.I.saveData; } }
         static GameManager Game { get { return SingletonMono<GameManager>.I; } }
 
-        /// <summary>
-        /// Boots (or restarts on the same save) and closes the starter pack offer the menu may pop up.
-        /// </summary>
-        static string Menu(bool restart = false)
-        {
-            string screen = restart ? Restart() : Play.Boot();
-            return screen.Contains("dialog BuyStarterPackDialog") ? Play.Do("press BtnClose") : screen;
-        }
-
-        static string Restart()
-        {
-            Example.Host.Start();
-            return Example.Host.Screen();
-        }
 
         [Fact]
         public void DailyLoginPaysOnceADay()
         {
-            Menu();
+            Play.Menu();
             Assert.Contains("dialog DailyLoginDialog", Play.Do("press BtnDailyLogin"));
             Assert.Equal(15, Save.zeni);
             Assert.DoesNotContain("CAN CLAIM", Play.Do("press BtnOK"));
@@ -44,23 +30,23 @@ namespace Game.Tests
         [Fact]
         public void NewDayResetsTasksAndPaysDiamondsWhileBonusDaysRemain()
         {
-            Menu();
+            Play.Menu();
             Save.dailyDiamondRemain = 2;
             SingletonMono<DataManager>.I.UpdateDailyMission(1, 1);
-            Assert.Contains("dialog -", Menu(true));
+            Assert.Contains("dialog -", Play.Menu(true));
             Assert.Equal(0, Save.diamond);
             Assert.Equal(1, Save.dailyTask[1].number);
 
             Save.lastLogin = DateTime.Now.AddDays(-1);
             SingletonMono<DataManager>.I.SaveGameData();
-            Assert.Contains("LblMsg: You earned 25 diamond! Bonus remmains 1 days!", Restart());
+            Assert.Contains("LblMsg: You earned 25 diamond! Bonus remmains 1 days!", Play.Menu(true));
             Assert.Equal(25, Save.diamond);
             Assert.Equal(0, SingletonMono<DataManager>.I.GetDailyMission(1).number);
 
             Save.dailyDiamondRemain = 0;
             Save.lastLogin = DateTime.Now.AddDays(-3);
             SingletonMono<DataManager>.I.SaveGameData();
-            Assert.DoesNotContain("You earned", Restart());
+            Assert.DoesNotContain("You earned", Play.Menu(true));
             Assert.Equal(25, Save.diamond);
             Assert.Equal(DateTime.Today, Save.lastLogin.Date);
         }
@@ -68,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void DailyTasksCountClaimOnceAndPayTheirCurrency()
         {
-            Menu();
+            Play.Menu();
             RectTransform panel = Object.FindObjectOfType<DailyTaskPanel>().GetComponent<RectTransform>();
             Play.Do("press BtnDailyMission");
             Assert.Equal(-210f, panel.anchoredPosition.x);
@@ -100,7 +86,7 @@ namespace Game.Tests
         [Fact]
         public void DoubledTasksShowAndPayTwice()
         {
-            Menu();
+            Play.Menu();
             Save.doubleDailyTaskReward = true;
             SingletonMono<DataManager>.I.UpdateDailyMission(4, 1);
             Play.Do("press BtnSetting");
@@ -112,13 +98,13 @@ namespace Game.Tests
         [Fact]
         public void SettingsTogglesSurviveARestartAndCreditsReturn()
         {
-            Menu();
+            Play.Menu();
             Play.Do("press BtnSetting");
             Assert.Contains("LblSound: OFF | LblMusic: ON", Play.Do("press BtnSound"));
             Assert.Contains("LblSound: OFF | LblMusic: OFF", Play.Do("press BtnMusic"));
             Assert.Contains("LblSound: OFF | LblMusic: ON", Play.Do("press BtnMusic"));
 
-            Menu(true);
+            Play.Menu(true);
             Assert.Contains("LblSound: OFF | LblMusic: ON", Play.Do("press BtnSetting"));
             Assert.Contains("view CreditView", Play.Do("press BtnCredit"));
             Assert.Contains("view SettingView", Play.Do("press BtnClose"));
@@ -128,7 +114,7 @@ namespace Game.Tests
         [Fact]
         public void TutorialPagesWrapBothWays()
         {
-            Menu();
+            Play.Menu();
             Assert.Contains("LblStep: TUTORIAL 1/3", Play.Do("press BtnHowToPlay"));
             Assert.Contains("LblStep: TUTORIAL 3/3", Play.Do("press BtnPrevious"));
             Assert.Contains("LblStep: TUTORIAL 1/3", Play.Do("press BtnNext"));
@@ -139,7 +125,7 @@ namespace Game.Tests
         [Fact]
         public void EscapeAsksToQuitOnlyOnTheMenu()
         {
-            Menu();
+            Play.Menu();
             Assert.Contains("dialog ExitGameDialog", Play.Do("key Escape"));
             Assert.Contains("dialog -", Play.Do("press BtnCancel"));
             Assert.False(EngineHost.QuitRequested);
@@ -147,7 +133,7 @@ namespace Game.Tests
             Play.Do("press BtnOK");
             Assert.True(EngineHost.QuitRequested);
 
-            Menu();
+            Play.Menu();
             Play.Do("press BtnSetting");
             Assert.Contains("dialog -", Play.Do("key Escape"));
         }
@@ -155,7 +141,7 @@ namespace Game.Tests
         [Fact]
         public void ModesShowTheirRowAndLeadToTheirChoice()
         {
-            Menu();
+            Play.Menu();
             Assert.Contains("LblModeName: VERSUS MODE | LblReward: x 8 | LblDifficult: DIFFICULTY: EASY", Play.Do("press BtnStartGame"));
             Assert.Contains("LblModeName: ADVENTURE MODE | LblReward: x 10", Play.Do("press BtnAdventure"));
             Assert.Contains("LblModeName: SURVIVAL MODE | LblReward: x???", Play.Do("press BtnSurvival"));
@@ -180,14 +166,14 @@ namespace Game.Tests
             Assert.Contains("view VersusView", Play.Do("press BtnGo"));
             Assert.Equal(GameMode.VERSUS, Game.gameMode);
 
-            Menu(true);
+            Play.Menu(true);
             Assert.Contains("DIFFICULTY: MEDIUM", Play.Do("press BtnStartGame"));
         }
 
         [Fact]
         public void ArcadePicksUnlockedFightersAndStages()
         {
-            Menu();
+            Play.Menu();
             Play.Do("press BtnStartGame");
             Play.Do("press BtnAdventure");
             Play.Do("press BtnGo");
@@ -220,7 +206,7 @@ namespace Game.Tests
         [Fact]
         public void VersusPicksBothSidesAndStepsBack()
         {
-            Menu();
+            Play.Menu();
             Play.Do("press BtnStartGame");
             Play.Do("press BtnTraining");
             Play.Do("press BtnGo");
@@ -249,7 +235,7 @@ namespace Game.Tests
         [Fact]
         public void BoostersSpendTheSavedStockAndTheFightBegins()
         {
-            Menu();
+            Play.Menu();
             Save.boostPower = 2;
             Save.boostHp = 1;
             Play.Do("press BtnStartGame");
@@ -279,7 +265,7 @@ namespace Game.Tests
         [Fact]
         public void OpponentIsNeverThePlayerOutsideVersus()
         {
-            Menu();
+            Play.Menu();
             Game.gameDifficult = GameDifficult.HARD;
             for (int seed = 0; seed < 20; seed++)
             {
@@ -300,7 +286,7 @@ namespace Game.Tests
         [Fact]
         public void UnlockSplashAndPoorComboOffersOpen()
         {
-            Menu();
+            Play.Menu();
             Game.npc = 3;
             ViewManager.SwitchView(ViewIndex.UnlockFighterView);
             Play.Do("wait 1");

@@ -19,6 +19,18 @@ namespace Game.Tests
             return Example.Host.Screen();
         }
 
+        /// <summary>
+        /// Boots (or restarts on the same save) to the menu and closes the starter pack offer it pops up on every
+        /// boot but a process's first.
+        /// </summary>
+        public static string Menu(bool restart = false)
+        {
+            if (restart)
+                Example.Host.Start();
+            string screen = restart ? Example.Host.Screen() : Boot();
+            return screen.Contains("dialog BuyStarterPackDialog") ? Do("press BtnClose") : screen;
+        }
+
         public static string Do(string command)
         {
             return Example.Host.Do(command);
@@ -31,8 +43,7 @@ namespace Game.Tests
         /// </summary>
         public static string EnterBattle(string mode, int difficulty = 0)
         {
-            if (Boot().Contains("dialog BuyStarterPackDialog"))
-                Do("press BtnClose");
+            Menu();
             Do("press BtnStartGame");
             Do("press " + mode);
             for (int i = 0; i < difficulty; i++)

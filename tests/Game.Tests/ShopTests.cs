@@ -9,13 +9,6 @@ namespace Game.Tests
     {
         static GameSaveData Save { get { return DataManager.I.saveData; } }
 
-        // The menu offers the starter pack on every boot but a process's first: close it.
-        static string Boot()
-        {
-            string screen = Play.Boot();
-            return screen.Contains("dialog BuyStarterPackDialog") ? Play.Do("press BtnClose") : screen;
-        }
-
         static string Complete(string sku)
         {
             OpenIAB.CompletePurchaseForTest(sku, "");
@@ -25,7 +18,7 @@ namespace Game.Tests
         [Fact]
         public void FighterShopSellsForZeniAndDiamondsAndRefusesWhatYouCannotAfford()
         {
-            Boot();
+            Play.Menu();
             // A new profile owns every diamond fighter (GameSaveData.InitData); an older save lacks one.
             Save.unlockCharacter.Remove("NEW SAIYAN");
             Save.zeni = 60;
@@ -52,7 +45,7 @@ namespace Game.Tests
         [Fact]
         public void AdFightersUnlockByWatchedVideosAndKeepThemAfterARestart()
         {
-            Boot();
+            Play.Menu();
             Play.Do("wait 10");
             Play.Do("press BtnShop");
             Assert.Contains("dialog AchievementDialog", Play.Do("press BtnUnlock#3"));
@@ -75,7 +68,7 @@ namespace Game.Tests
         [Fact]
         public void AVideoCutShortCountsNothing()
         {
-            Boot();
+            Play.Menu();
             Play.Do("wait 10");
             Play.Do("press BtnShop");
             Fyber.CutVideoShort = true;
@@ -93,7 +86,7 @@ namespace Game.Tests
         [Fact]
         public void StoreOnlyFightersLeadToTheStore()
         {
-            Boot();
+            Play.Menu();
             Play.Do("press BtnShop");
             Assert.Contains("view IAPShopView", Play.Do("press BtnGoToStore#1"));
         }
@@ -101,7 +94,7 @@ namespace Game.Tests
         [Fact]
         public void StorePurchasesFailUnpaidAndGrantOnlyWhenTheStoreCompletesThem()
         {
-            Boot();
+            Play.Menu();
             Play.Do("press BtnShop");
             Play.Do("press BtnIAP");
             string screen = Play.Do("press BtnDiamondPack1");
@@ -136,7 +129,7 @@ namespace Game.Tests
         [Fact]
         public void DiamondsBuyZeniWhileTheyLast()
         {
-            Boot();
+            Play.Menu();
             Save.diamond = 40;
             Play.Do("press BtnShop");
             Play.Do("press BtnIAP");
@@ -151,7 +144,7 @@ namespace Game.Tests
         [Fact]
         public void MenuOffersStarterThenComboPacksAsTheyAreBought()
         {
-            Boot();
+            Play.Menu();
             string screen = Play.Do("press BtnStarterPack");
             Assert.Contains("dialog BuyStarterPackDialog", screen);
             Assert.Contains("LblLimit: Limit times: 9999", screen);
@@ -181,7 +174,7 @@ namespace Game.Tests
         [Fact]
         public void CasinoFreeSpinPaysOncePerThreeHoursAndOffersDoubleByVideo()
         {
-            Boot();
+            Play.Menu();
             Play.Do("wait 10");
             Assert.Contains("LblFree: FREE", Play.Do("press BtnCasino"));
             UnityEngine.Random.InitState(0);
@@ -206,7 +199,7 @@ namespace Game.Tests
         [Fact]
         public void CasinoDiamondSpinCostsTenAndCanWinAFighter()
         {
-            Boot();
+            Play.Menu();
             Play.Do("press BtnCasino");
             Assert.Contains("You don't have enough resources to spin!!", Play.Do("press BtnBuySpin"));
             Play.Do("press BtnOK");
@@ -221,7 +214,7 @@ namespace Game.Tests
         [Fact]
         public void CasinoVideoSpinNeedsAVideoAndACutShortDoubleCountsNoVideo()
         {
-            Boot();
+            Play.Menu();
             Play.Do("wait 10");
             Play.Do("press BtnCasino");
             Save.rewardVideoView = 20;
