@@ -221,29 +221,8 @@ namespace Spine.Unity
     }
 
     // The UI version: the same playing, without the drawing.
-    public class SkeletonGraphic : MonoBehaviour
+    public class SkeletonGraphic : SkeletonAnimation
     {
-        public SkeletonDataAsset skeletonDataAsset;
-        public float timeScale = 1f;
-        Skeleton skeleton_;
-        AnimationState state_;
-
-        public Skeleton Skeleton { get { Initialize(); return skeleton_; } }
-
-        public AnimationState AnimationState { get { Initialize(); return state_; } }
-
-        void Initialize()
-        {
-            if (state_ != null)
-                return;
-            skeleton_ = new Skeleton(skeletonDataAsset);
-            state_ = new AnimationState(skeletonDataAsset);
-        }
-
-        void Update()
-        {
-            AnimationState.Update(Time.deltaTime * timeScale);
-        }
     }
 }
 
