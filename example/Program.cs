@@ -124,9 +124,10 @@ namespace Example
             Start();
             Console.WriteLine(Screen());
             string line;
-            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
                 Console.WriteLine(Do(line));
-            Application.Quit();
+            if (!EngineHost.QuitRequested)
+                Application.Quit();
         }
     }
 }
