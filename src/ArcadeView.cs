@@ -40,8 +40,8 @@ public class ArcadeView : View {
 
 	public override void WalkedIn() {
 		SingletonMono<AudioManager>.I.PlayMusic(MusicIndex.ARCADE);
-		// Each entry resets the stage to map 0, to match the label set on the next line. The local
-		// stage counter is not reset.
+		// Each entry resets the stage to map 0, to match the label set on the next line.
+		stage = 0;
 		SingletonMono<GameManager>.I.map = 0;
 		stageName.text = ConfigDataManager.configBattleMap.records[0].name;
 ShowFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);

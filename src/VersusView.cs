@@ -126,6 +126,7 @@ public class VersusView : View
 	/// </summary>
 	void WalkedIn_TEMP()
 	{
+		currentMapIndex = 0;
 		SingletonMono<GameManager>.I.map = 0;
 		stageName.text = ConfigDataManager.configBattleMap.records[0].name;
 

@@ -177,6 +177,9 @@ namespace Game.Tests
             Play.Do("press BtnStartGame");
             Play.Do("press BtnAdventure");
             Play.Do("press BtnGo");
+            Play.Do("press BtnChangeStage");
+            Play.Do("press BtnBack");
+            Play.Do("press BtnGo");
             ArcadeView arcade = Object.FindObjectOfType<ArcadeView>();
             Assert.Equal("hit", arcade.charImage.Skeleton.Skin.Name);
             Play.Do("press CharacterItem(Clone)#2");
@@ -209,6 +212,9 @@ namespace Game.Tests
             Play.Menu();
             Play.Do("press BtnStartGame");
             Play.Do("press BtnTraining");
+            Play.Do("press BtnGo");
+            Play.Do("press BtnChangeStage");
+            Play.Do("press BtnBack");
             Play.Do("press BtnGo");
             VersusView versus = Object.FindObjectOfType<VersusView>();
             Assert.Equal("jiren", versus.P2Image.Skeleton.Skin.Name);
@@ -260,6 +266,8 @@ namespace Game.Tests
             Assert.Equal(ConfigDataManager.configFighter.records[Game.npc].skin_name, prepare.p2Image.Skeleton.Skin.Name);
 
             Assert.Contains("scene 3", Play.Do("wait 4"));
+            Play.Menu(true);
+            Assert.Equal(1, Save.boostPower);
         }
 
         [Fact]
