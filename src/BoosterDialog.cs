@@ -54,6 +54,7 @@ public class BoosterDialog : BaseDialog {
                 SingletonMono<DataManager>.I.saveData.boostKi -= 1;
                 SingletonMono<GameManager>.I.BoostKi = true;
             }
+            SingletonMono<DataManager>.I.SaveGameData();
         }
 
         // OnPlay runs before Hide, so the match starts while this dialog is still the current one.
