@@ -55,7 +55,8 @@ public class GameManager : SingletonMono<GameManager>
     }
 
     /// <summary>
-    /// Training picks no opponent, leaving npc and AI level as they were.
+    /// Training picks no opponent, leaving npc and AI level as they were, and clears the boosts,
+    /// since it skips the booster dialog.
     /// </summary>
     public void OnPlay()
     {
@@ -71,6 +72,9 @@ public class GameManager : SingletonMono<GameManager>
                 Npc();
                 break;
             case GameMode.TRANING:
+                BoostPower = false;
+                BoostHp = false;
+                BoostKi = false;
                 break;
             default:
                 break;

@@ -351,6 +351,16 @@ namespace Game.Tests
                 Play.Do("wait 1");
             }
             Assert.Equal(1000 - 39, (int)Npc.HP);
+
+            // A training match after it starts with no boost.
+            Play.Do("press BTN_PAUSE");
+            Play.Do("press BtnExit");
+            Play.Do("press BtnTraining");
+            Play.Do("press BtnGo");
+            Play.Do("press BtnP1Done");
+            Play.Do("press BtnP2Done");
+            Assert.Contains("P1Hub: HP 100% KI 50%", Play.Do("wait 4"));
+            Assert.Equal(1000, (int)P1.HP);
         }
     }
 }
