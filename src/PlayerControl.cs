@@ -73,11 +73,11 @@ public class PlayerControl : BaseCharacter
         // becomes 499.
         MaxHP = (int)(currentPowerData.maxHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1f : 1.5f));
         HP = MaxHP;
-        // Survival carries HP over from the last fight when the stored value is above zero. With
-        // BoostHp that value is doubled, not multiplied by 1.5, so HP can end up above MaxHP.
+        // Survival carries HP over from the last fight when the stored value is above zero. The
+        // stored value already holds any BoostHp.
         if (SingletonMono<GameManager>.I.gameMode == GameMode.SURVIVAL && SingletonMono<GameManager>.I.currentHP > 0)
         {
-            HP = SingletonMono<GameManager>.I.currentHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1 : 2);
+            HP = SingletonMono<GameManager>.I.currentHP;
 
         }
         defense = currentPowerData.def;

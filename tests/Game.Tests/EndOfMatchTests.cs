@@ -192,6 +192,7 @@ namespace Game.Tests
         public void SurvivalKeepsHpAndEndsWithTheResultAfterTheFifthWin()
         {
             Enter("BtnSurvival");
+            Game.BoostHp = true;
             for (int i = 0; i < 4; i++)
             {
                 int npc = Game.npc;
