@@ -157,12 +157,12 @@ public class AdsFyber : Singleton<AdsFyber>
         // cancel, so no reward is granted for a skipped or failed video.
         var rewardVideoAdError = AdsManager.AdsVideoEndError.UserCancel;
         
-        if (result.Status == AdStatus.OK)
+        if (result.Status == AdStatus.OK || result.AdFormat == AdFormat.REWARDED_VIDEO)
         {
             switch (result.AdFormat)
             {
                 case AdFormat.REWARDED_VIDEO:
-                    if (result.Message == "CLOSE_FINISHED")
+                    if (result.Status == AdStatus.OK && result.Message == "CLOSE_FINISHED")
                         rewardVideoAdError = AdsManager.AdsVideoEndError.None;
 
                     // The callback fires at most once per show and is cleared before the next

@@ -126,27 +126,24 @@ public partial class FyberAdsController
     // This gets called when an ad is dismissed
     private void OnAdFinished(AdResult adResult)
     {
-        // Only successful results are handled; a failed or aborted video leaves the stored reward
-        // callback in place without calling it.
-        if (adResult.Status == AdStatus.OK)
+        // Other formats are handled only on success; a failed or aborted reward video still calls the
+        // stored reward callback, with a user cancel.
+        if (adResult.Status == AdStatus.OK || adResult.AdFormat == AdFormat.REWARDED_VIDEO)
         {
             switch (adResult.AdFormat)
             {
                 case AdFormat.REWARDED_VIDEO:
                     // The reward is granted only when the message is exactly "CLOSE_FINISHED"; a
-                    // video closed early pays nothing.
-                    if ("CLOSE_FINISHED" == adResult.Message)
-                    {
-                        const AdsManager.AdsVideoEndError result = AdsManager.AdsVideoEndError.None;
+                    // video closed early or failed pays nothing.
+                    AdsManager.AdsVideoEndError result = adResult.Status == AdStatus.OK && "CLOSE_FINISHED" == adResult.Message ? AdsManager.AdsVideoEndError.None : AdsManager.AdsVideoEndError.UserCancel;
 
-                        // The callback is cleared right after it runs, so a repeated finish event
-                        // cannot pay the same reward twice.
-                        if (_rewardCallBack != null)
-                        {
-                            _rewardCallBack(result);
-                            _rewardCallBack = null;
-                            RequestVideo();
-                        }
+                    // The callback is cleared right after it runs, so a repeated finish event
+                    // cannot pay the same reward twice.
+                    if (_rewardCallBack != null)
+                    {
+                        _rewardCallBack(result);
+                        _rewardCallBack = null;
+                        RequestVideo();
                     }
 
                     break;
