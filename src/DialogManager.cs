@@ -140,12 +140,15 @@ public class DialogManager : SingletonMono<DialogManager>
             }
             Resources.UnloadUnusedAssets();
         }
-        // With the stack empty, currentDialog keeps pointing at the closed dialog; a second Hide
-        // then reaches the despawn checks again.
+        // With the stack empty no dialog is current, so a second Hide is a silent no-op.
         if (_dialogHubs.Count > 0)
         {
             currentDialog = _dialogHubs[_dialogHubs.Count - 1];
             StartCoroutine("ExecuteWalkIn");
+        }
+        else
+        {
+            currentDialog = null;
         }
         if (action != null)
         {

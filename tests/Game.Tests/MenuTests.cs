@@ -18,6 +18,7 @@ namespace Game.Tests
             Assert.Contains("dialog DailyLoginDialog", Play.Do("press BtnDailyLogin"));
             Assert.Equal(15, Save.zeni);
             Assert.DoesNotContain("CAN CLAIM", Play.Do("press BtnOK"));
+            Assert.Null(DialogManager.CurrentDialog());
 
             Assert.Contains("dialog -", Play.Do("press BtnDailyLogin"));
             Assert.Equal(15, Save.zeni);
