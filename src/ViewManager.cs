@@ -45,13 +45,14 @@ public class ViewManager : SingletonMono<ViewManager>
 	}
 	
 	/// <summary>
-	/// Clears the history first, so the target view becomes the new root and going back from it has
-	/// nowhere to go.
+	/// Clears the history before and after the switch (which records the view it leaves), so the
+	/// target view becomes the new root and going back from it has nowhere to go.
 	/// </summary>
 	public static void BackEmptyWithView(ViewIndex viewID, ViewParams viewParams = null, Action switchAction = null)
 	{
 		stackView.Clear();
 		SwitchView(viewID, viewParams, switchAction);
+		stackView.Clear();
 	}
 	
 	void ChangeView(ViewIndex viewIndex, ViewParams viewParams, Action switchAction)

@@ -110,6 +110,8 @@ namespace Game.Tests
             Assert.Contains("view CreditView", Play.Do("press BtnCredit"));
             Assert.Contains("view SettingView", Play.Do("press BtnClose"));
             Assert.Contains("view MenuView", Play.Do("press BtnClose"));
+            // The menu is the new root: nothing to go back to.
+            Assert.Empty(ViewManager.stackView);
         }
 
         [Fact]
