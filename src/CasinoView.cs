@@ -51,7 +51,13 @@ public class CasinoView : View
     void UpdateCasinoRewards()
     {
         // rewards is static, so the table is built once and shared by every instance. It is
-        // rebuilt only after it is set back to null, which happens after a fighter is won.
+        // rebuilt after it is set back to null, which happens after a fighter is won or once the
+        // prize fighter is owned some other way.
+        if (fighterId >= 0 && SingletonMono<DataManager>.I.IsUnlockCharacter(ConfigDataManager.configFighter.records[fighterId].name))
+        {
+            fighterId = -1;
+            rewards = null;
+        }
         if (rewards != null || ConfigDataManager.configFighter == null)
         {
             return;
@@ -282,7 +288,8 @@ public class CasinoView : View
         float randomInSlot = UnityEngine.Random.Range(-10, 10);
         int extraRound = UnityEngine.Random.Range(12, 18);
         // Adds 12 to 17 full turns plus -10 to 9 degrees of jitter inside the slot. The jitter
-        // stays within the 45 degree slot, so the pointer still lands on the chosen reward.
+        // stays within the 45 degree slot, so the pointer still lands on the chosen reward. The
+        // tween keeps the full turns instead of taking the shortest way.
         float angle = -(anglePerSlot + randomInSlot + 360 * extraRound);
         float rotateDuration = 5.5f;
         Quaternion qua = RotateObject.transform.rotation;
@@ -298,6 +305,7 @@ public class CasinoView : View
         };
         DG.Tweening.DOTween.To(() => RotateObject.transform.rotation, x => RotateObject.transform.rotation = x,
                         new Vector3(qua.x, qua.y, angle), rotateDuration)
+                    .SetOptions(false)
                     .SetEase(EaseList[UnityEngine.Random.Range(0, EaseList.Length)])
                     .OnComplete(() =>
                     {
@@ -306,8 +314,9 @@ public class CasinoView : View
                         SingletonMono<TrackingManager>.I.TrackEvent("CASINO", eventParam);
                         // rewardId is captured by the lambda and read only after the tween ends.
                         // The reward is chosen before the animation starts; the animation only
-                        // displays it.
-                        StartCoroutine(GetReward(rewards[rewardId].type, rewards[rewardId].amount));
+                        // displays it. It is paid from ViewManager, which stays active, so leaving
+                        // the view during the spin still pays.
+                        SingletonMono<ViewManager>.I.StartCoroutine(GetReward(rewards[rewardId].type, rewards[rewardId].amount));
                     })
             ;
         SingletonMono<DataManager>.I.UpdateDailyMission(4, 1);

@@ -45,6 +45,7 @@ namespace DG.Tweening
 
     public class Tweener : Tween
     {
+        internal bool beyond360;
     }
 
     public static class DOTween
@@ -56,11 +57,25 @@ namespace DG.Tweening
         {
         }
 
-        // Rotates through the Euler angles from the current rotation to endValue (extra turns included).
+        // Rotates through the Euler angles from the current rotation to endValue: each angle the shortest way, or with
+        // its extra turns after SetOptions(false).
         public static Tweener To(DOGetter<Quaternion> getter, DOSetter<Quaternion> setter, Vector3 endValue, float duration)
         {
             Vector3 start = getter().eulerAngles;
-            return Add(null, duration, t => setter(Quaternion.Euler(start + (endValue - start) * t)));
+            Tweener tween = null;
+            tween = Add(null, duration, t =>
+            {
+                Vector3 change = endValue - start;
+                if (!tween.beyond360)
+                    change = new Vector3(Shortest(change.x), Shortest(change.y), Shortest(change.z));
+                setter(Quaternion.Euler(start + change * t));
+            });
+            return tween;
+        }
+
+        static float Shortest(float degrees)
+        {
+            return ((degrees % 360f) + 540f) % 360f - 180f;
         }
 
         internal static Tweener Add(UnityEngine.Object target, float duration, Action<float> apply)
@@ -129,6 +144,12 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
             t.ease = ease;
+            return t;
+        }
+
+        public static Tweener SetOptions(this Tweener t, bool useShortest360Route = true)
+        {
+            t.beyond360 = !useShortest360Route;
             return t;
         }
 

@@ -181,6 +181,16 @@ namespace Game.Tests
             string screen = Play.Do("press BtnFreeSpin");
             Assert.Contains("LblFree: 02:59:5", screen);
             Assert.EndsWith("buttons: BtnBack", screen);
+            // The wheel keeps its extra turns: more than a round in the next 60 frames.
+            UnityEngine.Transform wheel = UnityEngine.Object.FindObjectOfType<CasinoView>().RotateObject.transform;
+            float turned = 0f;
+            for (int i = 0; i < 60; i++)
+            {
+                float last = wheel.eulerAngles.z;
+                Play.Do("wait 0.01");
+                turned += Math.Abs(((wheel.eulerAngles.z - last) % 360f + 540f) % 360f - 180f);
+            }
+            Assert.True(turned > 360f, "turned " + turned);
             Assert.Contains("Watch ads to x2 your reward (20 Zeni)!!", Play.Do("wait 6"));
             Assert.Contains("Congratulations! You get 20 Zeni from casino!!", Play.Do("press BtnOption"));
             Assert.Equal(20, Save.zeni);
@@ -190,10 +200,11 @@ namespace Game.Tests
             Assert.Contains("BtnFreeSpin, BtnBuySpin", Play.Do("press BtnFreeSpin"));
             Save.lastFreeCasino = DateTime.Now.AddHours(-3);
             Assert.EndsWith("buttons: BtnBack", Play.Do("press BtnFreeSpin"));
-            Play.Do("wait 6");
-            Play.Do("press BtnBack");
-            Play.Do("press BtnOK");
+            // Leaving during the spin still pays.
             Assert.Contains("view MenuView", Play.Do("press BtnBack"));
+            Assert.Contains("Watch ads to x2", Play.Do("wait 6"));
+            Assert.Contains("Congratulations! You get", Play.Do("press BtnBack"));
+            Play.Do("press BtnOK");
         }
 
         [Fact]
