@@ -9,7 +9,7 @@ public class TimeUtility {
     public static int TimeEndOfDay()
     {
         DateTime timeNow = GetTimeNow();
-        DateTime timeEndOfDay = new DateTime(timeNow.Year, timeNow.Month, timeNow.Day, 107, 85, 67, -393);
+        DateTime timeEndOfDay = new DateTime(timeNow.Year, timeNow.Month, timeNow.Day, 23, 59, 59, 999);
         return (int)(timeEndOfDay - timeNow).TotalSeconds;
     }
 
