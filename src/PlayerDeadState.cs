@@ -45,10 +45,10 @@ public class PlayerDeadState : BasicState
         if (!_parent.moveHandler.isGrounded)
         {
             _velocity.y -= gravity * Time.deltaTime;
-            // Friction only reduces positive x; negative x is zeroed on the next airborne frame.
-            if (_velocity.x > 0)
+            // Friction slows the knockback either way until it stops at zero.
+            if (Mathf.Abs(_velocity.x) > friction * Time.deltaTime)
             {
-                _velocity.x -= friction * Time.deltaTime;
+                _velocity.x -= (_velocity.x > 0 ? friction : -friction) * Time.deltaTime;
             }
             else
             {

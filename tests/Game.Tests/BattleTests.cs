@@ -326,6 +326,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DyingInTheAirKnocksThePlayerBackUntilItLands()
+        {
+            Enter("BtnTraining");
+            Play.Do("hold Vertical");
+            Play.Do("wait 1");
+            Play.Do("release Vertical");
+            Assert.True(P1.isFacingRight);
+            float x = P1.transform.position.x;
+            P1.HP = 0;
+            Assert.Same(P1.deadState, P1.currentState);
+            Assert.True(WaitFor(() => InGameGUI.I.startShowDeadOne, 3f));
+            Assert.True(P1.transform.position.x < x - 50f);
+        }
+
+        [Fact]
         public void BoostersGiveHpKiAndDamage()
         {
             Play.Menu();
