@@ -30,6 +30,8 @@ public class PlayerHitHardState : BasicState {
 		hitDirection = _parent.GetOpDirection () * -1;
 	}
 	public override void ReloadState (ReloadStateParam reloadData = null) {
+		// A new knockback opens the dash-attack window again, even after a landing closed it.
+		_parent.canBeDashAtk = true;
 		_parent.ForceFacingEnemy ();
 		_parent.ghostEffect.RunGhostFx (_parent.currentPowerData.ghostColor);
 		_parent.animator.Play ("Hit_Normal_1");
