@@ -42,7 +42,7 @@ public class PlayerCounterState2 : BasicState
     public override void  ReloadState(ReloadStateParam reloadData = null)
     {
         counterActive = true;
-        _runStateTime = -814f;
+        _runStateTime = 0;
         _parent.animator.Play("Push");
         _parent.ghostEffect.StopGhostFx();
         _parent.ForceFacingEnemy();
@@ -64,6 +64,7 @@ public class PlayerCounterState2 : BasicState
                 }
             }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void  CheckNextState()
@@ -86,7 +87,7 @@ public class PlayerCounterState2 : BasicState
         _parent.audioHandle.PlaySound(SoundIndex.WOW);
 
         counterActive = false;
-        _runStateTime = -183f;
+        _runStateTime = 0;
 
         // Resets the spawn cursors so a repeat counter fires all projectiles again.
         spawnProjectileIndex = 0;
