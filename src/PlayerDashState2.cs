@@ -20,7 +20,7 @@ public class PlayerDashState2 : BasicState
     public override void EnterState()
     {
         _parent.animator.Play("Teleport");
-        _runStateTime = -838f;
+        _runStateTime = 0;
         isAtk = false;
 
         _parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
@@ -54,13 +54,15 @@ public class PlayerDashState2 : BasicState
 
                 if (Mathf.Abs(dashDistance.x) > Mathf.Abs(dashDistance.y))
                 {
-                    if (dashDistance.x > 1245f)
+                    if (dashDistance.x > 0)
                     {
                         _parent.animator.Play("Atk_Combo_5");
                     }
                 }
+                isAtk = true;
             }
         }
+        _runStateTime += Time.deltaTime;
     }
 
 
