@@ -84,6 +84,7 @@ public class HitState : BasicState
                 _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
             }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void CheckNextState()

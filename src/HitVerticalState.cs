@@ -12,8 +12,7 @@ public class HitVerticalState : BasicState
     private float _hitSpeed;
 
     /// <summary>
-    /// _hitSpeed and _runStateTime are never reset here, so the push uses whatever values they
-    /// already hold.
+    /// Each hit pushes away from the opponent at the hit's pushForce, timed from zero.
     /// </summary>
     public override void EnterState()
     {
@@ -26,6 +25,9 @@ public class HitVerticalState : BasicState
             {
                 _parent.animator.Play("Hit_Normal_0");
             }
+            hitDirection = _parent.GetOpDirection() * -1;
+            _hitSpeed = hitData.pushForce;
+            _runStateTime = 0;
         } while (false);
     }
 
@@ -52,6 +54,7 @@ public class HitVerticalState : BasicState
                     _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
                 }
             }
+            _runStateTime += Time.deltaTime;
         } while (false);
     }
 
@@ -64,6 +67,9 @@ public class HitVerticalState : BasicState
             {
                 _parent.animator.Play("Hit_Normal_7");
             }
+            hitDirection = _parent.GetOpDirection() * -1;
+            _hitSpeed = hitData.pushForce;
+            _runStateTime = 0;
         } while (false);
     }
 
