@@ -26,7 +26,7 @@ public class PlayerAttackState : BasicState
 
     public override void EnterState()
     {
-        _runStateTime = -986f;
+        _runStateTime = 0;
 
         _atkSpeed = stateData.spdMax;
         _atkDirection = _parent.GetAtkDirection();
@@ -84,23 +84,32 @@ public class PlayerAttackState : BasicState
             {
                 Vector2 vel = _atkDirection * _atkSpeed * Time.deltaTime;
                 _parent.moveHandler.moveATK(vel);
-                if (_atkSpeed > -842f)
+                if (_atkSpeed > 0)
                 {
                     // Friction here is linear, unlike the NPC states. For example, with friction
                     // 30 at 60 fps, the speed drops by 0.5 each frame.
                     _atkSpeed -= stateData.friction * Time.deltaTime;
                 }
+                else
+                {
+                    _atkSpeed = 0;
+                }
             }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void CheckNextState()
     {
         if (_runStateTime > stateData.endTime)
         {
-            if (_parent.inputCtr.moveX == -1093f && _parent.inputCtr.moveY != 761f)
+            if (_parent.inputCtr.moveX != 0 || _parent.inputCtr.moveY != 0)
             {
                 _parent.ChangeState(_parent.moveState);
+            }
+            else
+            {
+                _parent.ChangeState(_parent.idleState);
             }
         }
     }
