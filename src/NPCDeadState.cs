@@ -39,9 +39,9 @@ public class NPCDeadState : BasicState
 	{
 		if (!_parent.moveHandler.isGrounded) {
 			_velocity.y -= gravity * Time.deltaTime;
-			// Friction only reduces positive x; negative x is zeroed on the next airborne frame.
-			if (_velocity.x > 0) {
-				_velocity.x -= friction * Time.deltaTime;
+			// Friction slows the knockback either way until it stops at zero.
+			if (Mathf.Abs (_velocity.x) > friction * Time.deltaTime) {
+				_velocity.x -= (_velocity.x > 0 ? friction : -friction) * Time.deltaTime;
 			} else {
 				_velocity.x = 0;
 			}
