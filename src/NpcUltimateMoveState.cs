@@ -193,6 +193,8 @@ public class NpcUltimateMoveState : BasicState
                 isSpawnProjectile = true;
             }
         }
+
+        _runStateTime += Time.deltaTime;
     }
 
     public override void LoadData()
@@ -213,7 +215,7 @@ public class NpcUltimateMoveState : BasicState
         // The direction is locked on entry, so every effect and the beam share it even if the
         // opponent moves.
         atkDirection = _parent.GetSkillDirection();
-        _runStateTime = 256f;
+        _runStateTime = 0;
 
         // Resets the spawn cursors and flags so a repeat use replays the whole sequence.
         spawnAuraFxIndex = 0;
