@@ -34,6 +34,7 @@ public class NpcSuperMoveState : BasicState
                 }
             }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     /// <summary>
@@ -43,7 +44,7 @@ public class NpcSuperMoveState : BasicState
     public override void ReloadState(ReloadStateParam reloadData)
     {
         _isHitOP = true;
-        _runStateTime = -162f;
+        _runStateTime = 0;
 
         _parent.ghostEffect.StopGhostFx();
         _parent.animator.Play("Atk_Strong_4");
@@ -52,7 +53,7 @@ public class NpcSuperMoveState : BasicState
 
     public override void EnterState()
     {
-        _runStateTime = -943f;
+        _runStateTime = 0;
         _pushSpeed = stateData.spdMax;
         _atkDirection = _parent.GetAtkDirection();
         _isHitOP = false;
