@@ -72,14 +72,18 @@ public class NpcSuperMoveState : BasicState
 
     public override void CheckNextState()
     {
-        // Transitions happen only after a hit. A dash that never connects has no exit in this
-        // method.
+        // After a hit the AI picks the follow-up; a dash that never connects ends the task after
+        // endMoveTime.
         if (_isHitOP)
         {
             if (_runStateTime > stateData.endAtkTime)
             {
                 _parent.aiControl.StrongAtkThinging();
             }
+        }
+        else if (_runStateTime > stateData.endMoveTime)
+        {
+            _parent.aiControl.EndCurrentTask();
         }
     }
 
