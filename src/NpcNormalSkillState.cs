@@ -17,8 +17,7 @@ public class NpcNormalSkillState : BasicState
 
     public override void ExcuseState()
     {
-        // Time accumulates from whatever value _runStateTime already holds. This file never resets
-        // it on entry or on a repeat shot.
+        // Time counts from 0, which entry and every repeat shot set again.
         _runStateTime += Time.deltaTime;
 
         if (_runStateTime > stateData.particleFx.timeCreate)
@@ -55,6 +54,9 @@ public class NpcNormalSkillState : BasicState
         {
             _parent.animator.Play("Normal_Skill_3");
         }
+        isSpawnParticle = false;
+        isSpawnProjectile = false;
+        _runStateTime = 0;
     }
 
     public override void LoadData()
@@ -81,8 +83,8 @@ public class NpcNormalSkillState : BasicState
     }
 
     /// <summary>
-    /// Chains another shot without leaving the state. It flips the hand and pays KI again. The
-    /// spawn flags and timer are not reset here.
+    /// Chains another shot without leaving the state. It flips the hand, pays KI again and resets
+    /// the spawn flags and timer.
     /// </summary>
     public void ResetMove()
     {
@@ -94,12 +96,15 @@ public class NpcNormalSkillState : BasicState
 
         if (isLeftHand)
         {
-            _parent.animator.Play("Normal_Skill_3");
+            _parent.animator.Play("Normal_Skill_6");
         }
         else
         {
-            _parent.animator.Play("Normal_Skill_6");
+            _parent.animator.Play("Normal_Skill_3");
         }
+        isSpawnParticle = false;
+        isSpawnProjectile = false;
+        _runStateTime = 0;
     }
 
     private void SpawnParticleFX()
