@@ -308,6 +308,7 @@ public class Kameha : BaseSkill
 							lastEffect_.position = hits_[i].point;
 							SuperSkillReloadParam endParam_ = new SuperSkillReloadParam(true, false, false);
 							owner.currentState.ReloadState(endParam_);
+							break;
 						}
 					}
 				}
