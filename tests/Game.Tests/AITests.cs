@@ -96,7 +96,10 @@ namespace Game.Tests
             ConfigAIRecord row = ConfigDataManager.configAI.GetRecord(Game.GetEnemyAILevel());
             BasicState last = Npc.currentState;
             var reached = new List<float>();
+            var skin = Npc.GetComponentInChildren<Spine.Unity.SkeletonAnimation>();
+            bool moveClip = false;
             var seen = Watch(30f, f => {
+                moveClip |= Npc.currentState == Npc.moveState && skin.AnimationName.StartsWith("Move_");
                 // A move toward a task ends within that task's range.
                 if (last == Npc.moveState && Npc.currentState == Npc.atkComboState[0])
                     reached.Add(Distance - row.melee_range);
@@ -109,6 +112,7 @@ namespace Game.Tests
                 npc.chargeEnergyState, npc.dashState, npc.normalMoveState, npc.superMoveState, npc.ultimateMoveState, npc.winState })
                 Assert.Contains(state, seen);
             Assert.True(npc.isMaxPowerLevel);
+            Assert.True(moveClip);
             Assert.NotEmpty(reached);
             Assert.All(reached, over => Assert.True(over < 0f));
             Assert.True(P1.isDead);
@@ -172,21 +176,33 @@ namespace Game.Tests
         public void HitsPutItInItsHitStatesDropItsTaskAndItFallsAtZeroHp()
         {
             Enter("BtnVersus", 0, 2);
-            bool taskKept = false;
+            bool taskKept = false, pushed = false;
+            BasicState before = null;
+            Vector3 at = Vector3.zero;
             var seen = Watch(60f, f => {
                 Press("ATK", f % 4 == 0);
                 taskKept |= (Npc.currentState == Npc.hitNormalState || Npc.currentState == Npc.hitHardState)
                     && Npc.aiControl.currentTask != TaskIndex.None;
+                // A push hit moves the npc away while it stays in the state.
+                pushed |= before == Npc.hitNormalState && Npc.currentState == before && Npc.transform.position != at;
+                before = Npc.currentState;
+                at = Npc.transform.position;
             });
             NpcControl npc = Npc;
             Assert.Contains(npc.hitNormalState, seen);
             Assert.Contains(npc.hitHardState, seen);
             Assert.False(taskKept);
+            Assert.True(pushed);
             // Out of a hit the npc only recovers, is hit again or falls: no pending move pulls it out.
             var after = new BasicState[] { npc.idleState, npc.hitNormalState, npc.hitHardState, npc.deadState };
+            bool recovered = false;
             for (int i = 1; i < seen.Count; i++)
                 if (seen[i - 1] == npc.hitNormalState || seen[i - 1] == npc.hitHardState)
+                {
                     Assert.Contains(seen[i], after);
+                    recovered |= seen[i] == npc.idleState;
+                }
+            Assert.True(recovered);
             Assert.Same(npc.deadState, npc.currentState);
             Assert.True(npc.HP <= 0);
             Play.Do("wait 2");
@@ -212,6 +228,7 @@ namespace Game.Tests
             Npc.OnGetHit(hit, Npc.transform.position);
             Assert.Same(Npc.hitNormalState, Npc.currentState);
             Assert.Equal(hp - 30, (int)Npc.HP);
+            Assert.Contains(Npc.idleState, Watch(1f));
         }
 
         [Fact]
