@@ -50,6 +50,8 @@ public class NPCHitHardState : BasicState
     /// </summary>
     public override void ReloadState(ReloadStateParam reloadData = null)
     {
+        // A new knockback opens the dash-attack window again, even after a landing closed it.
+        _parent.canBeDashAtk = true;
         _parent.ForceFacingEnemy();
 
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
