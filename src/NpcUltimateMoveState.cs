@@ -161,10 +161,14 @@ public class NpcUltimateMoveState : BasicState
 
     public override void ExcuseState()
     {
-        // The NPC can be dash-attacked while it charges.
+        // The NPC can be dash-attacked only while it charges.
         if (_runStateTime < stateData.chargeEnergyTime)
         {
             _parent.canBeDashAtk = true;
+        }
+        else
+        {
+            _parent.canBeDashAtk = false;
         }
 
 
