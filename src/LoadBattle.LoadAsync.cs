@@ -9,9 +9,8 @@ public partial class LoadBattle : MonoBehaviour
 {
     private IEnumerator LoadAsync(int index)
     {
-        var async = Application.LoadLevelAsync(index);
         // Waits for the scene load to finish; the scene's sceneLoaded handlers (GameManager) have
         // run by then.
-        yield return async;
+        yield return Application.LoadLevelAsync(index);
     }
 }

@@ -24,7 +24,7 @@ public partial class LoadBattle : MonoBehaviour {
 	/// </summary>
 	IEnumerator loadNextLevel()
 	{
-		AsyncOperation ao = SceneManager.LoadSceneAsync ((int)SceneIndex.Battle);
+		AsyncOperation ao = SceneManager.LoadSceneAsync (SceneIndex.Battle);
 		int progress = 0;
 		while (progress < 100) {
 			progress = (int)(ao.progress * 100f);
