@@ -31,7 +31,7 @@ public class GameConfig
     public const string NPC_PREFAB_PATH = "Characters/AI";
     public const string PLAYER_PREFAB_PATH = "Characters/PLAYER";
 
-    public const string FIGHETR_CONFIG_PATH = "CharacterInfo/{0}";
+    public const string FIGHTER_CONFIG_PATH = "CharacterInfo/{0}";
     public const string INTRO_PATH = "UI/Intro/{0}";
     public const string MENU_AVATAR_PATH = "UI/MenuAvatar/{0}";
     public const string INGAME_AVATAR_PATH = "UI/MenuAvatar/{0}";

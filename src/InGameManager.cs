@@ -60,7 +60,7 @@ public class InGameManager : SingletonMono<InGameManager>
         string[] levels = record.GetLevelData();
         CharacterInfo[] infos = new CharacterInfo[levels.Length];
         for (int i = 0; i < levels.Length; i++)
-            infos[i] = Resources.Load<CharacterInfo>(string.Format(GameConfig.FIGHETR_CONFIG_PATH, levels[i]));
+            infos[i] = Resources.Load<CharacterInfo>(string.Format(GameConfig.FIGHTER_CONFIG_PATH, levels[i]));
         return infos;
     }
 
