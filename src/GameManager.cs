@@ -112,7 +112,7 @@ public class GameManager : SingletonMono<GameManager>
         RandomMap();
         defaultViewIndex = ViewIndex.PrepareFightView;
     }
-    public void ResetVernusMatch()
+    public void ResetVersusMatch()
     {
         currentHP = 0;
         winNpc.Clear();

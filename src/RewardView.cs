@@ -86,7 +86,7 @@ public class RewardView : View
 		
 		if(SingletonMono<GameManager>.I.gameMode == GameMode.VERSUS)
 		{
-			SingletonMono<GameManager>.I.ResetVernusMatch();
+			SingletonMono<GameManager>.I.ResetVersusMatch();
 		}
 		else
 		{
