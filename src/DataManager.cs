@@ -27,8 +27,7 @@ public class DataManager : SingletonMono<DataManager>
         }
         set
         {
-            int var = value ? 1 : 0;
-            PlayerPrefs.SetInt("MusicOn", var);
+            PlayerPrefs.SetInt("MusicOn", value ? 1 : 0);
         }
     }
     public bool isSoundOn
@@ -39,8 +38,7 @@ public class DataManager : SingletonMono<DataManager>
         }
         set
         {
-            int var = value ? 1 : 0;
-            PlayerPrefs.SetInt("SoundOn", var);
+            PlayerPrefs.SetInt("SoundOn", value ? 1 : 0);
         }
     }
 
@@ -118,10 +116,10 @@ public class DataManager : SingletonMono<DataManager>
                 saveData.dailyDiamondRemain -= 1;
                 saveData.diamond += 25;
 
-                var addition = new MessageDialogParams();
-                addition.msg = string.Format("You earned 25 diamond! Bonus remmains {0} days!"
+                var bonusDialog = new MessageDialogParams();
+                bonusDialog.msg = string.Format("You earned 25 diamond! Bonus remmains {0} days!"
                                              , saveData.dailyDiamondRemain);
-                DialogManager.Show(DialogIndex.MessageDialog, addition);
+                DialogManager.Show(DialogIndex.MessageDialog, bonusDialog);
             }
             SaveGameData();
         }
@@ -146,12 +144,12 @@ public class DataManager : SingletonMono<DataManager>
 
     public void SaveGameData()
     {
-        string var = JsonConvert.SerializeObject(saveData);
+        string json = JsonConvert.SerializeObject(saveData);
         // Writes nothing for output of ten characters or fewer, leaving the previous save in
         // place.
-        if (var != null && var.Length > 10)
+        if (json != null && json.Length > 10)
         {
-            ObscuredPrefs.SetString("SAVE_GAME_DATA", var);
+            ObscuredPrefs.SetString("SAVE_GAME_DATA", json);
             ObscuredPrefs.Save();
         }
     }
@@ -202,8 +200,7 @@ public class DataManager : SingletonMono<DataManager>
     {
         if (!saveData.dailyTask.ContainsKey(taskID))
         {
-            DailyTaskData bonus = new DailyTaskData();
-            saveData.dailyTask.Add(taskID, bonus);
+            saveData.dailyTask.Add(taskID, new DailyTaskData());
         }
         return saveData.dailyTask[taskID];
     }
@@ -220,17 +217,17 @@ public class DataManager : SingletonMono<DataManager>
         SaveGameData();
     }
 
-    public void UpdateDailyMission(int taskID, int num)
+    public void UpdateDailyMission(int taskID, int amount)
     {
         if (saveData.dailyTask.ContainsKey(taskID))
         {
-            saveData.dailyTask[taskID].number += num;
+            saveData.dailyTask[taskID].number += amount;
         }
         else
         {
-            DailyTaskData bonus = new DailyTaskData();
-            bonus.number = num;
-            saveData.dailyTask.Add(taskID, bonus);
+            DailyTaskData task = new DailyTaskData();
+            task.number = amount;
+            saveData.dailyTask.Add(taskID, task);
         }
         SaveGameData();
     }
@@ -242,9 +239,9 @@ public class DataManager : SingletonMono<DataManager>
         }
         else
         {
-            DailyTaskData bonus = new DailyTaskData();
-            bonus.isClaimed = true;
-            saveData.dailyTask.Add(taskID, bonus);
+            DailyTaskData task = new DailyTaskData();
+            task.isClaimed = true;
+            saveData.dailyTask.Add(taskID, task);
         }
         SaveGameData();
     }
