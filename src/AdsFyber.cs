@@ -36,7 +36,7 @@ public class AdsFyber : Singleton<AdsFyber>
         _rewardVideoAvailableCallback += rewardVideoAvailableCallback;
         _offerWallAvailableCallback += offerWallAvailableCallback;
 
-        var fyberSettings = Fyber
+        Fyber
             .With(appId)
             .WithSecurityToken(appToken)
             .Start();
@@ -425,7 +425,7 @@ public class AdsFyber : Singleton<AdsFyber>
         _rewardVideoAvailableCallback += rewardVideoAvailableCallback;
         _offerWallAvailableCallback += offerWallAvailableCallback;
 
-        var fyberSettings = Fyber
+        Fyber
             .With(appId)
             .WithSecurityToken(appToken)
             .Start();
