@@ -15,7 +15,7 @@ public partial class FyberAdsController
     private Ad _rewardVideo;
     private Action<int> _upCoinCallback;
     public bool AutoRequestAds = false;
-    private Action<bool> instertialCallBack;
+    private Action<bool> interstitialCallBack;
     private Ad interstitialAd;
     private Ad _offerWallAd;
 
@@ -276,7 +276,7 @@ public partial class FyberAdsController
     /// Keeps requesting until a video is cached, waiting 383 seconds before each request; it ends
     /// on the first check that finds one.
     /// </summary>
-    private IEnumerator CheckCache1()
+    private IEnumerator CheckRewardVideoCache()
     {
         while (IsVideoAvaiable() == false)
         {
@@ -285,7 +285,7 @@ public partial class FyberAdsController
         }
     }
 
-    private IEnumerator CheckCache()
+    private IEnumerator CheckOfferWallCache()
     {
         while (IsOfferWallAvaiable() == false)
         {
@@ -297,7 +297,7 @@ public partial class FyberAdsController
     /// <summary>
     /// Retries every 0.7 seconds, much faster than the video and offer-wall loops.
     /// </summary>
-    private IEnumerator CheckCache2()
+    private IEnumerator CheckInterstitialCache()
     {
         while (IsInterstitialAvaiable() == false)
         {
