@@ -173,9 +173,9 @@ public class ShopManager : SingletonMono<ShopManager>
                         }
                         SingletonMono<DataManager>.I.saveData.diamond += dia;
                         
-                        var dd = new BuyDiamondDialogParams();
-                        dd.diamond = dia;
-                        DialogManager.Show(DialogIndex.BuyDiamondDialog, dd);
+                        var diamondDialog = new BuyDiamondDialogParams();
+                        diamondDialog.diamond = dia;
+                        DialogManager.Show(DialogIndex.BuyDiamondDialog, diamondDialog);
                         break;
                     case AGame_StarterPack_1:
                         SingletonMono<DataManager>.I.saveData.zeni += 50;
@@ -188,16 +188,16 @@ public class ShopManager : SingletonMono<ShopManager>
                         {
                             SingletonMono<DataManager>.I.saveData.UnlockNewCharacter("VEGETA");
                         }
-                        var dd2 = new MessageDialogParams();
-                        dd2.msg = "Starter Pack 1 purchase success";
-                        DialogManager.Show(DialogIndex.MessageDialog, dd2);
+                        var starterPackDialog = new MessageDialogParams();
+                        starterPackDialog.msg = "Starter Pack 1 purchase success";
+                        DialogManager.Show(DialogIndex.MessageDialog, starterPackDialog);
                         break;
                     case AGame_BuffGoldPack:
                         SingletonMono<DataManager>.I.saveData.buffgold = true;
 
-                        var dd3 = new MessageDialogParams();
-                        dd3.msg = "Buff Win Gold purchase success";
-                        DialogManager.Show(DialogIndex.MessageDialog, dd3);
+                        var buffGoldDialog = new MessageDialogParams();
+                        buffGoldDialog.msg = "Buff Win Gold purchase success";
+                        DialogManager.Show(DialogIndex.MessageDialog, buffGoldDialog);
                         break;
                     case AGame_PoorComboPack_1:
                     case AGame_ComboPack_1:
@@ -211,9 +211,9 @@ public class ShopManager : SingletonMono<ShopManager>
                             }
                         }
 
-                        var dd4 = new MessageDialogParams();
-                        dd4.msg = "Combo Pack 1 purchase success";
-                        DialogManager.Show(DialogIndex.MessageDialog, dd4);
+                        var comboPackDialog = new MessageDialogParams();
+                        comboPackDialog.msg = "Combo Pack 1 purchase success";
+                        DialogManager.Show(DialogIndex.MessageDialog, comboPackDialog);
                     }
                         break;
                     case AGame_PoorComboPack_2:
@@ -231,9 +231,9 @@ public class ShopManager : SingletonMono<ShopManager>
                             }
                         }
 
-                        var dd4 = new MessageDialogParams();
-                        dd4.msg = "Combo Pack 2 purchase success";
-                        DialogManager.Show(DialogIndex.MessageDialog, dd4);
+                        var comboPackDialog = new MessageDialogParams();
+                        comboPackDialog.msg = "Combo Pack 2 purchase success";
+                        DialogManager.Show(DialogIndex.MessageDialog, comboPackDialog);
                     }
                         break;
                 }
