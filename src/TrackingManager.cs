@@ -44,9 +44,9 @@ public class TrackingManager: SingletonMono<TrackingManager>
     /// </summary>
     public void TrackEvent(string eventName, string Key, string value)
     {
-        Dictionary<string, object> d = new Dictionary<string, object>();
-        d[Key] = value;
-        TrackEvent(eventName, d);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters[Key] = value;
+        TrackEvent(eventName, parameters);
     }
     
     void OnApplicationQuit()
