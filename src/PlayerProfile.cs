@@ -230,8 +230,8 @@ public class PlayerProfile
                 // Builds the unlock key from enum and id text: a record with id 3 gives "3_"
                 // followed by formType, then "_" and type. Lookups elsewhere must build the same
                 // string.
-                string data = item.id.ToString() + "_" + item.formType.ToString() + "_" + item.type.ToString();
-                _unlockCharacter.Add(data);
+                string unlockKey = item.id.ToString() + "_" + item.formType.ToString() + "_" + item.type.ToString();
+                _unlockCharacter.Add(unlockKey);
             }
         }
     }
@@ -264,8 +264,8 @@ public class PlayerProfile
         {
             if (item.unlockCondition.conditionType == FormCondition.System)
             {
-                string data = item.id.ToString() + "_" + item.formType.ToString() + "_" + item.type.ToString();
-                _unlockCharacter.Add(data);
+                string unlockKey = item.id.ToString() + "_" + item.formType.ToString() + "_" + item.type.ToString();
+                _unlockCharacter.Add(unlockKey);
             }
         }
     }
