@@ -9,10 +9,10 @@ public class DateTimeHelper
     /// </summary>
     public static int TimeEndOfDay()
     {
-        DateTime today = GetTimeNow();
-        DateTime endOfDay = new DateTime(today.Year, today.Month, today.Day, 23, 59, 59, 999);
+        DateTime now = GetTimeNow();
+        DateTime endOfDay = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59, 999);
 
-        return (int)(endOfDay - today).TotalSeconds;
+        return (int)(endOfDay - now).TotalSeconds;
     }
 
     public static DateTime GetTimeNow()
