@@ -107,7 +107,7 @@ ShowFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);
 
 	public void OnBack() {
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.BACK);
-		SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate
+		SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate
 		{
 			ViewManager.SwitchView(ViewIndex.SelectModeView);
 		});
@@ -148,7 +148,7 @@ ShowFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);
 			} else {
 				item.ShowData(ConfigDataManager.configFighter.records[i].image, false);
 
-				// Startoad to shop
+				// StartLoadView to shop
 				item.BTN_CHOOSE.onClick.AddListener(delegate {
 					SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
 					// Locked fighters open a message dialog whose option button loads the shop
@@ -156,7 +156,7 @@ ShowFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);
 					MessageWithOptionDialogParams quitConfirmDialogParams = new MessageWithOptionDialogParams();
 					quitConfirmDialogParams.option = "Shop";
 					quitConfirmDialogParams.OnOptionButton = delegate {
-						SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate {
+						SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate {
 							ViewManager.SwitchView(ViewIndex.ShopView);
 						});
 					};

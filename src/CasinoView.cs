@@ -439,6 +439,6 @@ public class CasinoView : View
     public void OnBack()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.BACK);
-        SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate { ViewManager.BackEmptyWithView(ViewIndex.MenuView); });
+        SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate { ViewManager.BackEmptyWithView(ViewIndex.MenuView); });
     }
 }

@@ -11,6 +11,6 @@ public class CreditView : View
     {
         AudioManager.I.PlaySound(MenuSoundIndex.BACK);
         // The switch back runs only after the loading overlay finishes covering the screen.
-        GlobalGUI.I.loadUIView.StartoadView(() => { ViewManager.SwitchPrevious(); });
+        GlobalGUI.I.loadUIView.StartLoadView(() => { ViewManager.SwitchPrevious(); });
     }
 }

@@ -62,7 +62,7 @@ public class IAPShopView : View
     public void OnBack()
     {
         AudioManager.I.PlaySound(MenuSoundIndex.BACK);
-        GlobalGUI.I.loadUIView.StartoadView(() => { ViewManager.SwitchPrevious(); });
+        GlobalGUI.I.loadUIView.StartLoadView(() => { ViewManager.SwitchPrevious(); });
     }
 
     /// <summary>

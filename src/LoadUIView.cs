@@ -7,7 +7,7 @@ public class LoadUIView : MonoBehaviour
 {
     public CanvasGroup canv;
 
-	public void StartoadView(Action _callback = null)
+	public void StartLoadView(Action _callback = null)
 	{
 		this.gameObject.SetActive (true);
 		canv.DOFade(1, 0.3f).OnComplete(()=>{

@@ -117,7 +117,7 @@ public class MenuView : View {
     public void OnShop() {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 
-        GlobalGUI.I.loadUIView.StartoadView(() => {
+        GlobalGUI.I.loadUIView.StartLoadView(() => {
             ViewManager.SwitchView(ViewIndex.ShopView);
         });
     }
@@ -125,7 +125,7 @@ public class MenuView : View {
     public void OnHowToPlay() {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 
-        GlobalGUI.I.loadUIView.StartoadView(() => {
+        GlobalGUI.I.loadUIView.StartLoadView(() => {
             ViewManager.SwitchView(ViewIndex.TutorialView);
         });
     }
@@ -133,7 +133,7 @@ public class MenuView : View {
     public void OnCasino() {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 
-        GlobalGUI.I.loadUIView.StartoadView(() => {
+        GlobalGUI.I.loadUIView.StartLoadView(() => {
             ViewManager.SwitchView(ViewIndex.CasinoView);
         });
     }
@@ -150,7 +150,7 @@ public class MenuView : View {
     public void OnStartGame() {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 
-        GlobalGUI.I.loadUIView.StartoadView(() => {
+        GlobalGUI.I.loadUIView.StartLoadView(() => {
             ViewManager.SwitchView(ViewIndex.SelectModeView);
         });
     }
@@ -234,7 +234,7 @@ public class MenuView : View {
     public void OnSetting() {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 
-        GlobalGUI.I.loadUIView.StartoadView(() => {
+        GlobalGUI.I.loadUIView.StartLoadView(() => {
             ViewManager.SwitchView(ViewIndex.SettingView);
         });
     }

@@ -18,7 +18,7 @@ public class SelectModeView : View
 	public void OnBack()
 	{
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.BACK);
-		SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(LoadMenuView);
+		SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(LoadMenuView);
 	}
 
 	public override void Setup(ViewParams viewParams)
@@ -69,10 +69,10 @@ public class SelectModeView : View
         // versus view.
         if (gameModeType == GameMode.ADVENTURE || gameModeType == GameMode.SURVIVAL)
         {
-            SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(LoadPlayGame);
+            SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(LoadPlayGame);
         } else
         {
-            SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(LoadVersusView);
+            SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(LoadVersusView);
         }
 	}
 

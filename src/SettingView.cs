@@ -69,13 +69,13 @@ public class SettingView : View
 	public void OnCredit()
 	{
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
-		SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(LoadMenuCredit);
+		SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(LoadMenuCredit);
 	}
 
 	public void OnClose()
 	{
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.BACK);
-        SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(LoadMenuView);
+        SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(LoadMenuView);
 	}
 
 	static void LoadMenuCredit()

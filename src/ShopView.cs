@@ -107,7 +107,7 @@ public class ShopView : View
     public void OnIAP()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
-        SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate ()
+        SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate ()
         {
             ViewManager.SwitchView(ViewIndex.IAPShopView);
         });
@@ -116,7 +116,7 @@ public class ShopView : View
     public void OnBack()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.BACK);
-        SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate ()
+        SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate ()
         {
             ViewManager.BackEmptyWithView(ViewIndex.MenuView, null, null);
         });
@@ -175,7 +175,7 @@ public class ShopView : View
                         component.OBJ_GOTOSTORE.GetComponent<Button>().onClick.AddListener(delegate
                         {
                             SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
-                            SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate ()
+                            SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate ()
                             {
                                 ViewManager.SwitchView(ViewIndex.IAPShopView);
                             });
@@ -371,7 +371,7 @@ public class ShopView : View
     public void OnIapButtonPressed()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
-        SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate ()
+        SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate ()
         {
             ViewManager.SwitchView(ViewIndex.IAPShopView);
         });
@@ -380,7 +380,7 @@ public class ShopView : View
     public void OnBackButtonPressed()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.BACK);
-        SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(delegate ()
+        SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate ()
         {
             ViewManager.BackEmptyWithView(ViewIndex.MenuView, null, null);
         });

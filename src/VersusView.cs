@@ -213,7 +213,7 @@ public class VersusView : View
                     messageWithOptionDialogParams.OnOptionButton =
                         () =>
                         {
-                            SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(() =>
+                            SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(() =>
                             {
                                 ViewManager.SwitchView(ViewIndex.ShopView);
                             }
@@ -254,7 +254,7 @@ public class VersusView : View
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.BACK);
 		if (chooseP1)
 		{
-            SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(()=>
+            SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(()=>
             {
                 ViewManager.SwitchView(ViewIndex.SelectModeView);
             });
