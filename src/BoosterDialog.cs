@@ -93,7 +93,7 @@ public class BoosterDialog : BaseDialog {
         {
             // Caps ads at 20 on the rewardVideoView counter that ViewRewaredAds is expected to
             // raise.
-            if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= 20)
+            if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
             {
                 MessageDialogParams param1 = new MessageDialogParams();
                 param1.msg = "Ads not available! Please come back later!";

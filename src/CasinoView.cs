@@ -187,7 +187,7 @@ public class CasinoView : View
         if (isSpinning)
             return;
         if (!SingletonMono<AdsManager>.I.IsVideoAvaiable() ||
-            SingletonMono<DataManager>.I.saveData.rewardVideoView >= 20)
+            SingletonMono<DataManager>.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
         {
             var param = new MessageDialogParams();
             param.msg = "Ads not available! Please come back later!";
@@ -382,7 +382,7 @@ public class CasinoView : View
         yield return new WaitForSeconds(.5f);
         // Fighter prizes are never offered doubling. They always go straight to GetCasinoReward.
         if (type != CasinoRewardType.FIGHTER &&
-            SingletonMono<DataManager>.I.saveData.rewardVideoView < 20 &&
+            SingletonMono<DataManager>.I.saveData.rewardVideoView < GameConfig.MAX_VIEW_ADS_REWARD &&
             SingletonMono<AdsManager>.I.IsVideoAvaiable())
         {
             var param = new MessageWithOptionDialogParams();

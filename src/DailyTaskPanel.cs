@@ -130,7 +130,7 @@ public class DailyTaskPanel : MonoBehaviour
     public void DoubleReward()
     {
         // With 20 or more rewarded videos already watched, no ad is offered.
-        if (DataManager.I.saveData.rewardVideoView >= 20)
+        if (DataManager.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
         {
             MessageDialogParams param = new MessageDialogParams();
             param.msg = "Ads not available! Please come back later!";
@@ -148,7 +148,7 @@ public class DailyTaskPanel : MonoBehaviour
     }
     public void RefreshTask()
     {
-        if (DataManager.I.saveData.rewardVideoView >= 20)
+        if (DataManager.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
         {
             MessageDialogParams param = new MessageDialogParams();
             param.msg = "Ads not available! Please come back later!";

@@ -27,7 +27,7 @@ public class RewardView : View
 
 		// Doubling is offered only below 20 rewarded views and when a video is ready; otherwise
 		// the plain payout runs.
-		if(SingletonMono<DataManager>.I.saveData.rewardVideoView < 20 
+		if(SingletonMono<DataManager>.I.saveData.rewardVideoView < GameConfig.MAX_VIEW_ADS_REWARD 
 		   			&& SingletonMono<AdsManager>.I.IsVideoAvaiable())
 		{
 			// Shown amount doubles the full sum, e.g. 10 zeni plus 5 bonus is offered as 30.
@@ -102,7 +102,7 @@ public class RewardView : View
 	private void LaunchRebornRewardedVideo()
 	{
 		//Check Ads Available.
-		if(SingletonMono<DataManager>.I.saveData.rewardVideoView < 20 
+		if(SingletonMono<DataManager>.I.saveData.rewardVideoView < GameConfig.MAX_VIEW_ADS_REWARD 
 		   			&& SingletonMono<AdsManager>.I.IsVideoAvaiable())
 		{
 			//Faded-out to make smooth transition.
