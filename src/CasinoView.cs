@@ -113,7 +113,7 @@ public class CasinoView : View
         SingletonMono<AdsManager>.I.RegisterAdsAvailableCallback(OnAdsAvailableCallback);
         if (SingletonMono<DataManager>.I.saveData != null &&
             (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds >=
-            10800)
+            GameConfig.CASINO_TIME_COOLDOWN)
         {
             FreeText.text = "FREE";
         }
@@ -225,7 +225,7 @@ public class CasinoView : View
 
         // The free spin is refused while any of the 10800-second (three-hour) cooldown remains.
         // This matches the check in OnEnable.
-        if ((10800 - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds) > 0)
+        if ((GameConfig.CASINO_TIME_COOLDOWN - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds) > 0)
         {
             return;
         }
@@ -330,7 +330,7 @@ public class CasinoView : View
         double countdown;
         do
         {
-            countdown = 10800 -
+            countdown = GameConfig.CASINO_TIME_COOLDOWN -
                         (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds;
             FreeText.text = FormatTimeHMS((int)countdown);
             yield return new WaitForSeconds(1);

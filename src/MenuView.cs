@@ -174,7 +174,7 @@ public class MenuView : View {
     }
 
     void UpdateCasino() {
-        if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds >= 3 * 60 * 60) {
+        if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds >= GameConfig.CASINO_TIME_COOLDOWN) {
             OBJ_CASINO_NOTE.SetActive(true);
             LBL_CASINO_TIME.text = "FREE SPIN";
         } else {
@@ -189,7 +189,7 @@ public class MenuView : View {
             // The free spin comes back 3 * 3600 = 10800 seconds after lastFreeCasino. The loop
             // exits only after the remainder goes negative. Casting to int truncates toward zero,
             // so a remainder of -0.5 still shows 00:00:00 for one tick.
-            seconds = (3 * 3600) - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds;
+            seconds = GameConfig.CASINO_TIME_COOLDOWN - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds;
             LBL_CASINO_TIME.text = GetTimeCountDown((int)seconds);
             yield return new WaitForSeconds(1f);
         }
