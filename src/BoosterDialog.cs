@@ -119,11 +119,11 @@ public class BoosterDialog : BaseDialog {
                     // Each ad adds 3 of the chosen booster, matching the "3 matches" offer text;
                     // e.g. 0 power becomes 3.
                     if (cacheValue == 0)
-                        SingletonMono<DataManager>.I.saveData.boostPower += 3;
+                        SingletonMono<DataManager>.I.saveData.boostPower += GameConfig.BOOST_BONUS_TIME;
                     else if (cacheValue == 1)
-                        SingletonMono<DataManager>.I.saveData.boostHp += 3;
+                        SingletonMono<DataManager>.I.saveData.boostHp += GameConfig.BOOST_BONUS_TIME;
                     else
-                        SingletonMono<DataManager>.I.saveData.boostKi += 3;
+                        SingletonMono<DataManager>.I.saveData.boostKi += GameConfig.BOOST_BONUS_TIME;
                     SingletonMono<DataManager>.I.ViewRewaredAds();
                     SingletonMono<DataManager>.I.SaveGameData();
                     // Refreshes the counts only; the booster still has to be tapped again to be
@@ -141,11 +141,11 @@ public class BoosterDialog : BaseDialog {
 
         };
         if(cacheValue==0)
-            param.msg = string.Format("Watch ads to boost 30% DMG for {0} matchs!!", 3);
+            param.msg = string.Format("Watch ads to boost 30% DMG for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
         else if (cacheValue == 1)
-            param.msg = string.Format("Watch ads to boost 50% HP for {0} matchs!!", 3);
+            param.msg = string.Format("Watch ads to boost 50% HP for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
         else
-            param.msg = string.Format("Watch ads to have FULL KI for {0} matchs!!", 3);
+            param.msg = string.Format("Watch ads to have FULL KI for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
         DialogManager.Show(DialogIndex.MessageWithOptionDialog, param);
     }
 
