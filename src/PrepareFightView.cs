@@ -20,12 +20,12 @@ public class PrepareFightView : View
 
 		// Fighter enum values index the config records directly, so their order must match the
 		// table.
-		ConfigFighterRecord player = ConfigDataManager.configFighter.records[(int)SingletonMono<GameManager>.I.player];
+		ConfigFighterRecord player = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.player];
 		p1Image.Skeleton.SetSkin(player.skin_name);
 		// Reset slots after a skin change so attachments from the previous skin do not linger.
 		p1Image.Skeleton.SetSlotsToSetupPose();
 
-		ConfigFighterRecord iNpc = ConfigDataManager.configFighter.records[(int)SingletonMono<GameManager>.I.npc];
+		ConfigFighterRecord iNpc = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
 		p2Image.Skeleton.SetSkin(iNpc.skin_name);
 		p2Image.Skeleton.SetSlotsToSetupPose();
 	}

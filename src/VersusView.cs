@@ -154,7 +154,7 @@ public class VersusView : View
         int count = listFighters.Count;
 		for (int i = 0; i < count; i ++)
 		{
-			GameObject playerNPCItem = Instantiate(characterItem) as GameObject;
+			GameObject playerNPCItem = Instantiate(characterItem);
 			// Reparenting can leave a non-unit scale from the parent. The next line resets it.
 			playerNPCItem.transform.SetParent(fighterListContent);
 			playerNPCItem.transform.localScale = Vector3.one;

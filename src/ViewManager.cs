@@ -119,7 +119,7 @@ public class ViewManager : SingletonMono<ViewManager>
 	
 	public static void SwitchView(Action switchAction)
 	{
-		SwitchView(ViewIndex.EmptyView, (ViewParams)null, switchAction);
+		SwitchView(ViewIndex.EmptyView, null, switchAction);
 	}
 	
 	public static void RefreshView()
