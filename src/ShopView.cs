@@ -65,7 +65,6 @@ public class ShopView : View
                 }
                 else if (records[i].price_type == CurrencyType.ADS)
                 {
-                    int totalAdsWatched = SingletonMono<DataManager>.I.saveData.totalAdsWatched;
                     // ADS fighters always show zero progress here, while CreateShopItems compares
                     // totalAdsWatched to the price.
                     this.shopItems[num].SetPrice(records[i].price_type, Mathf.Abs(records[i].unlock_price), 0);
@@ -188,7 +187,6 @@ public class ShopView : View
                         component.OBJ_UNLOCKED.SetActive(false);
                         component.OBJ_GOTOSTORE.SetActive(false);
                         int totalAdsWatched = SingletonMono<DataManager>.I.saveData.totalAdsWatched;
-                        string fighterName = fighterDataList[i].name;
                         int price = Mathf.Abs(fighterDataList[i].unlock_price);
                         component.BTN_UNLOCK.onClick.RemoveAllListeners();
                         component.BTN_UNLOCK.onClick.AddListener(delegate
@@ -209,7 +207,6 @@ public class ShopView : View
                         component.BTN_UNLOCK.image.color = Color.blue;
                         component.OBJ_UNLOCKED.SetActive(false);
                         component.OBJ_GOTOSTORE.SetActive(false);
-                        int num = SingletonMono<DataManager>.I.saveData.totalAdsWatched;
                         string fighterName2 = fighterDataList[i].name;
                         int price2 = Mathf.Abs(fighterDataList[i].unlock_price);
                         component.BTN_UNLOCK.onClick.RemoveAllListeners();
@@ -274,14 +271,13 @@ public class ShopView : View
                         // whose count already reached the price is unlocked when the list is
                         // built.
                         int num2 = 0;
-                        string fighterName3 = fighterName2;
-                        if (fighterName3 != null)
+                        if (fighterName2 != null)
                         {
-                            if (!(fighterName3 == "FUTURE 17"))
+                            if (!(fighterName2 == "FUTURE 17"))
                             {
-                                if (!(fighterName3 == "FRIEZA GOLD"))
+                                if (!(fighterName2 == "FRIEZA GOLD"))
                                 {
-                                    if (fighterName3 == "BLUE VEGETA")
+                                    if (fighterName2 == "BLUE VEGETA")
                                     {
                                         num2 = SingletonMono<DataManager>.I.saveData.blueVegetaAdsWatched;
                                     }
