@@ -54,34 +54,34 @@ public class ShopView : View
         List<ConfigFighterRecord> records = ConfigDataManager.configFighter.records;
         // Index into shopItems, advanced only for nonzero-price records so it stays aligned with
         // the list built in CreateShopItems.
-        int num = 0;
+        int itemIndex = 0;
         for (int i = 0; i < records.Count; i++)
         {
             if (records[i].unlock_price != 0)
             {
                 if (SingletonMono<DataManager>.I.IsUnlockCharacter(records[i].name))
                 {
-                    this.shopItems[num].SetUnlocked(true);
+                    this.shopItems[itemIndex].SetUnlocked(true);
                 }
                 else if (records[i].price_type == CurrencyType.ADS)
                 {
                     // ADS fighters always show zero progress here, while CreateShopItems compares
                     // totalAdsWatched to the price.
-                    this.shopItems[num].SetPrice(records[i].price_type, Mathf.Abs(records[i].unlock_price), 0);
+                    this.shopItems[itemIndex].SetPrice(records[i].price_type, Mathf.Abs(records[i].unlock_price), 0);
                 }
                 else if (records[i].price_type == CurrencyType.DIRECT_ADS)
                 {
                     // Only three fighter names have their own saved ad counter; any other
                     // DIRECT_ADS fighter shows 0 watched.
                     int watchedAds = 0;
-                    string text = records[i].name;
-                    if (text != null)
+                    string fighterName = records[i].name;
+                    if (fighterName != null)
                     {
-                        if (!(text == "FUTURE 17"))
+                        if (!(fighterName == "FUTURE 17"))
                         {
-                            if (!(text == "FRIEZA GOLD"))
+                            if (!(fighterName == "FRIEZA GOLD"))
                             {
-                                if (text == "BLUE VEGETA")
+                                if (fighterName == "BLUE VEGETA")
                                 {
                                     watchedAds = SingletonMono<DataManager>.I.saveData.blueVegetaAdsWatched;
                                 }
@@ -96,9 +96,9 @@ public class ShopView : View
                             watchedAds = SingletonMono<DataManager>.I.saveData.futureAdsWatched;
                         }
                     }
-                    this.shopItems[num].SetPrice(records[i].price_type, Mathf.Abs(records[i].unlock_price), watchedAds);
+                    this.shopItems[itemIndex].SetPrice(records[i].price_type, Mathf.Abs(records[i].unlock_price), watchedAds);
                 }
-                num++;
+                itemIndex++;
             }
         }
     }
@@ -146,17 +146,17 @@ public class ShopView : View
                 // Copied into a local so each click handler keeps its own fighter index rather
                 // than the loop variable.
                 int fighterIndex = i;
-                GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.shopItem);
-                gameObject.transform.SetParent(this.itemListRoot);
+                GameObject itemObject = UnityEngine.Object.Instantiate<GameObject>(this.shopItem);
+                itemObject.transform.SetParent(this.itemListRoot);
                 // Reset after SetParent so the item keeps scale 1 whatever the parent's scale is.
-                gameObject.transform.localScale = Vector3.one;
-                ShopItem component = gameObject.GetComponent<ShopItem>();
-                component.IMG_FIGHTER.Skeleton.SetSkin(fighterDataList[i].skin_name);
-                component.IMG_FIGHTER.Skeleton.SetSlotsToSetupPose();
+                itemObject.transform.localScale = Vector3.one;
+                ShopItem item = itemObject.GetComponent<ShopItem>();
+                item.IMG_FIGHTER.Skeleton.SetSkin(fighterDataList[i].skin_name);
+                item.IMG_FIGHTER.Skeleton.SetSlotsToSetupPose();
                 // Random.Range with ints excludes the upper bound, so this picks idle_1_1,
                 // idle_2_1 or idle_3_1.
-                component.IMG_FIGHTER.AnimationState.SetAnimation(0, string.Format("idle_{0}_1", UnityEngine.Random.Range(1, 4)), true);
-                component.fighterIndex = fighterIndex;
+                item.IMG_FIGHTER.AnimationState.SetAnimation(0, string.Format("idle_{0}_1", UnityEngine.Random.Range(1, 4)), true);
+                item.fighterIndex = fighterIndex;
                 if (!SingletonMono<DataManager>.I.IsUnlockCharacter(fighterDataList[i].name))
                 {
                     // A negative unlock_price marks a fighter offered through the store; while
@@ -165,13 +165,13 @@ public class ShopView : View
                     // is used.
                     if (fighterDataList[i].unlock_price < 0 && (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds < 359996400.0)
                     {
-                        component.BTN_UNLOCK.gameObject.SetActive(false);
-                        component.OBJ_UNLOCKED.SetActive(false);
-                        component.OBJ_GOTOSTORE.SetActive(true);
+                        item.BTN_UNLOCK.gameObject.SetActive(false);
+                        item.OBJ_UNLOCKED.SetActive(false);
+                        item.OBJ_GOTOSTORE.SetActive(true);
                         // Listeners are cleared before adding so the button holds a single
                         // handler.
-                        component.OBJ_GOTOSTORE.GetComponent<Button>().onClick.RemoveAllListeners();
-                        component.OBJ_GOTOSTORE.GetComponent<Button>().onClick.AddListener(delegate
+                        item.OBJ_GOTOSTORE.GetComponent<Button>().onClick.RemoveAllListeners();
+                        item.OBJ_GOTOSTORE.GetComponent<Button>().onClick.AddListener(delegate
                         {
                             SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
                             SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate ()
@@ -182,18 +182,18 @@ public class ShopView : View
                     }
                     else if (fighterDataList[i].price_type == CurrencyType.ADS)
                     {
-                        component.BTN_UNLOCK.gameObject.SetActive(true);
-                        component.BTN_UNLOCK.image.color = Color.red;
-                        component.OBJ_UNLOCKED.SetActive(false);
-                        component.OBJ_GOTOSTORE.SetActive(false);
+                        item.BTN_UNLOCK.gameObject.SetActive(true);
+                        item.BTN_UNLOCK.image.color = Color.red;
+                        item.OBJ_UNLOCKED.SetActive(false);
+                        item.OBJ_GOTOSTORE.SetActive(false);
                         int totalAdsWatched = SingletonMono<DataManager>.I.saveData.totalAdsWatched;
                         int price = Mathf.Abs(fighterDataList[i].unlock_price);
-                        component.BTN_UNLOCK.onClick.RemoveAllListeners();
-                        component.BTN_UNLOCK.onClick.AddListener(delegate
+                        item.BTN_UNLOCK.onClick.RemoveAllListeners();
+                        item.BTN_UNLOCK.onClick.AddListener(delegate
                         {
                             DialogManager.Show(DialogIndex.AchievementDialog, null);
                         });
-                        component.SetPrice(fighterDataList[i].price_type, price, 0);
+                        item.SetPrice(fighterDataList[i].price_type, price, 0);
                         // Unlocks while the list is built once the total ad count reaches the
                         // price, so the player need not click.
                         if (totalAdsWatched >= price)
@@ -203,14 +203,14 @@ public class ShopView : View
                     }
                     else if (fighterDataList[i].price_type == CurrencyType.DIRECT_ADS)
                     {
-                        component.BTN_UNLOCK.gameObject.SetActive(true);
-                        component.BTN_UNLOCK.image.color = Color.blue;
-                        component.OBJ_UNLOCKED.SetActive(false);
-                        component.OBJ_GOTOSTORE.SetActive(false);
-                        string fighterName2 = fighterDataList[i].name;
-                        int price2 = Mathf.Abs(fighterDataList[i].unlock_price);
-                        component.BTN_UNLOCK.onClick.RemoveAllListeners();
-                        component.BTN_UNLOCK.onClick.AddListener(delegate
+                        item.BTN_UNLOCK.gameObject.SetActive(true);
+                        item.BTN_UNLOCK.image.color = Color.blue;
+                        item.OBJ_UNLOCKED.SetActive(false);
+                        item.OBJ_GOTOSTORE.SetActive(false);
+                        string fighterName = fighterDataList[i].name;
+                        int price = Mathf.Abs(fighterDataList[i].unlock_price);
+                        item.BTN_UNLOCK.onClick.RemoveAllListeners();
+                        item.BTN_UNLOCK.onClick.AddListener(delegate
                         {
                             // The counter only moves after a video ends with no error; a skipped
                             // or failed video leaves progress unchanged.
@@ -220,16 +220,16 @@ public class ShopView : View
                                 {
                                     if (error == AdsManager.AdsVideoEndError.None)
                                     {
-                                        if (fighterName2 != null)
+                                        if (fighterName != null)
                                         {
-                                            if (!(fighterName2 == "FUTURE 17"))
+                                            if (!(fighterName == "FUTURE 17"))
                                             {
-                                                if (!(fighterName2 == "FRIEZA GOLD"))
+                                                if (!(fighterName == "FRIEZA GOLD"))
                                                 {
-                                                    if (fighterName2 == "BLUE VEGETA")
+                                                    if (fighterName == "BLUE VEGETA")
                                                     {
                                                         SingletonMono<DataManager>.I.saveData.blueVegetaAdsWatched++;
-                                                        if (SingletonMono<DataManager>.I.saveData.blueVegetaAdsWatched >= price2)
+                                                        if (SingletonMono<DataManager>.I.saveData.blueVegetaAdsWatched >= price)
                                                         {
                                                             this.UnlockFighter(fighterIndex);
                                                         }
@@ -238,7 +238,7 @@ public class ShopView : View
                                                 else
                                                 {
                                                     SingletonMono<DataManager>.I.saveData.friezaAdsWatched++;
-                                                    if (SingletonMono<DataManager>.I.saveData.friezaAdsWatched >= price2)
+                                                    if (SingletonMono<DataManager>.I.saveData.friezaAdsWatched >= price)
                                                     {
                                                         this.UnlockFighter(fighterIndex);
                                                     }
@@ -247,7 +247,7 @@ public class ShopView : View
                                             else
                                             {
                                                 SingletonMono<DataManager>.I.saveData.futureAdsWatched++;
-                                                if (SingletonMono<DataManager>.I.saveData.futureAdsWatched >= price2)
+                                                if (SingletonMono<DataManager>.I.saveData.futureAdsWatched >= price)
                                                 {
                                                     this.UnlockFighter(fighterIndex);
                                                 }
@@ -270,41 +270,41 @@ public class ShopView : View
                         // Reads the same per-fighter counter as the click handler, so a fighter
                         // whose count already reached the price is unlocked when the list is
                         // built.
-                        int num2 = 0;
-                        if (fighterName2 != null)
+                        int watchedAds = 0;
+                        if (fighterName != null)
                         {
-                            if (!(fighterName2 == "FUTURE 17"))
+                            if (!(fighterName == "FUTURE 17"))
                             {
-                                if (!(fighterName2 == "FRIEZA GOLD"))
+                                if (!(fighterName == "FRIEZA GOLD"))
                                 {
-                                    if (fighterName2 == "BLUE VEGETA")
+                                    if (fighterName == "BLUE VEGETA")
                                     {
-                                        num2 = SingletonMono<DataManager>.I.saveData.blueVegetaAdsWatched;
+                                        watchedAds = SingletonMono<DataManager>.I.saveData.blueVegetaAdsWatched;
                                     }
                                 }
                                 else
                                 {
-                                    num2 = SingletonMono<DataManager>.I.saveData.friezaAdsWatched;
+                                    watchedAds = SingletonMono<DataManager>.I.saveData.friezaAdsWatched;
                                 }
                             }
                             else
                             {
-                                num2 = SingletonMono<DataManager>.I.saveData.futureAdsWatched;
+                                watchedAds = SingletonMono<DataManager>.I.saveData.futureAdsWatched;
                             }
                         }
-                        component.SetPrice(fighterDataList[i].price_type, price2, num2);
-                        if (num2 >= price2)
+                        item.SetPrice(fighterDataList[i].price_type, price, watchedAds);
+                        if (watchedAds >= price)
                         {
                             this.UnlockFighter(fighterIndex);
                         }
                     }
                     else
                     {
-                        component.BTN_UNLOCK.gameObject.SetActive(true);
-                        component.OBJ_UNLOCKED.SetActive(false);
-                        component.OBJ_GOTOSTORE.SetActive(false);
-                        component.BTN_UNLOCK.onClick.RemoveAllListeners();
-                        component.BTN_UNLOCK.onClick.AddListener(delegate
+                        item.BTN_UNLOCK.gameObject.SetActive(true);
+                        item.OBJ_UNLOCKED.SetActive(false);
+                        item.OBJ_GOTOSTORE.SetActive(false);
+                        item.BTN_UNLOCK.onClick.RemoveAllListeners();
+                        item.BTN_UNLOCK.onClick.AddListener(delegate
                         {
                             SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
                             YesNoDialogParams yesNoDialogParams = new YesNoDialogParams();
@@ -317,14 +317,14 @@ public class ShopView : View
                             yesNoDialogParams.msg = string.Format("Are you sure you want to buy {0}?", fighterDataList[fighterIndex].name);
                             DialogManager.Show(DialogIndex.YesNoDialog, yesNoDialogParams);
                         });
-                        component.SetPrice(fighterDataList[i].price_type, Mathf.Abs(fighterDataList[i].unlock_price), 0);
+                        item.SetPrice(fighterDataList[i].price_type, Mathf.Abs(fighterDataList[i].unlock_price), 0);
                     }
                 }
                 else
                 {
-                    component.SetUnlocked(true);
+                    item.SetUnlocked(true);
                 }
-                this.shopItems.Add(component);
+                this.shopItems.Add(item);
             }
         }
     }
@@ -359,9 +359,9 @@ public class ShopView : View
             DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams);
             return;
         }
-        MessageDialogParams messageDialogParams2 = new MessageDialogParams();
-        messageDialogParams2.msg = "You don't have enough resources to unlock!!";
-        DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams2);
+        MessageDialogParams notEnoughParams = new MessageDialogParams();
+        notEnoughParams.msg = "You don't have enough resources to unlock!!";
+        DialogManager.Show(DialogIndex.MessageDialog, notEnoughParams);
     }
 
     public void OnIapButtonPressed()
