@@ -74,8 +74,7 @@ ShowFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);
 			stage = 0;
 		}
 		SingletonMono<GameManager>.I.map = stage;
-		ConfigBattleMapRecord record = ConfigDataManager.configBattleMap.records[stage];
-		stageName.text = record.name;
+		stageName.text = ConfigDataManager.configBattleMap.records[stage].name;
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 	}
 

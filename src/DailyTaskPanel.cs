@@ -138,8 +138,7 @@ public class DailyTaskPanel : MonoBehaviour
             return;
         }
         TrackingManager.I.TrackEvent("REWARD_VIDEO_START", "placement", "DOUBLE_DAILY_REWARD");
-        bool result = AdsManager.I.ShowVideo(OnDoubleVideoFinished);
-        if (!result)
+        if (!AdsManager.I.ShowVideo(OnDoubleVideoFinished))
         {
             MessageDialogParams param = new MessageDialogParams();
             param.msg = "Ads not available! Please come back later!";
@@ -156,8 +155,7 @@ public class DailyTaskPanel : MonoBehaviour
             return;
         }
         TrackingManager.I.TrackEvent("REWARD_VIDEO_START", "placement", "REFRESH_DAILY_REWARD");
-        bool result = AdsManager.I.ShowVideo(OnRefreshVideoFinished);
-        if (!result)
+        if (!AdsManager.I.ShowVideo(OnRefreshVideoFinished))
         {
             MessageDialogParams param = new MessageDialogParams();
             param.msg = "Ads not available! Please come back later!";

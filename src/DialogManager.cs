@@ -64,8 +64,7 @@ public class DialogManager : SingletonMono<DialogManager>
     {
         // Spawn is called before the component check, so a prefab without BaseDialog stays spawned
         // from the pool after the error.
-        GameObject gameObj = DMSpawnPool.Spawn(_options[dialogId]).gameObject;
-        BaseDialog dialog = gameObj.GetComponent<BaseDialog>();
+        BaseDialog dialog = DMSpawnPool.Spawn(_options[dialogId]).gameObject.GetComponent<BaseDialog>();
         if (dialog == null)
         {
             Debug.LogError("View prefab not found " + dialogId.ToString());

@@ -32,8 +32,7 @@ public class MenuView : View {
         UpdateStarterPack();
 
         // check show daily task note
-        var showNote = OBJ_DAILY_TASK_PANEL.CheckDailyTask();
-        OBJ_DAILY_TASK_NOTE.SetActive(showNote);
+        OBJ_DAILY_TASK_NOTE.SetActive(OBJ_DAILY_TASK_PANEL.CheckDailyTask());
         // The daily task panel is treated as closed on every Setup, so the next OnDailyMission
         // call opens it.
         isShowDailyTask = false;

@@ -66,8 +66,7 @@ public class RewardView : View
 		}
 		else
 		{
-			int zenie = incomeZenie + incomeBonus;
-			SingletonMono<DataManager>.I.AddZeni(zenie);
+			SingletonMono<DataManager>.I.AddZeni(incomeZenie + incomeBonus);
 			SingletonMono<GameManager>.I.ClearToMenu();
 	        SingletonMono<InGameManager>.I.ChangeScene();
 		}
@@ -111,8 +110,7 @@ public class RewardView : View
 			SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START","placement","Reborn");
 			// A false return means the video never started, so the result view is already gone and
 			// only a message remains.
-			bool success = SingletonMono<AdsManager>.I.ShowVideo(OnRebornVideoComplete);
-			if( !success)
+			if( !SingletonMono<AdsManager>.I.ShowVideo(OnRebornVideoComplete))
 			{
 				MessageDialogParams param = new MessageDialogParams ();
 				param.msg = "Ads not available! Please come back later!";

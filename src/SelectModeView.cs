@@ -82,8 +82,7 @@ public class SelectModeView : View
 		var dd = (int)gameDifficultType;
 		// The config table holds four mode rows per difficulty, so the record id is difficulty * 4
 		// + mode; with mode 1 and difficulty 2 that is record 9.
-		var gg = dd * 4 + ggg;
-		var r = ConfigDataManager.configGameMode.GetRecord(gg);
+		var r = ConfigDataManager.configGameMode.GetRecord(dd * 4 + ggg);
 		LBL_MODE_NAME.text = string.Format("{0} MODE", r.name);
 		LBL_RULE.text = r.rule;
 

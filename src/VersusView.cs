@@ -35,8 +35,7 @@ public class VersusView : View
 		if (currentMapIndex >= ConfigDataManager.configBattleMap.records.Count)
 			currentMapIndex = 0;
 		SingletonMono<GameManager>.I.map = currentMapIndex;
-		ConfigBattleMapRecord map = ConfigDataManager.configBattleMap.records[currentMapIndex];
-		stageName.text = map.name;
+		stageName.text = ConfigDataManager.configBattleMap.records[currentMapIndex].name;
 
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 	}

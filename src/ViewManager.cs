@@ -38,10 +38,7 @@ public class ViewManager : SingletonMono<ViewManager>
 	/// </summary>
 	public static void SwitchPrevious(ViewParams viewParams = null, Action switchAction = null)
 	{
-		int currentIdx = stackView.Count - 1;
-		ViewIndex viewID = stackView[currentIdx];
-		
-		SwitchView(viewID, viewParams, switchAction);
+		SwitchView(stackView[stackView.Count - 1], viewParams, switchAction);
 	}
 	
 	/// <summary>
