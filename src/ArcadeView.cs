@@ -152,15 +152,15 @@ ShowFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);
 					SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
 					// Locked fighters open a message dialog whose option button loads the shop
 					// view.
-					MessageWithOptionDialogParams quitConfirmDialogParams = new MessageWithOptionDialogParams();
-					quitConfirmDialogParams.option = "Shop";
-					quitConfirmDialogParams.OnOptionButton = delegate {
+					MessageWithOptionDialogParams lockedDialogParams = new MessageWithOptionDialogParams();
+					lockedDialogParams.option = "Shop";
+					lockedDialogParams.OnOptionButton = delegate {
 						SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(delegate {
 							ViewManager.SwitchView(ViewIndex.ShopView);
 						});
 					};
-					quitConfirmDialogParams.msg = "This warrior hasn't unlocked!!";
-					DialogManager.Show(DialogIndex.MessageWithOptionDialog, quitConfirmDialogParams);
+					lockedDialogParams.msg = "This warrior hasn't unlocked!!";
+					DialogManager.Show(DialogIndex.MessageWithOptionDialog, lockedDialogParams);
 				});
 			}
 		}

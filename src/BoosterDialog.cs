@@ -95,17 +95,17 @@ public class BoosterDialog : BaseDialog {
             // raise.
             if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
             {
-                MessageDialogParams param1 = new MessageDialogParams();
-                param1.msg = "Ads not available! Please come back later!";
-                DialogManager.Show(DialogIndex.MessageDialog, param1);
+                MessageDialogParams noAdsParams = new MessageDialogParams();
+                noAdsParams.msg = "Ads not available! Please come back later!";
+                DialogManager.Show(DialogIndex.MessageDialog, noAdsParams);
                 return;
             }
             if (!SingletonMono<AdsManager>.I.IsVideoAvaiable())
             {
 
-                MessageDialogParams param1 = new MessageDialogParams();
-                param1.msg = "Ads not available! Please come back later!";
-                DialogManager.Show(DialogIndex.MessageDialog, param1);
+                MessageDialogParams noAdsParams = new MessageDialogParams();
+                noAdsParams.msg = "Ads not available! Please come back later!";
+                DialogManager.Show(DialogIndex.MessageDialog, noAdsParams);
                 return;
             }
             SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "BOOSTER_TYPE_" + cacheValue);
@@ -134,9 +134,9 @@ public class BoosterDialog : BaseDialog {
             if (!isShow)
             {
 
-                MessageDialogParams param1 = new MessageDialogParams();
-                param1.msg = "Ads not available! Please come back later!";
-                DialogManager.Show(DialogIndex.MessageDialog, param1);
+                MessageDialogParams noAdsParams = new MessageDialogParams();
+                noAdsParams.msg = "Ads not available! Please come back later!";
+                DialogManager.Show(DialogIndex.MessageDialog, noAdsParams);
             }
 
         };

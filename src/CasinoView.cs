@@ -284,15 +284,15 @@ public class CasinoView : View
         // Each reward slot spans 45 degrees, so the wheel has eight slots that line up with the
         // eight entries in rewards and with RewardImages by index. For example, rewardId 3 targets
         // -135 before jitter and extra turns.
-        float anglePerSlot = -rewardId * 45;
+        float slotAngle = -rewardId * 45;
         float randomInSlot = UnityEngine.Random.Range(-10, 10);
         int extraRound = UnityEngine.Random.Range(12, 18);
         // Adds 12 to 17 full turns plus -10 to 9 degrees of jitter inside the slot. The jitter
         // stays within the 45 degree slot, so the pointer still lands on the chosen reward. The
         // tween keeps the full turns instead of taking the shortest way.
-        float angle = -(anglePerSlot + randomInSlot + 360 * extraRound);
+        float angle = -(slotAngle + randomInSlot + 360 * extraRound);
         float rotateDuration = 5.5f;
-        Quaternion qua = RotateObject.transform.rotation;
+        Quaternion startRotation = RotateObject.transform.rotation;
         Ease[] EaseList = new Ease[]
         {
             Ease.OutSine,
@@ -304,7 +304,7 @@ public class CasinoView : View
             Ease.OutCirc,
         };
         DG.Tweening.DOTween.To(() => RotateObject.transform.rotation, x => RotateObject.transform.rotation = x,
-                        new Vector3(qua.x, qua.y, angle), rotateDuration)
+                        new Vector3(startRotation.x, startRotation.y, angle), rotateDuration)
                     .SetOptions(false)
                     .SetEase(EaseList[UnityEngine.Random.Range(0, EaseList.Length)])
                     .OnComplete(() =>

@@ -20,7 +20,7 @@ public class DailyTaskPanel : MonoBehaviour
     /// </summary>
     bool Init()
     {
-        bool ret = false;
+        bool hasClaimable = false;
         bool isBoosted = DataManager.I.saveData.doubleDailyTaskReward;
         bool isRefreshed = DataManager.I.saveData.refreshDailyTaskReward;
         int totalClaimed = 0;
@@ -47,7 +47,7 @@ public class DailyTaskPanel : MonoBehaviour
                 {
                     dailyTaskList[i].LBL_TASK_PROGRESS.text = string.Format("PROGRESS: {0}/{1}", config.target, config.target);
                     dailyTaskList[i].BTN_CLAIM.interactable = true;
-                    ret = true;
+                    hasClaimable = true;
                     // This fires on every Init while the task waits to be claimed, so the event
                     // can repeat.
                     TrackingManager.I.TrackEvent("COMPLETE_DAILY_QUEST", "quest_id", config.id.ToString());
@@ -66,7 +66,7 @@ public class DailyTaskPanel : MonoBehaviour
         // is cleared.
         BTN_DAILY_TASK_REFRESH.interactable = !isRefreshed && totalClaimed == total;
         BTN_DAILY_TASK_REFRESH.image.material = !BTN_DAILY_TASK_REFRESH.interactable ? GlobalGUI.I.GrayscaleMaterial : null;
-        return ret;
+        return hasClaimable;
     }
     public void Open()
     {

@@ -207,11 +207,11 @@ public class MenuView : View {
 
 
     private int GetSecondLeftToday() {
-        DateTime allDate = DateTimeHelper.GetTimeNow();
+        DateTime now = DateTimeHelper.GetTimeNow();
         // Counts to 23:59:59.999 of the current day. At 22:30:00 that is 5399.999 seconds, which
         // truncates to 5399 and shows "01:29:59".
-        DateTime timeOfDay = new DateTime(allDate.Year, allDate.Month, allDate.Day, 23, 59, 59, 999);
-        return (int)(timeOfDay - allDate).TotalSeconds;
+        DateTime endOfDay = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59, 999);
+        return (int)(endOfDay - now).TotalSeconds;
     }
 
     private void Update() {
@@ -255,11 +255,11 @@ public class MenuView : View {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
 
         // show daily login gift, can get one time - DAILY LOGIN REWARD
-        var currentTime = DateTimeHelper.GetTimeNow().Day;
+        var day = DateTimeHelper.GetTimeNow().Day;
         // The reward is granted only when today's day number differs from the stored one, so a
         // second tap on the same day does nothing.
-        if (currentTime != SingletonMono<DataManager>.I.saveData.dayLogin) {
-            SingletonMono<DataManager>.I.UpdateLoginReward(currentTime);
+        if (day != SingletonMono<DataManager>.I.saveData.dayLogin) {
+            SingletonMono<DataManager>.I.UpdateLoginReward(day);
             DialogManager.Show(DialogIndex.DailyLoginDialog);
         }
 

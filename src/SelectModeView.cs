@@ -78,13 +78,13 @@ public class SelectModeView : View
 
 	private void ShowDetail()
 	{
-		var ggg = (int)gameModeType;
-		var dd = (int)gameDifficultType;
+		var mode = (int)gameModeType;
+		var difficulty = (int)gameDifficultType;
 		// The config table holds four mode rows per difficulty, so the record id is difficulty * 4
 		// + mode; with mode 1 and difficulty 2 that is record 9.
-		var r = ConfigDataManager.configGameMode.GetRecord(dd * 4 + ggg);
-		LBL_MODE_NAME.text = string.Format("{0} MODE", r.name);
-		LBL_RULE.text = r.rule;
+		var record = ConfigDataManager.configGameMode.GetRecord(difficulty * 4 + mode);
+		LBL_MODE_NAME.text = string.Format("{0} MODE", record.name);
+		LBL_RULE.text = record.rule;
 
 		LBL_DIFFICULT.text = string.Format("DIFFICULTY: {0}", gameDifficultType.ToString());
 		if (gameModeType == GameMode.SURVIVAL)
@@ -93,7 +93,7 @@ public class SelectModeView : View
 			LBL_REWARD.text = "x???";
 		} else
 		{
-			LBL_REWARD.text = string.Format("x {0}", r.reward);
+			LBL_REWARD.text = string.Format("x {0}", record.reward);
 		}
 
 		for (var i = 0; i < BTN_MODES.Length; i++)

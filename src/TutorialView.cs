@@ -70,8 +70,8 @@ public class TutorialView : View
     /// </summary>
     private void ShowCurrentStep()
     {
-        int num = this.tutorialStep.Length;
-        for (int i = 0; i < num; i++)
+        int stepCount = this.tutorialStep.Length;
+        for (int i = 0; i < stepCount; i++)
         {
             this.tutorialStep[i].SetActive(i == this.currentStep);
         }

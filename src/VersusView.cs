@@ -181,29 +181,29 @@ public class VersusView : View
 			// A per-iteration copy, so each lambda captures its own index and not the final loop
 			// value.
 			int fighterIndex = i;
-			CharacterItem characterItem = listFighterItem[i];
+			CharacterItem item = listFighterItem[i];
 			// Clears listeners from earlier Setup calls, so a click does not fire several
 			// handlers.
-			characterItem.BTN_CHOOSE.onClick.RemoveAllListeners();
-			characterItem.SetChoosed(false);
+			item.BTN_CHOOSE.onClick.RemoveAllListeners();
+			item.SetChoosed(false);
 			if(listFightersCount <= i)
 			{
 				//Show NONE
-				characterItem.IMG_AVATAR.color = Color.black;
-				characterItem.IMG_BG.material = SingletonMono<GlobalGUI>.I.GrayscaleMaterial;
-				characterItem.BTN_CHOOSE.interactable = false;
+				item.IMG_AVATAR.color = Color.black;
+				item.IMG_BG.material = SingletonMono<GlobalGUI>.I.GrayscaleMaterial;
+				item.BTN_CHOOSE.interactable = false;
 			}else if(SingletonMono<DataManager>.I.IsUnlockCharacter(ConfigDataManager.configFighter.records[i].name))
 			{
-				characterItem.ShowData(ConfigDataManager.configFighter.records[i].image, true);
-				characterItem.BTN_CHOOSE.onClick.AddListener(()=>
+				item.ShowData(ConfigDataManager.configFighter.records[i].image, true);
+				item.BTN_CHOOSE.onClick.AddListener(()=>
 				{
 					SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
 					ChooseCharacter(fighterIndex);
 				});
 			}else
 			{
-				characterItem.ShowData(ConfigDataManager.configFighter.records[i].image, false);
-				characterItem.BTN_CHOOSE.onClick.AddListener(()=>
+				item.ShowData(ConfigDataManager.configFighter.records[i].image, false);
+				item.BTN_CHOOSE.onClick.AddListener(()=>
 			    {
 					SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
                     
