@@ -8,8 +8,8 @@ using UnityEngine;
 /// </summary>
 public class DialogManager : SingletonMono<DialogManager>
 {
-    Dictionary<DialogIndex, string> _options;
-    List<BaseDialog> _dialogHubs;
+    Dictionary<DialogIndex, string> _prefabNames;
+    List<BaseDialog> _dialogStack;
     BaseDialog currentDialog;
     PathologicalGames.SpawnPool DMSpawnPool;
 
@@ -32,22 +32,22 @@ public class DialogManager : SingletonMono<DialogManager>
         DMSpawnPool = PathologicalGames.PoolManager.Pools["DialogManager"];
         // Every DialogIndex passed to Show needs an entry here, or the lookup throws
         // KeyNotFoundException.
-        _options = new Dictionary<DialogIndex, string>();        
-        _options[DialogIndex.MessageDialog] = "MessageDialog";
-        _options[DialogIndex.ExitGameDialog] = "ExitGameDialog";
-        _options[DialogIndex.DailyLoginDialog] = "DailyLoginDialog";
-        _options[DialogIndex.BuyZeniDialog] = "BuyZeniDialog";
-        _options[DialogIndex.MessageWithOptionDialog] = "MessageWithOptionDialog";        
-        _options[DialogIndex.BuyDiamondDialog] = "BuyDiamondDialog";
-        _options[DialogIndex.BuyStarterPackDialog] = "BuyStarterPackDialog";
-        _options[DialogIndex.BuyComboPack1Dialog] = "BuyComboPack1Dialog";
-        _options[DialogIndex.BuyComboPack2Dialog] = "BuyComboPack2Dialog";
-        _options[DialogIndex.YesNoDialog] = "YesNoDialog";
-        _options[DialogIndex.BoosterDialog] = "BoosterDialog";        
-        _options[DialogIndex.AchievementDialog] = "AchievementDialog";
-        _options[DialogIndex.BuyPoorComboPack1Dialog] = "BuyPoorComboPack1Dialog";
-        _options[DialogIndex.BuyPoorComboPack2Dialog] = "BuyPoorComboPack2Dialog";
-        _dialogHubs = new List<BaseDialog>();
+        _prefabNames = new Dictionary<DialogIndex, string>();        
+        _prefabNames[DialogIndex.MessageDialog] = "MessageDialog";
+        _prefabNames[DialogIndex.ExitGameDialog] = "ExitGameDialog";
+        _prefabNames[DialogIndex.DailyLoginDialog] = "DailyLoginDialog";
+        _prefabNames[DialogIndex.BuyZeniDialog] = "BuyZeniDialog";
+        _prefabNames[DialogIndex.MessageWithOptionDialog] = "MessageWithOptionDialog";        
+        _prefabNames[DialogIndex.BuyDiamondDialog] = "BuyDiamondDialog";
+        _prefabNames[DialogIndex.BuyStarterPackDialog] = "BuyStarterPackDialog";
+        _prefabNames[DialogIndex.BuyComboPack1Dialog] = "BuyComboPack1Dialog";
+        _prefabNames[DialogIndex.BuyComboPack2Dialog] = "BuyComboPack2Dialog";
+        _prefabNames[DialogIndex.YesNoDialog] = "YesNoDialog";
+        _prefabNames[DialogIndex.BoosterDialog] = "BoosterDialog";        
+        _prefabNames[DialogIndex.AchievementDialog] = "AchievementDialog";
+        _prefabNames[DialogIndex.BuyPoorComboPack1Dialog] = "BuyPoorComboPack1Dialog";
+        _prefabNames[DialogIndex.BuyPoorComboPack2Dialog] = "BuyPoorComboPack2Dialog";
+        _dialogStack = new List<BaseDialog>();
         currentDialog = null;
     }
     #region Show
@@ -64,7 +64,7 @@ public class DialogManager : SingletonMono<DialogManager>
     {
         // Spawn is called before the component check, so a prefab without BaseDialog stays spawned
         // from the pool after the error.
-        BaseDialog dialog = DMSpawnPool.Spawn(_options[dialogId]).gameObject.GetComponent<BaseDialog>();
+        BaseDialog dialog = DMSpawnPool.Spawn(_prefabNames[dialogId]).gameObject.GetComponent<BaseDialog>();
         if (dialog == null)
         {
             Debug.LogError("View prefab not found " + dialogId.ToString());
@@ -77,7 +77,7 @@ public class DialogManager : SingletonMono<DialogManager>
         dialog.transform_.localPosition = Vector3.zero;
         dialog.dialogID = dialogId;
         dialog.Setup(_params);
-        _dialogHubs.Add(dialog);
+        _dialogStack.Add(dialog);
         currentDialog = dialog;
         // Runs WalkIn on currentDialog, which was just set to this dialog.
         StartCoroutine("ExecuteWalkIn");
@@ -122,7 +122,7 @@ public class DialogManager : SingletonMono<DialogManager>
         // ExecuteWalkOut runs synchronously up to its first yield, so WalkOut hits the closing
         // dialog before currentDialog changes below.
         StartCoroutine(ExecuteWalkOut());
-        _dialogHubs.Remove(dialog);
+        _dialogStack.Remove(dialog);
         if (DMSpawnPool.IsSpawned(dialog.gameObject.transform))
             DMSpawnPool.Despawn(dialog.gameObject.transform);
         // The textures loop below reads currentDialog, which still points at the despawned dialog
@@ -140,9 +140,9 @@ public class DialogManager : SingletonMono<DialogManager>
             Resources.UnloadUnusedAssets();
         }
         // With the stack empty no dialog is current, so a second Hide is a silent no-op.
-        if (_dialogHubs.Count > 0)
+        if (_dialogStack.Count > 0)
         {
-            currentDialog = _dialogHubs[_dialogHubs.Count - 1];
+            currentDialog = _dialogStack[_dialogStack.Count - 1];
             StartCoroutine("ExecuteWalkIn");
         }
         else

@@ -20,7 +20,7 @@ public class MenuView : View {
     public Text LBL_VERSION;
     private bool isShowDailyTask = false;
     private static bool first = true;
-    private int click = 0;
+    private int setupCount = 0;
     public override void Setup(ViewParams viewParams) {
         SingletonMono<DataManager>.I.CheckResetNewDay();
 
@@ -38,7 +38,7 @@ public class MenuView : View {
         isShowDailyTask = false;
 
         // open popup starter pack
-        if (click % 2 == 0)
+        if (setupCount % 2 == 0)
             if ((SingletonMono<DataManager>.I.firstLaunch == false || first == false) && (SingletonMono<DataManager>.I.saveData.iapPurchased.ContainsKey("com.dragon.starterpack") == false || SingletonMono<DataManager>.I.saveData.iapPurchased["com.dragon.starterpack"] <= 0)) {
                 StartCoroutine(ShowStarterPack());
             } else if (SingletonMono<DataManager>.I.saveData.iapPurchased.ContainsKey("com.dragon.starterpack") && SingletonMono<DataManager>.I.saveData.iapPurchased["com.dragon.starterpack"] > 0 && (SingletonMono<DataManager>.I.saveData.iapPurchased.ContainsKey("com.dragon.combo5.5") == false || SingletonMono<DataManager>.I.saveData.iapPurchased["com.dragon.combo5.5"] <= 0)) {
@@ -47,7 +47,7 @@ public class MenuView : View {
                 StartCoroutine(ShowComboPack2());
             }
             
-        click++;
+        setupCount++;
         // Static, so it stays false for every later MenuView Setup in the same process.
         first = false;
         Refresh();

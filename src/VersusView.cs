@@ -41,7 +41,7 @@ public class VersusView : View
 	}
 
 	private bool chooseP1 = false;
-	private int selectedP1 = 0;
+	private int highlightedFighter = 0;
 
 	/// <summary>
 	/// Switches the list to the opponent side. ChooseCharacter is re-run with the current npc so
@@ -87,7 +87,7 @@ public class VersusView : View
 			InitFighterList();
 		}
         
-		QuizPlayerCharacter();
+		SetupFighterList();
 	}
 
 	/// <summary>
@@ -112,18 +112,18 @@ public class VersusView : View
 			P2Image.Skeleton.SetSlotsToSetupPose();
 		}
 
-		// selectedP1 holds the last highlighted index for either side. It is cleared before the
-		// new one is set, so only one item stays highlighted.
-		listFighterItem[selectedP1].SetChoosed(false);
+		// highlightedFighter holds the last highlighted index for either side. It is cleared before
+		// the new one is set, so only one item stays highlighted.
+		listFighterItem[highlightedFighter].SetChoosed(false);
 		listFighterItem[fighterIndex].SetChoosed(true);
 
-		selectedP1 = fighterIndex;
+		highlightedFighter = fighterIndex;
 	}
 
 	/// <summary>
 	/// Resets the screen to the first stage and to P1 choosing.
 	/// </summary>
-	void WalkedIn_TEMP()
+	void ResetStageAndChoice()
 	{
 		currentMapIndex = 0;
 		SingletonMono<GameManager>.I.map = 0;
@@ -165,12 +165,12 @@ public class VersusView : View
 	/// Index into configBattleMap.records for the shown stage. OnChangeStage wraps it.
 	/// </summary>
 	private int currentMapIndex = 0;
-    #region Quiz character
+    #region Fighter list
     /// <summary>
     /// Binds each list item to its fighter. Unlocked fighters select on click. Locked ones show a
     /// message whose option opens the shop behind the loading view.
     /// </summary>
-    void QuizPlayerCharacter()
+    void SetupFighterList()
     {
         List<ConfigFighterRecord> listFighters = ConfigDataManager.configFighter.records;
 
@@ -228,7 +228,7 @@ public class VersusView : View
 	public override void WalkedIn()
 	{
 		SingletonMono<AudioManager>.I.PlayMusic(MusicIndex.VERUS);
-		WalkedIn_TEMP();
+		ResetStageAndChoice();
 
 		SingletonMono<GlobalGUI>.I.loadUIView.EndLoadView(null);
 	}
