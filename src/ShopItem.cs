@@ -20,9 +20,9 @@ public class ShopItem : MonoBehaviour
 	public int fighterIndex;
 
 	/// <summary>
-	/// currentAmong is only shown for DIRECT_ADS; the other types ignore it.
+	/// currentAmount is only shown for DIRECT_ADS; the other types ignore it.
 	/// </summary>
-	public void SetPrice(CurrencyType type, int amount, int currentAmong)
+	public void SetPrice(CurrencyType type, int amount, int currentAmount)
 	{
 		// Neither currency icon is shown for the ad types.
 		IMG_ZENIE.gameObject.SetActive(type == CurrencyType.ZENIE);
@@ -48,7 +48,7 @@ public class ShopItem : MonoBehaviour
 			LBL_PRICE.gameObject.SetActive(false);
 
 			VIEWADS.gameObject.SetActive(true);
-			VIEWADS.text = string.Format("View {0}/{1} Ads\nto unlock", currentAmong, amount);
+			VIEWADS.text = string.Format("View {0}/{1} Ads\nto unlock", currentAmount, amount);
 			BTN_UNLOCK.image.sprite = AdsSprite;
 		} else
 		{
