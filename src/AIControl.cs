@@ -120,7 +120,7 @@ public class AIControl : MonoBehaviour
             return;
         }
         // A dead opponent ends the fight before any task is started.
-        if (npc._oppenent.isDead)
+        if (npc._opponent.isDead)
         {
             npc.ChangeState(npc.winState);
         }
@@ -208,7 +208,7 @@ public class AIControl : MonoBehaviour
         float distance = this.GetOpponentDistance();
         // Transforming at full ki is forced when the opponent is already at max power level,
         // otherwise it is a roll.
-        if (npc.IsMaxKi() && !npc.isMaxPowerLevel && (WillActive(aiConfig.transorm_rate) || npc._oppenent.isMaxPowerLevel))
+        if (npc.IsMaxKi() && !npc.isMaxPowerLevel && (WillActive(aiConfig.transorm_rate) || npc._opponent.isMaxPowerLevel))
         {
             SetTask(TaskIndex.WantToTransform);
             return;
@@ -615,7 +615,7 @@ public class AIControl : MonoBehaviour
 
     private float GetOpponentDistance()
     {
-        return Vector3.Distance(selfTransform.position, npc._oppenent._trans.position);
+        return Vector3.Distance(selfTransform.position, npc._opponent._trans.position);
     }
 
     public void CompleteTask()

@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 	[RequireComponent (typeof (SpineAnimator))]
 	public class BaseCharacter : MonoBehaviour {
 		[HideInInspector]
-		public BaseCharacter _oppenent;
+		public BaseCharacter _opponent;
 		public LayerMask opMask;
 
 		[HideInInspector]

@@ -35,8 +35,8 @@ public class InGameManager : SingletonMono<InGameManager>
 
         player = Instantiate(Resources.Load<GameObject>(GameConfig.PLAYER_PREFAB_PATH)).GetComponent<PlayerControl>();
         npc = Instantiate(Resources.Load<GameObject>(GameConfig.NPC_PREFAB_PATH)).GetComponent<NpcControl>();
-        player._oppenent = npc;
-        npc._oppenent = player;
+        player._opponent = npc;
+        npc._opponent = player;
 
         ConfigFighterRecord p1 = ConfigDataManager.configFighter.records[gameManager.player];
         ConfigFighterRecord p2 = ConfigDataManager.configFighter.records[gameManager.npc];

@@ -38,7 +38,7 @@ public class NPCDashState : BasicState {
 	public override void ExcuseState () {
 		if (!isAtk) {
 			if (_runStateTime > stateData.waitTime) {
-				Vector3 pos = _parent._oppenent._trans.position;
+				Vector3 pos = _parent._opponent._trans.position;
 				Vector2 posP = _parent.moveHandler.CalDashPosition (pos);
 				pos.x += posP.x;
 				pos.y += posP.y;
@@ -75,7 +75,7 @@ public class NPCDashState : BasicState {
 	}
 	public override bool CanEnterState () {
 		// A dash needs the opponent to be in a dash-attackable state and enough KI for the cost.
-		if (_parent._oppenent.canBeDashAtk && (float)_parent.KI >= stateData.kiCost)
+		if (_parent._opponent.canBeDashAtk && (float)_parent.KI >= stateData.kiCost)
 			return true;
 		return false;
 	}

@@ -180,7 +180,7 @@ public class NpcControl : BaseCharacter
     public void UpdateFacingEnemy()
     {
         Vector3 pointA;
-        Vector3 enemy = _oppenent._trans.position;
+        Vector3 enemy = _opponent._trans.position;
 
         // On the ground the body only flips by scale; in the air it also rotates to point along
         // the line to the opponent, mirrored when facing left.
@@ -194,7 +194,7 @@ public class NpcControl : BaseCharacter
             }
             else
             {
-                pointA = _oppenent._trans.position - _trans.position;
+                pointA = _opponent._trans.position - _trans.position;
                 pointA.Normalize();
             }
         }
@@ -209,7 +209,7 @@ public class NpcControl : BaseCharacter
             }
             else
             {
-                pointA = _trans.position - _oppenent._trans.position;
+                pointA = _trans.position - _opponent._trans.position;
                 pointA.Normalize();
             }
         }
@@ -219,17 +219,17 @@ public class NpcControl : BaseCharacter
     public void ForceFacingEnemy()
     {
         Vector3 pointA;
-        Vector3 enemy = _oppenent._trans.position;
+        Vector3 enemy = _opponent._trans.position;
 
         if (enemy.x > _trans.position.x)
         {
             BodyTransform.localScale = new Vector3(1f, 1f, 1f);
-            pointA = _oppenent._trans.position - _trans.position;
+            pointA = _opponent._trans.position - _trans.position;
         }
         else
         {
             BodyTransform.localScale = new Vector3(-1f, 1f, 1f);
-            pointA = _trans.position - _oppenent._trans.position;
+            pointA = _trans.position - _opponent._trans.position;
         }
 
         pointA.Normalize();
@@ -288,18 +288,18 @@ public class NpcControl : BaseCharacter
 
         else
         {
-            return (this._oppenent._trans.position - _trans.position).normalized;
+            return (this._opponent._trans.position - _trans.position).normalized;
         }
     }
 
     public Vector3 GetSkillDirection()
     {
-        return (this._oppenent._trans.position - _trans.position).normalized;
+        return (this._opponent._trans.position - _trans.position).normalized;
     }
 
     public Vector3 GetOpDirection()
     {
-        return (_oppenent._trans.position - _trans.position).normalized;
+        return (_opponent._trans.position - _trans.position).normalized;
     }
     #endregion
 
@@ -308,16 +308,16 @@ public class NpcControl : BaseCharacter
     {
         // A super move landing while the opponent is in an attack combo does nothing at all: no
         // effect, no sound, and the opponent's OnGetHit is never called.
-        if (stateID == StateID.SuperMoveStateID && _oppenent.stateID == StateID.AtkComboStateID) return;
+        if (stateID == StateID.SuperMoveStateID && _opponent.stateID == StateID.AtkComboStateID) return;
         var hit = GetHitData(CurrentHitDataIndex);
         // A hit the opponent can counter gets no effect or sound from this side; the reaction is
         // left to the opponent's OnGetHit.
-        if (_oppenent.canCounterAtk
-            && _oppenent.stateID == StateID.CounterStateID && hit.canCounter)
+        if (_opponent.canCounterAtk
+            && _opponent.stateID == StateID.CounterStateID && hit.canCounter)
         {
         }
 
-        else if (_oppenent.stateID == StateID.BlockStateID && !hit.canBreakBlock)
+        else if (_opponent.stateID == StateID.BlockStateID && !hit.canBreakBlock)
         {
             // A blocked hit that cannot break the block reloads the current state, and only combo
             // attacks show the block effect and sound.
@@ -353,7 +353,7 @@ public class NpcControl : BaseCharacter
         {
             currentState.ReloadState(null);
         }
-        _oppenent.OnGetHit(hit, position);
+        _opponent.OnGetHit(hit, position);
     }
     #endregion
 
@@ -388,7 +388,7 @@ public class NpcControl : BaseCharacter
         }
         else
         {
-            _oppenent.OnWin();
+            _opponent.OnWin();
             SingletonMono<InGameManager>.I.BattleEnd(true);
             SingletonMono<InGameGUI>.I.ActEndFight(true);
         }
@@ -430,7 +430,7 @@ public class NpcControl : BaseCharacter
             // A successful counter sends the counter hit back to the opponent, and this fighter
             // takes no damage.
             var hitCounter = GetHitData(HitDataIndexName.COUNTER);
-            _oppenent.OnGetHit(hitCounter, Vector3.zero);
+            _opponent.OnGetHit(hitCounter, Vector3.zero);
             currentState.ReloadState(null);
             if (hitCounter.hitFx != null)
             {
@@ -461,7 +461,7 @@ public class NpcControl : BaseCharacter
         else if (canCounterAtk && currentState.ID == StateID.CounterStateID && hitData.canCounter)
         {
             var hitCounter = GetHitData(HitDataIndexName.COUNTER);
-            _oppenent.OnGetHit(hitCounter, Vector3.zero);
+            _opponent.OnGetHit(hitCounter, Vector3.zero);
             currentState.ReloadState(null);
         }
         else if (currentState.ID == StateID.HitHardStateID)

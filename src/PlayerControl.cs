@@ -48,15 +48,15 @@ public class PlayerControl : BaseCharacter
     public void ForceFacingEnemy()
     {
         Vector3 chacLocalPos;
-        if (_oppenent._trans.position.x > _trans.position.x)
+        if (_opponent._trans.position.x > _trans.position.x)
         {
             BodyTransform.localScale = new Vector3(1f, 1f, 1f);
-            chacLocalPos = _oppenent._trans.position - _trans.position;
+            chacLocalPos = _opponent._trans.position - _trans.position;
         }
         else
         {
             BodyTransform.localScale = new Vector3(-1f, 1f, 1f);
-            chacLocalPos = _trans.position - _oppenent._trans.position;
+            chacLocalPos = _trans.position - _opponent._trans.position;
         }
 
         chacLocalPos.Normalize();
@@ -205,7 +205,7 @@ public class PlayerControl : BaseCharacter
     public void UpdateFacingEnemy()
     {
         Vector3 chacLocalPos;
-        if (_oppenent._trans.position.x > _trans.position.x)
+        if (_opponent._trans.position.x > _trans.position.x)
         {
             isFacingRight = true;
             BodyTransform.localScale = new Vector3(1f, 1f, 1f);
@@ -215,7 +215,7 @@ public class PlayerControl : BaseCharacter
                 chacLocalPos = Vector3.right;
             else
             {
-                chacLocalPos = _oppenent._trans.position - _trans.position;
+                chacLocalPos = _opponent._trans.position - _trans.position;
                 chacLocalPos.Normalize();
             }
         }
@@ -227,7 +227,7 @@ public class PlayerControl : BaseCharacter
                 chacLocalPos = Vector3.right;
             else
             {
-                chacLocalPos = _trans.position - _oppenent._trans.position;
+                chacLocalPos = _trans.position - _opponent._trans.position;
                 chacLocalPos.Normalize();
             }
         }
@@ -276,7 +276,7 @@ public class PlayerControl : BaseCharacter
         currentState = nextState;
         currentState.EnterState();
         // Every transition is reported to the opponent's AI with the new state ID.
-        _oppenent.AlertAI(currentState.ID);
+        _opponent.AlertAI(currentState.ID);
     }
 
     public void ChangeState(BasicState nextState)
@@ -286,7 +286,7 @@ public class PlayerControl : BaseCharacter
         currentState.ExitState();
         currentState = nextState;
         currentState.EnterState();
-        _oppenent.AlertAI(currentState.ID);
+        _opponent.AlertAI(currentState.ID);
     }
 
     public Vector3 CalculatorSpawnPosition(Vector3 offset)
@@ -340,7 +340,7 @@ public class PlayerControl : BaseCharacter
                 return -_trans.right;
         }
         else
-            return (_oppenent._trans.position - _trans.position).normalized;
+            return (_opponent._trans.position - _trans.position).normalized;
     }
 
     public Vector3 ComputeAtkDirectionAlt()
@@ -353,31 +353,31 @@ public class PlayerControl : BaseCharacter
                 return -_trans.right;
         }
         else
-            return (_oppenent._trans.position - _trans.position).normalized;
+            return (_opponent._trans.position - _trans.position).normalized;
     }
 
     public Vector3 GetOpDirection()
     {
-        return (_oppenent._trans.position - _trans.position).normalized;
+        return (_opponent._trans.position - _trans.position).normalized;
     }
 
     public Vector3 GetDirectionToOpponent()
     {
-        return (_oppenent._trans.position - _trans.position).normalized;
+        return (_opponent._trans.position - _trans.position).normalized;
     }
 
     public override void hitOpponent(Vector3 position)
     {
         // A super move does not connect while the opponent is mid-combo.
-        if (stateID == StateID.SuperMoveStateID && _oppenent.stateID == StateID.AtkComboStateID)
+        if (stateID == StateID.SuperMoveStateID && _opponent.stateID == StateID.AtkComboStateID)
             return;
         HitData hitData = GetHitData(CurrentHitDataIndex);
         // The counter branch is empty on purpose. The counter itself is resolved on the defender's
         // side in OnNormalHit or OnHardHit.
-        if (_oppenent.canCounterAtk && _oppenent.stateID == StateID.CounterStateID && hitData.canCounter)//Counter
+        if (_opponent.canCounterAtk && _opponent.stateID == StateID.CounterStateID && hitData.canCounter)//Counter
         {
         }
-        else if (_oppenent.stateID == StateID.BlockStateID && !hitData.canBreakBlock)//Block
+        else if (_opponent.stateID == StateID.BlockStateID && !hitData.canBreakBlock)//Block
         {
             // Reloads the current state with the block parameters. The block effect and sound play
             // only during combo attacks.
@@ -414,7 +414,7 @@ public class PlayerControl : BaseCharacter
         }
         // The opponent always receives the hit. Its own state decides whether this becomes a
         // block, a counter or damage.
-        _oppenent.OnGetHit(hitData, position);
+        _opponent.OnGetHit(hitData, position);
     }
 
     #region Hiden
@@ -424,7 +424,7 @@ public class PlayerControl : BaseCharacter
         // deadState. base.OnDead runs last, after the state change.
         SingletonMono<InGameManager>.I.BattleEnd(false);
         SingletonMono<InGameGUI>.I.ActEndFight(false);
-        _oppenent.OnWin();
+        _opponent.OnWin();
         ChangeState(deadState);
         base.OnDead();
     }
@@ -446,7 +446,7 @@ public class PlayerControl : BaseCharacter
             HitData counterHitData = GetHitData(HitDataIndexName.COUNTER);
             // A counter strikes back at the attacker with the COUNTER hit data and takes no
             // damage.
-            _oppenent.OnGetHit(counterHitData, Vector3.zero);
+            _opponent.OnGetHit(counterHitData, Vector3.zero);
             currentState.ReloadState(null);
             if (counterHitData.hitFx != null)
             {
@@ -480,7 +480,7 @@ public class PlayerControl : BaseCharacter
         else if (canCounterAtk && currentState.ID == StateID.CounterStateID && hit.canCounter)//Counter
         {
             HitData counterHitData = GetHitData(HitDataIndexName.COUNTER);
-            _oppenent.OnGetHit(counterHitData, Vector3.zero);
+            _opponent.OnGetHit(counterHitData, Vector3.zero);
             currentState.ReloadState(null);
         }
         else if (currentState.ID == StateID.HitHardStateID)

@@ -44,7 +44,7 @@ public class PlayerDashState2 : BasicState
             {
                 // The new position is the opponent's position plus the dash offset. z keeps the
                 // opponent's value.
-                Vector3 _pos = _parent._oppenent._trans.position;
+                Vector3 _pos = _parent._opponent._trans.position;
                 Vector2 dashDistance = _parent.moveHandler.CalDashPosition(_pos);
 
                 _pos.x += dashDistance.x;
@@ -72,7 +72,7 @@ public class PlayerDashState2 : BasicState
     /// </summary>
     public override bool CanEnterState()
     {
-        if (_parent._oppenent.canBeDashAtk && _parent.KI >= stateData.kiCost)
+        if (_parent._opponent.canBeDashAtk && _parent.KI >= stateData.kiCost)
         {
             return true;
         }

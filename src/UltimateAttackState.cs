@@ -86,7 +86,7 @@ public class PlayerUltimateMoveState : BasicState
                 // time per charge.
                 if (!_parent.canBeDashAtk)
                 {
-                    _parent._oppenent.AlertUltimateMove();
+                    _parent._opponent.AlertUltimateMove();
                     _parent.canBeDashAtk = true;
                 }
             }
