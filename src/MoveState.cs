@@ -21,7 +21,7 @@ public class MoveState : BasicState
         moveSpeed = _parent.currentPowerData.moveSpd;
     }
 
-    private void SpawmMoveBackFX()
+    private void SpawnMoveBackFX()
     {
         do
         {
@@ -38,7 +38,7 @@ public class MoveState : BasicState
         } while (false);
     }
 
-    void SpawmMoveForwardFX(bool isFlip)
+    void SpawnMoveForwardFX(bool isFlip)
     {
         do
         {
@@ -72,12 +72,12 @@ public class MoveState : BasicState
                     if (_parent.isFacingRight)
                     {
                         _parent.animator.Play("Move_Forward");
-                        SpawmMoveForwardFX(false);
+                        SpawnMoveForwardFX(false);
                     }
                     else
                     {
                         _parent.animator.Play("Move_Backword");
-                        SpawmMoveBackFX();
+                        SpawnMoveBackFX();
                     }
                 }
                 else if (_parent.inputCtr.moveX < -0.2f)
@@ -85,12 +85,12 @@ public class MoveState : BasicState
                     if (_parent.isFacingRight)
                     {
                         _parent.animator.Play("Move_Backword");
-                        SpawmMoveBackFX();
+                        SpawnMoveBackFX();
                     }
                     else
                     {
                         _parent.animator.Play("Move_Forward");
-                        SpawmMoveForwardFX(false);
+                        SpawnMoveForwardFX(false);
                     }
                 }
                 else

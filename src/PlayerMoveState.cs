@@ -27,7 +27,7 @@ public class PlayerMoveState : BasicState {
 		moveSpeed = _parent.currentPowerData.moveSpd;
 	}
 
-	void SpawmMoveBackFX () {
+	void SpawnMoveBackFX () {
 		if (_parent.moveHandler.isGrounded) {
 			if (timeSpamFX < 0) {
 				_parent.effectSpam.SpawnSmokeFX ();
@@ -44,18 +44,18 @@ public class PlayerMoveState : BasicState {
 			if (_parent.inputCtr.moveX > 0) {
 				if (_parent.isFacingRight) {
 					_parent.animator.Play ("Move_Forward");
-					SpawmMoveForwardFX (false);
+					SpawnMoveForwardFX (false);
 				} else {
 					_parent.animator.Play ("Move_Back");
-					SpawmMoveBackFX ();
+					SpawnMoveBackFX ();
 				}
 			} else if (_parent.inputCtr.moveX < 0) {
 				if (!_parent.isFacingRight) {
 					_parent.animator.Play ("Move_Forward");
-					SpawmMoveForwardFX (true);
+					SpawnMoveForwardFX (true);
 				} else {
 					_parent.animator.Play ("Move_Back");
-					SpawmMoveBackFX ();
+					SpawnMoveBackFX ();
 				}
 
 			}
@@ -77,7 +77,7 @@ public class PlayerMoveState : BasicState {
 			timeSpamFX -= Time.deltaTime;
 		}
 	}
-	void SpawmMoveForwardFX (bool isFlip) {
+	void SpawnMoveForwardFX (bool isFlip) {
 		if (_parent.moveHandler.isGrounded) {
 			if (timeSpamFX < 0) {
 				_parent.effectSpam.SpawnMoveFX (isFlip);
