@@ -127,7 +127,7 @@ public class FighterEffectSpam : MonoBehaviour
 	/// The transformation aura and the charge aura share one list, so hiding either one despawns
 	/// both.
 	/// </summary>
-	public void ShowAuraTranform(bool isShow, Color auraColor)
+	public void ShowAuraTransform(bool isShow, Color auraColor)
 	{
 		if (isShow)
 		{

@@ -26,7 +26,7 @@ public class NPCChargeEnergyState : BasicState {
 				// belongs to the new level.
 				_parent.KI -= 50;
 				_parent.PowerUpLevel ();
-				_parent.effectSpam.ShowAuraTranform (true, _parent.currentPowerData.kiColor);
+				_parent.effectSpam.ShowAuraTransform (true, _parent.currentPowerData.kiColor);
 				_parent.animator.Play ("Tranform_1_1");
 				_parent.audioHandle.PlaySound (SoundIndex.TRANSFORM);
 				_parent.effectSpam.ActiveSuperAuraFX ();
@@ -51,7 +51,7 @@ public class NPCChargeEnergyState : BasicState {
 					isActiveCharge = true;
 					SingletonMono<CameraFxHandle>.I.ShakeNormal ();
 					_parent.animator.Play ("buff_power_2_1_2");
-					_parent.effectSpam.ShowAuraTranform (false, Color.white);
+					_parent.effectSpam.ShowAuraTransform (false, Color.white);
 					_parent.effectSpam.ShowAura (true, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
 				}
 				waitTime -= Time.deltaTime;
@@ -70,7 +70,7 @@ public class NPCChargeEnergyState : BasicState {
 	}
 
 	public override void ExitState () {
-		_parent.effectSpam.ShowAuraTranform (false, Color.white);
+		_parent.effectSpam.ShowAuraTransform (false, Color.white);
 		_parent.effectSpam.ShowAura (false, true, Color.white);
 	}
 }

@@ -27,7 +27,7 @@ public class PlayerChargeEnergyState : BasicState {
 				// belongs to the new level.
 				_parent.KI -= 50;
 				_parent.PowerUpLevel ();
-				_parent.effectSpam.ShowAuraTranform (true, _parent.currentPowerData.kiColor);
+				_parent.effectSpam.ShowAuraTransform (true, _parent.currentPowerData.kiColor);
 				_parent.animator.Play ("Tranform_1_1");
 
 				_parent.audioHandle.PlaySound (SoundIndex.TRANSFORM);
@@ -75,7 +75,7 @@ public class PlayerChargeEnergyState : BasicState {
 					isActiveCharge = true;
 					SingletonMono<CameraFxHandle>.I.ShakeNormal ();
 					_parent.animator.Play ("buff_power_2_1_2");
-					_parent.effectSpam.ShowAuraTranform (false, Color.white);
+					_parent.effectSpam.ShowAuraTransform (false, Color.white);
 					_parent.effectSpam.ShowAura (true, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
 
 
@@ -99,7 +99,7 @@ public class PlayerChargeEnergyState : BasicState {
 	}
 
 	public override void ExitState () {
-		_parent.effectSpam.ShowAuraTranform (false, Color.white);
+		_parent.effectSpam.ShowAuraTransform (false, Color.white);
 		_parent.effectSpam.ShowAura (false, true, Color.white);
 	}
 }

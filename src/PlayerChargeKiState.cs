@@ -43,7 +43,7 @@ public class PlayerChargeKiState : BasicState
                 isActiveCharge = true;
                 SingletonMono<CameraFxHandle>.I.ShakeNormal();
                 _parent.animator.Play("buff_power_8_4_0");
-                _parent.effectSpam.ShowAuraTranform(false, Color.white);
+                _parent.effectSpam.ShowAuraTransform(false, Color.white);
                 _parent.effectSpam.ShowAura(true, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
                 waitTime -= Time.deltaTime;
             }
@@ -55,7 +55,7 @@ public class PlayerChargeKiState : BasicState
     /// </summary>
     public override void ExitState()
     {
-        _parent.effectSpam.ShowAuraTranform(false, Color.white);
+        _parent.effectSpam.ShowAuraTransform(false, Color.white);
         _parent.effectSpam.ShowAura(false, true, Color.white);
     }
 
