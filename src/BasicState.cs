@@ -39,9 +39,9 @@ public abstract class BasicState
 	}
 
 	/// <summary>
-	/// Excuses the state.
+	/// Executes the state.
 	/// </summary>
-	public virtual void ExcuseState ()
+	public virtual void ExecuteState ()
 	{
 	}
 

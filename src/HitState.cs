@@ -47,7 +47,7 @@ public class HitState : BasicState
         _runStateTime = 0.25f;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if (_runStateTime < hitData.moveTime)
         {

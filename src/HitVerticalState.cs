@@ -42,7 +42,7 @@ public class HitVerticalState : BasicState
         } while (false);
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         do
         {

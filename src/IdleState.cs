@@ -7,7 +7,7 @@ public class IdleState : BasicState
 {
     private PlayerControl _parent;
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         do
         {

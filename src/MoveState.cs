@@ -118,7 +118,7 @@ public class MoveState : BasicState
         _velocity = _parent.moveHandler.velocity;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         _velocity.x = Mathf.Lerp(_velocity.x, _parent.inputCtr.moveX * moveSpeed.x, Time.deltaTime * smoothedMovementFactor);
         // Downward movement only applies when the opponent is not clearly above, and the stick

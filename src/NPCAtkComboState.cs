@@ -51,7 +51,7 @@ public class NPCAtkComboState : BasicState {
 		_isHitBlock = param.isHitBlock;
 	}
 
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		// A hit on the opponent or on a block stops the lunge on that frame.
 		if (!_isHitOP & !_isHitBlock) {
 			if (_runStateTime < stateData.moveTime) {

@@ -28,7 +28,7 @@ public class NPCBlockState : BasicState {
 		_parent.audioHandle.PlaySound (SoundIndex.JUMP);
 		_parent.animator.Play ("Block");
 	}
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		blockTime -= Time.deltaTime;
 	}
 	public override void CheckNextState () {

@@ -42,7 +42,7 @@ public class NPCChargeEnergyState : BasicState {
 	public override void CheckNextState () {
 		_parent.aiControl.ChargeEnergyStateThinking (isMaxKi);
 	}
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		if (!isMaxKi) {
 			if (!isActiveCharge) {
 				// The aura and camera shake start once waitTime has passed; KI only rises after

@@ -44,7 +44,7 @@ public class NPCCounterState : BasicState {
 		_parent.ForceFacingEnemy ();
 	}
 
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		if (counterActive) {
 			int max = stateData.projectile.Length;
 			for (int i = 0; i < max; i++) {

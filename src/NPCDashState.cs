@@ -35,7 +35,7 @@ public class NPCDashState : BasicState {
 		_parent.KI -= stateData.kiCost;
 	}
 
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		if (!isAtk) {
 			if (_runStateTime > stateData.waitTime) {
 				Vector3 pos = _parent._opponent._trans.position;

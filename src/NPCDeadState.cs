@@ -35,7 +35,7 @@ public class NPCDeadState : BasicState
 			}
 		}
 	}
-	public override void ExcuseState ()
+	public override void ExecuteState ()
 	{
 		if (!_parent.moveHandler.isGrounded) {
 			_velocity.y -= gravity * Time.deltaTime;

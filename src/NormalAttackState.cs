@@ -33,7 +33,7 @@ public class PlayerNormalMoveState : BasicState
         skillMoveEffect.right = _parent.GetOpDirection();
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         _runStateTime += Time.deltaTime;
         // The one-shot flags are reset on entry, so each entry spawns once.

@@ -39,7 +39,7 @@ public class NPCNormalMoveState : BasicState {
 		_parent.effectSpam.AddNewPrefab(stateData.particleFx.prefab, 3, 10);
 	}
 	#endregion
-	public override void ExcuseState() {
+	public override void ExecuteState() {
 		_runStateTime += Time.deltaTime;
 		// The particle and projectile each fire once per shot, on the first frame past their
 		// timeCreate.
@@ -107,7 +107,7 @@ public class NPCSuperMoveState : BasicState {
 	private bool _isHitOP;
 	private SuperMoveData stateData;
 
-	public override void ExcuseState() {
+	public override void ExecuteState() {
 		// The dash only pushes until contact or until moveTime ends. After that the ghost trail is
 		// stopped every frame.
 		if (!_isHitOP && _runStateTime < stateData.moveTime) {
@@ -237,7 +237,7 @@ public class NPCUltimateMoveState : BasicState {
 		}
 	}
 	#endregion
-	public override void ExcuseState() {
+	public override void ExecuteState() {
 		if (_runStateTime < stateData.chargeEnergyTime) {
 			// The fighter can be dash-attacked only during the charge window before
 			// chargeEnergyTime.
@@ -381,7 +381,7 @@ public class NPCWinState : BasicState {
 			_parent.animator.Play("Move_Down");
 		}
 	}
-	public override void ExcuseState() {
+	public override void ExecuteState() {
 		if (!_parent.moveHandler.isGrounded) {
 			// The NPC falls under its own gravity until it lands, and its velocity is resynced
 			// from the move handler after each step.

@@ -170,7 +170,7 @@ public class NpcControl : BaseCharacter
     #endregion
     private void Update()
     {
-        currentState.ExcuseState();
+        currentState.ExecuteState();
         currentState.CheckNextState();
         // Alerts from the opponent last one frame; they are cleared after the state has run and
         // chosen its next state.

@@ -34,7 +34,7 @@ public class NPCHitHardState : BasicState
         _parent.ghostEffect.SetSprSortingOrder(0);
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
 
-        // The push speed starts at the hit's force and decays by friction in ExcuseState.
+        // The push speed starts at the hit's force and decays by friction in ExecuteState.
         _hitSpeed = hitData.pushForce;
 
         _runStateTime = 0;
@@ -64,7 +64,7 @@ public class NPCHitHardState : BasicState
         _runStateTime = 0;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // Motion runs only while the timer is under the hit's move time.
         if (_runStateTime < hitData.moveTime)

@@ -50,7 +50,7 @@ public class NPCHitNormalState : BasicState
         _runStateTime = 0;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if (_runStateTime < hitData.moveTime)
         {

@@ -19,7 +19,7 @@ public class NPCIdleState : BasicState
         _parent.animator.Play("idle_3_1");
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         _parent.UpdateFacingEnemy();
     }

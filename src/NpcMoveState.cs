@@ -43,7 +43,7 @@ public class NPCMoveState : BasicState
         }
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // Lerp with factor deltaTime × 20 closes about a third of the gap per frame at 60 fps.
         _velocity.x = Mathf.Lerp(_velocity.x, moveDirection.x * moveSpeed.x, Time.deltaTime * smoothedMovementFactor);

@@ -15,7 +15,7 @@ public class NpcNormalSkillState : BasicState
     private bool isSpawnProjectile;
 
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // Time counts from 0, which entry and every repeat shot set again.
         _runStateTime += Time.deltaTime;

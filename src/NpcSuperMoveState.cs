@@ -17,7 +17,7 @@ public class NpcSuperMoveState : BasicState
 
     private SuperMoveData stateData;
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // Once the strike lands, dash motion stops so the NPC stays at the contact point.
         if (!_isHitOP)

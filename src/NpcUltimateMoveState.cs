@@ -139,7 +139,7 @@ public class NpcUltimateMoveState : BasicState
     }
 
     /// <summary>
-    /// Warms a pool for every effect and the projectile so spawning in ExcuseState finds ready
+    /// Warms a pool for every effect and the projectile so spawning in ExecuteState finds ready
     /// instances.
     /// </summary>
     private void AddPrefabs()
@@ -159,7 +159,7 @@ public class NpcUltimateMoveState : BasicState
         _parent.effectSpam.AddNewPrefab(stateData.projectile.prefab, 3, 16);
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // The NPC can be dash-attacked only while it charges.
         if (_runStateTime < stateData.chargeEnergyTime)

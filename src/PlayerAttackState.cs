@@ -75,7 +75,7 @@ public class PlayerAttackState : BasicState
         _isHitBlock = _data.isHitBlock;
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         // Forward motion stops once the attack hits or is blocked.
         if (!_isHitOP && !_isHitBlock)

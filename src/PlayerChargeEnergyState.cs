@@ -66,7 +66,7 @@ public class PlayerChargeEnergyState : BasicState {
 			}
 		}
 	}
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		if (!isMaxKi) {
 			if (!isActiveCharge) {
 				// The aura and camera shake start once waitTime has passed; KI only rises after

@@ -32,7 +32,7 @@ public class PlayerChargeKiState : BasicState
         }
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if (!isMaxKi)
         {

@@ -198,7 +198,7 @@ public class PlayerControl : BaseCharacter
 
         // The current state runs its frame before checking for a transition, so a transition takes
         // effect from the next frame.
-        currentState.ExcuseState();
+        currentState.ExecuteState();
         currentState.CheckNextState();
     }
 

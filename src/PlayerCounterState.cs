@@ -45,7 +45,7 @@ public class PlayerCounterState : BasicState {
 		_parent.ForceFacingEnemy ();
 	}
 
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		if (counterActive) {
 			int max = stateData.projectile.Length;
 			for (int i = 0; i < max; i++) {

@@ -48,7 +48,7 @@ public class PlayerCounterState2 : BasicState
         _parent.ForceFacingEnemy();
     }
 
-    public override void  ExcuseState()
+    public override void  ExecuteState()
     {
         if (counterActive)
         {

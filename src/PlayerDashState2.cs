@@ -36,7 +36,7 @@ public class PlayerDashState2 : BasicState
         }
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if (!isAtk)
         {

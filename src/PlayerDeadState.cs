@@ -40,7 +40,7 @@ public class PlayerDeadState : BasicState
                
         }
     }
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if (!_parent.moveHandler.isGrounded)
         {

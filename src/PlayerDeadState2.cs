@@ -30,7 +30,7 @@ public class PlayerDeadState2 : BasicState
         }
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if (!_parent.moveHandler.isGrounded)
         {

@@ -41,7 +41,7 @@ public class PlayerHitHardState : BasicState {
 		_runStateTime = 0;
 	}
 
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		if (_runStateTime < hitData.moveTime) {
 			if (_parent.moveHandler.hitWall) {
 				// A wall or ceiling reflects only the matching axis of the direction.

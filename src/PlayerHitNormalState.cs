@@ -40,7 +40,7 @@ public class PlayerHitNormalState : BasicState
 		}
 	}
 
-	public override void ExcuseState ()
+	public override void ExecuteState ()
 	{
 		if (_runStateTime < hitData.moveTime) {
 			_parent.moveHandler.move (hitDirection * _hitSpeed * Time.deltaTime);

@@ -8,7 +8,7 @@ using CnControls;
 public class PlayerIdleState : BasicState {
 
 	PlayerControl _parent;
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		_parent.UpdateFacingEnemy ();
 	}
 	public override void LoadData () {

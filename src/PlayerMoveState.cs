@@ -113,7 +113,7 @@ public class PlayerMoveState : BasicState {
 		_velocity = _parent.moveHandler.velocity;
 	}
 
-	public override void ExcuseState () {
+	public override void ExecuteState () {
 		
 		_velocity.x = Mathf.Lerp (_velocity.x, _parent.inputCtr.moveX * moveSpeed.x, Time.deltaTime * smoothedMovementFactor);
 		Vector3 opDirection = _parent.GetOpDirection ();

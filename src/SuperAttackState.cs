@@ -81,7 +81,7 @@ public class PlayerSuperMoveState : BasicState
         } while (false);
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         if (!_isHitOP)
         {

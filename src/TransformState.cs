@@ -36,7 +36,7 @@ public class PlayerWinState : BasicState
         } while (false);
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         do
         {

@@ -76,7 +76,7 @@ public class PlayerUltimateMoveState : BasicState
         }
     }
 
-    public override void ExcuseState()
+    public override void ExecuteState()
     {
         do
         {
