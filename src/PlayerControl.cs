@@ -47,20 +47,20 @@ public class PlayerControl : BaseCharacter
     /// </summary>
     public void ForceFacingEnemy()
     {
-        Vector3 chacLocalPos;
+        Vector3 facingDirection;
         if (_opponent._trans.position.x > _trans.position.x)
         {
             BodyTransform.localScale = new Vector3(1f, 1f, 1f);
-            chacLocalPos = _opponent._trans.position - _trans.position;
+            facingDirection = _opponent._trans.position - _trans.position;
         }
         else
         {
             BodyTransform.localScale = new Vector3(-1f, 1f, 1f);
-            chacLocalPos = _trans.position - _opponent._trans.position;
+            facingDirection = _trans.position - _opponent._trans.position;
         }
 
-        chacLocalPos.Normalize();
-        BodyTransform.right = chacLocalPos;
+        facingDirection.Normalize();
+        BodyTransform.right = facingDirection;
     }
     public void LoadLevelPower()
     {
@@ -204,7 +204,7 @@ public class PlayerControl : BaseCharacter
 
     public void UpdateFacingEnemy()
     {
-        Vector3 chacLocalPos;
+        Vector3 facingDirection;
         if (_opponent._trans.position.x > _trans.position.x)
         {
             isFacingRight = true;
@@ -212,11 +212,11 @@ public class PlayerControl : BaseCharacter
             // On the ground the body stays level and only the scale flips. In the air it also
             // tilts toward the opponent.
             if (moveHandler.isGrounded)
-                chacLocalPos = Vector3.right;
+                facingDirection = Vector3.right;
             else
             {
-                chacLocalPos = _opponent._trans.position - _trans.position;
-                chacLocalPos.Normalize();
+                facingDirection = _opponent._trans.position - _trans.position;
+                facingDirection.Normalize();
             }
         }
         else
@@ -224,15 +224,15 @@ public class PlayerControl : BaseCharacter
             isFacingRight = false;
             BodyTransform.localScale = new Vector3(-1f, 1f, 1f);
             if (moveHandler.isGrounded)
-                chacLocalPos = Vector3.right;
+                facingDirection = Vector3.right;
             else
             {
-                chacLocalPos = _trans.position - _opponent._trans.position;
-                chacLocalPos.Normalize();
+                facingDirection = _trans.position - _opponent._trans.position;
+                facingDirection.Normalize();
             }
         }
 
-        BodyTransform.right = chacLocalPos;
+        BodyTransform.right = facingDirection;
     } 
     #endregion
     void Setup()
@@ -394,9 +394,9 @@ public class PlayerControl : BaseCharacter
         {
             if (hitData.hitFx != null)
             {
-                Transform hitFxPrefab = effectSpam.SpawnPrefab(hitData.hitFx);
+                Transform hitFx = effectSpam.SpawnPrefab(hitData.hitFx);
                 // The hit effect is pushed 10 units toward the opponent from the contact point.
-                hitFxPrefab.position = position + GetOpDirection() * 10f;
+                hitFx.position = position + GetOpDirection() * 10f;
             }
             audioHandle.PlaySound(hitData.hitSound);
 
@@ -417,7 +417,7 @@ public class PlayerControl : BaseCharacter
         _opponent.OnGetHit(hitData, position);
     }
 
-    #region Hiden
+    #region Hidden
     public override void OnDead()
     {
         // Ends the battle as a loss and declares the opponent the winner before switching to
@@ -450,8 +450,8 @@ public class PlayerControl : BaseCharacter
             currentState.ReloadState(null);
             if (counterHitData.hitFx != null)
             {
-                Transform hitFxPrefab = effectSpam.SpawnPrefab(counterHitData.hitFx);
-                hitFxPrefab.position = position + GetOpDirection();
+                Transform hitFx = effectSpam.SpawnPrefab(counterHitData.hitFx);
+                hitFx.position = position + GetOpDirection();
             }
             return;
         }
