@@ -90,7 +90,7 @@ public class PlayerControl : BaseCharacter
         moveState.LoadData();
         // Only the first four combo states are loaded. Indexes 4 and 5 are never created, so
         // extending this loop past 4 would dereference null.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++)
             atkComboState[i].LoadData();
         dashState.LoadData();
         superMoveState.LoadData();
@@ -115,7 +115,7 @@ public class PlayerControl : BaseCharacter
         moveState = new PlayerMoveState(this);
         // The array has six slots but only four are filled. Slots 4 and 5 stay null.
         atkComboState = new PlayerAtkComboState[6];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++)
             atkComboState[i] = new PlayerAtkComboState(this, i);
         dashState = new PlayerDashState(this);
         blockState = new PlayerBlockState(this);
@@ -262,9 +262,9 @@ public class PlayerControl : BaseCharacter
 
         // Fixes the sprite size, then resets the body scale to plus or minus 1 on each axis,
         // keeping the sign. A zero x or y scale would divide by zero.
-        BodyTransform.Find("SPRITE").GetComponent<Transform>().localScale = new Vector3(15f, 15f, 1f);
+        BodyTransform.Find("SPRITE").GetComponent<Transform>().localScale = new Vector3(GameConfig.RESKIN_CONFIG_SPRITE_SCALE, GameConfig.RESKIN_CONFIG_SPRITE_SCALE, 1f);
         Vector3 scale = BodyTransform.localScale;
-        BodyTransform.localScale = new Vector3((scale.x / Mathf.Abs(scale.x)) * 1f, (scale.y / Mathf.Abs(scale.y)) * 1f, scale.z);
+        BodyTransform.localScale = new Vector3((scale.x / Mathf.Abs(scale.x)) * GameConfig.RESKIN_CONFIG_BODY_SCALE, (scale.y / Mathf.Abs(scale.y)) * GameConfig.RESKIN_CONFIG_BODY_SCALE, scale.z);
     }
 
     public void ForceChangeState(BasicState nextState)
