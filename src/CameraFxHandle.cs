@@ -70,59 +70,59 @@ public class CameraFxHandle : SingletonMono<CameraFxHandle>
 
         // View extents come from the current size, not targetSize, so the clamps match what is
         // visible this frame.
-        float targetH = mainCamera.orthographicSize * 2f;
-        float targetW = targetH * Screen.width / Screen.height;
+        float viewHeight = mainCamera.orthographicSize * 2f;
+        float viewWidth = viewHeight * Screen.width / Screen.height;
         Vector3 point = (p1 + p2) / 2f;
 
         float offsetx = p2.x;
         // If p2 is off-screen, keep p1 just inside the edge nearest p2 (5 units in horizontally,
         // 20 vertically).
-        if (Mathf.Abs(offsetx - cameraTransform.position.x) > targetW / 2f)
+        if (Mathf.Abs(offsetx - cameraTransform.position.x) > viewWidth / 2f)
         {
             if (p1.x > p2.x)
             {
-                point.x = p1.x - targetW / 2f + 5f;
+                point.x = p1.x - viewWidth / 2f + 5f;
             }
             else
             {
-                point.x = p1.x + targetW / 2f - 5f;
+                point.x = p1.x + viewWidth / 2f - 5f;
             }
         }
 
         float offsety = p2.y;
-        if (Mathf.Abs(offsety - cameraTransform.position.y) > targetH / 2f)
+        if (Mathf.Abs(offsety - cameraTransform.position.y) > viewHeight / 2f)
         {
             if (p1.y > p2.y)
             {
-                point.y = p1.y - targetH / 2f + 20f;
+                point.y = p1.y - viewHeight / 2f + 20f;
             }
             else
             {
-                point.y = p1.y + targetH / 2f - 20f;
+                point.y = p1.y + viewHeight / 2f - 20f;
             }
         }
 
         // Ground is clamped before sky, and left before right. A map smaller than the view ends up
         // aligned to the sky or right edge.
-        offsety = point.y - targetH / 2f - (mapInfo.ground - 60f);
+        offsety = point.y - viewHeight / 2f - (mapInfo.ground - 60f);
         if (offsety < 0)
         {
             point.y = point.y - offsety;
         }
 
-        offsety = point.y + targetH / 2f - (mapInfo.sky + 20f);
+        offsety = point.y + viewHeight / 2f - (mapInfo.sky + 20f);
         if (offsety > 0)
         {
             point.y = point.y - offsety;
         }
 
-        offsetx = point.x - targetW / 2f - (mapInfo.left - 20f);
+        offsetx = point.x - viewWidth / 2f - (mapInfo.left - 20f);
         if (offsetx < 0)
         {
             point.x = point.x - offsetx;
         }
 
-        offsetx = point.x + targetW / 2f - (mapInfo.right + 20f);
+        offsetx = point.x + viewWidth / 2f - (mapInfo.right + 20f);
         if (offsetx > 0)
         {
             point.x = point.x - offsetx;
