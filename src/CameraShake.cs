@@ -39,9 +39,9 @@ public class CameraShake : MonoBehaviour {
         if (shakeDuration > 0)
         {
             cachedTransform.localPosition = originalPosition + Random.insideUnitSphere * shakeAmount;
-            Vector3 temp = Vector3.zero;
-            temp.z = Random.value * shakeAmount;
-            cachedTransform.localEulerAngles = temp;
+            Vector3 shakeAngles = Vector3.zero;
+            shakeAngles.z = Random.value * shakeAmount;
+            cachedTransform.localEulerAngles = shakeAngles;
             shakeDuration -= Time.deltaTime;
             // Decays 2 units per second. A normal shake goes 0.7 to 0.1 over 0.3s, and a short one
             // goes 0.35 to 0.05 over 0.15s.
