@@ -12,7 +12,7 @@ public class GhostEffect : MonoBehaviour
 
 	private List<SpriteRenderer> sprTrails = new List<SpriteRenderer>();
 
-	private int numberEffect = 15;
+	private int trailPartFrames = 15;
 
 	private SpawnPool _poolInstance;
 
@@ -24,7 +24,7 @@ public class GhostEffect : MonoBehaviour
 
 	private float _fStartAlpha;
 
-	private int _iNum;
+	private int _iSpawnCountdown;
 
 	/// <summary>
 	/// Color takes values from 0 to 1, so these components are above full.
@@ -61,16 +61,16 @@ public class GhostEffect : MonoBehaviour
 		{
 			if (_bEffActive)
 			{
-				if (_iNum <= 0)
+				if (_iSpawnCountdown <= 0)
 				{
 					ESpawnGhostEffect();
 					// A spawn attempt comes every third frame: one frame spawns, the next two
 					// count down.
-					_iNum = 2;
+					_iSpawnCountdown = 2;
 				}
 				else
 				{
-					_iNum--;
+					_iSpawnCountdown--;
 				}
 				float alpha = _fStartAlpha;
 				// With 4 parts and start alpha 0.8 the step is 0.2, giving 0.6, 0.4, 0.2 and 0
@@ -91,11 +91,11 @@ public class GhostEffect : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Removes a trail part after numberEffect frames, 15 by default.
+	/// Removes a trail part after trailPartFrames frames, 15 by default.
 	/// </summary>
 	private IEnumerator ERemoveTrailPart(SpriteRenderer trailPartRenderer)
 	{
-		int remainingFrames = numberEffect;
+		int remainingFrames = trailPartFrames;
 		while (remainingFrames > 0)
 		{
 			remainingFrames--;
