@@ -59,8 +59,7 @@ public class PlayerAtkComboState : BasicState {
 		// A hit on the opponent or on a block stops the lunge on that frame.
 		if (!_isHitOP & !_isHitBlock) {
 			if (_runStateTime < stateData.moveTime) {
-				Vector2 friction = _atkDirection * _atkSpeed * Time.deltaTime;
-				_parent.moveHandler.moveATK(friction);
+				_parent.moveHandler.moveATK(_atkDirection * _atkSpeed * Time.deltaTime);
 				if (_atkSpeed > 0) {
 					// Speed falls linearly and may go slightly below zero for one frame before it
 					// is clamped on the next.

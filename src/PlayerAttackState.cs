@@ -82,8 +82,7 @@ public class PlayerAttackState : BasicState
         {
             if (_runStateTime < stateData.moveTime)
             {
-                Vector2 vel = _atkDirection * _atkSpeed * Time.deltaTime;
-                _parent.moveHandler.moveATK(vel);
+                _parent.moveHandler.moveATK(_atkDirection * _atkSpeed * Time.deltaTime);
                 if (_atkSpeed > 0)
                 {
                     // Friction here is linear, unlike the NPC states. For example, with friction

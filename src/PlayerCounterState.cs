@@ -65,9 +65,7 @@ public class PlayerCounterState : BasicState {
 				}
 			}
 		} else if (_runStateTime < stateData.moveTime) {	
-			Vector2 friction = _counterDirection * _counterSpeed * Time.deltaTime;
-		
-			_parent.moveHandler.moveATK (friction);
+			_parent.moveHandler.moveATK (_counterDirection * _counterSpeed * Time.deltaTime);
 			// Friction is a per-frame multiplier here, so the slowdown depends on frame rate.
 			_counterSpeed *= stateData.friction;
 		} else {

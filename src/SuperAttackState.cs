@@ -87,8 +87,7 @@ public class PlayerSuperMoveState : BasicState
         {
             if (_runStateTime < stateData.moveTime)
             {
-                Vector2 pushMove = _atkDirection * _pushSpeed * Time.deltaTime;
-                _parent.moveHandler.moveATK(pushMove);
+                _parent.moveHandler.moveATK(_atkDirection * _pushSpeed * Time.deltaTime);
 
                 if (_pushSpeed > 0.03f)
                 {
