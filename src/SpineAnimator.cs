@@ -64,8 +64,7 @@ public class SpineAnimator : MonoBehaviour
     {
         if (e.Data.Name == "Hit")
         {
-            var name = entry.animation.name;
-            switch (name)
+            switch (entry.animation.name)
             {
                 case "Atk_Combo_0":
                     baseCharacter.SetHitDataIndex(HitDataIndexName.ATK_COMBO_1);
