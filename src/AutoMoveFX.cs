@@ -20,7 +20,6 @@ public class AutoMoveFX : MonoBehaviour
     void Update()
     {
         // Scaled by frame time, so speed is in units per second along moveDirection.
-        Vector3 newPos = moveDirection * speed * Time.deltaTime;
-        myTransform.position += newPos;
+        myTransform.position += moveDirection * speed * Time.deltaTime;
     }
 }
