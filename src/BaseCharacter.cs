@@ -138,7 +138,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 			// set.
 			set{
 				CurrentKI = value;
-				hub.SetKi((float)CurrentKI);
+				hub.SetKi(CurrentKI);
 			}
 		}
 

@@ -105,7 +105,7 @@ public class PlayerAtkComboState : BasicState {
 	}
 	public override void ExitState () {
 		// Landing a hit refills KI only while it is below the current maximum.
-		if (_isHitOP && (float)_parent.KI < _parent.currentPowerData.maxKI) {
+		if (_isHitOP && _parent.KI < _parent.currentPowerData.maxKI) {
 			_parent.RecoveryKI ();
 		}
 		_parent.ghostEffect.StopGhostFx ();

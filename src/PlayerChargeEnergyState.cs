@@ -18,7 +18,7 @@ public class PlayerChargeEnergyState : BasicState {
 	public override void EnterState () {
 		isMaxKi = false;
 		// Full KI at the top power level only plays the idle pose and charges nothing more.
-		if ((float)_parent.KI >= _parent.currentPowerData.maxKI) {
+		if (_parent.KI >= _parent.currentPowerData.maxKI) {
 			if (_parent.isMaxPowerLevel) {
 				isMaxKi = true;
 				_parent.animator.Play ("idle_3_1");

@@ -73,7 +73,7 @@ public class PlayerDashState : BasicState {
 	}
 	public override bool CanEnterState () {
 		// A dash needs the opponent to be in a dash-attackable state and enough KI for the cost.
-		if (_parent._opponent.canBeDashAtk && (float)_parent.KI >= stateData.kiCost)
+		if (_parent._opponent.canBeDashAtk && _parent.KI >= stateData.kiCost)
 			return true;
 		return false;
 	}
