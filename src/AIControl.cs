@@ -317,7 +317,7 @@ public class AIControl : MonoBehaviour
     /// The task is cleared first, so whatever follows starts from None unless an ultimate move is
     /// set.
     /// </summary>
-    public void DashAtkThinging()
+    public void DashAtkThinking()
     {
         if (isWaiting)
         {
@@ -520,7 +520,7 @@ public class AIControl : MonoBehaviour
     /// Repeats the normal move 60% of the time while it can still be entered, a fixed rate not
     /// taken from the config.
     /// </summary>
-    public void NormalMoveThinging()
+    public void NormalMoveThinking()
     {
         if (npc.normalMoveState.CanEnterState() && WillActive(60))
         {
@@ -532,7 +532,7 @@ public class AIControl : MonoBehaviour
         }
     }
 
-    public void StrongAtkThinging()
+    public void StrongAtkThinking()
     {
         if (npc.dashState.CanEnterState() && WillActive(aiConfig.dash_atk_strong_rate))
         {
@@ -627,7 +627,7 @@ public class AIControl : MonoBehaviour
     /// A counter in melee range chains into a combo; otherwise a dash may follow, else the task
     /// ends.
     /// </summary>
-    public void CounterThinging()
+    public void CounterThinking()
     {
         float distance = GetOpponentDistance();
         if (distance < (float)aiConfig.melee_range)

@@ -80,7 +80,7 @@ public class NPCCounterState : BasicState {
 			// The active push hands over to the AI after counterTime; an unanswered stance ends
 			// the task after endTime.
 			if (_runStateTime > stateData.counterTime) {
-				_parent.aiControl.CounterThinging ();
+				_parent.aiControl.CounterThinking ();
 			}
 		} else {
 			if (_runStateTime > stateData.endTime) {

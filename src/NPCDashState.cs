@@ -70,7 +70,7 @@ public class NPCDashState : BasicState {
 		} else if (_runStateTime > stateData.changeTime && !isThought) {
 			// Asked once per dash, since each call rolls for the ultimate move.
 			isThought = true;
-			_parent.aiControl.DashAtkThinging ();
+			_parent.aiControl.DashAtkThinking ();
 		}
 	}
 	public override bool CanEnterState () {

@@ -96,7 +96,7 @@ public class NPCNormalMoveState : BasicState {
 	public override void CheckNextState() {
 		// When endTime passes, the AI decides the next move.
 		if (_runStateTime > stateData.endTime)
-			_parent.aiControl.NormalMoveThinging();
+			_parent.aiControl.NormalMoveThinking();
 	}
 }
 public class NPCSuperMoveState : BasicState {
@@ -161,7 +161,7 @@ public class NPCSuperMoveState : BasicState {
 		// endMoveTime has passed.
 		if (_isHitOP) {
 			if (_runStateTime > stateData.endAtkTime)
-				_parent.aiControl.StrongAtkThinging();
+				_parent.aiControl.StrongAtkThinking();
 		} else {
 			if (_runStateTime > stateData.endMoveTime)
 				_parent.aiControl.EndCurrentTask();

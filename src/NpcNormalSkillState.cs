@@ -119,7 +119,7 @@ public class NpcNormalSkillState : BasicState
         if (_runStateTime > stateData.endTime)
         {
             // After the shot animation ends, the AI decides whether to chain, switch or stop.
-            _parent.aiControl.NormalMoveThinging();
+            _parent.aiControl.NormalMoveThinking();
         }
     }
 

@@ -78,7 +78,7 @@ public class NpcSuperMoveState : BasicState
         {
             if (_runStateTime > stateData.endAtkTime)
             {
-                _parent.aiControl.StrongAtkThinging();
+                _parent.aiControl.StrongAtkThinking();
             }
         }
         else if (_runStateTime > stateData.endMoveTime)
