@@ -34,7 +34,7 @@ public class NPCMoveState : BasicState
     /// <summary>
     /// Dust appears only on the ground, at most every 0.1 s; UpdateAnimation counts timeSpamFX down.
     /// </summary>
-    private void SpawmMoveForwardFX(bool isFlip)
+    private void SpawnMoveForwardFX(bool isFlip)
     {
         if (_parent.moveHandler.isGrounded && timeSpamFX < 0)
         {
@@ -79,12 +79,12 @@ public class NPCMoveState : BasicState
                 if (_parent.isFacingRight)
                 {
                     _parent.animator.Play("Move_Forward");
-                    SpawmMoveForwardFX(false);
+                    SpawnMoveForwardFX(false);
                 }
                 else
                 {
                     _parent.animator.Play("Move_Back");
-                    SpawmMoveBackFX();
+                    SpawnMoveBackFX();
                 }
             }
             else if (moveDirection.x < 0)
@@ -92,12 +92,12 @@ public class NPCMoveState : BasicState
                 if (_parent.isFacingRight)
                 {
                     _parent.animator.Play("Move_Back");
-                    SpawmMoveBackFX();
+                    SpawnMoveBackFX();
                 }
                 else
                 {
                     _parent.animator.Play("Move_Forward");
-                    SpawmMoveForwardFX(true);
+                    SpawnMoveForwardFX(true);
                 }
             }
         }
@@ -126,7 +126,7 @@ public class NPCMoveState : BasicState
     /// <summary>
     /// The back-step smoke uses the same gate and timer as the forward dust, at most every 0.2 s.
     /// </summary>
-    private void SpawmMoveBackFX()
+    private void SpawnMoveBackFX()
     {
         if (_parent.moveHandler.isGrounded && timeSpamFX < 0)
         {
