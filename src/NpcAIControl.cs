@@ -30,7 +30,7 @@ public class NPCNormalMoveState : BasicState {
 		isSpawnProjectile = false;
 		_runStateTime = 0;
 	}
-	#region ENTERSTATE_&_LOADDA
+	#region ENTERSTATE_&_LOADDATA
 	public override void LoadData() {
 		stateData = _parent.currentPowerData.normalMoveData;
 		// The projectile and particle prefabs are pooled up front so that spawning during the move

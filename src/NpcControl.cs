@@ -357,7 +357,7 @@ public class NpcControl : BaseCharacter
     }
     #endregion
 
-    #region damageCalculatorator
+    #region damageCalculator
 
     private void CalculatorHPMinus(int value)
     {
