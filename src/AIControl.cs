@@ -139,7 +139,7 @@ public class AIControl : MonoBehaviour
                 float distance = this.GetOpponentDistance();
                 if (currentTask == TaskIndex.WantToAtk)
                 {
-                    if (distance < (float)aiConfig.melee_range)
+                    if (distance < aiConfig.melee_range)
                     {
                         delayRoutine = DelayChangeState(npc.atkComboState[0], aiConfig.action_delay);
                         StartCoroutine(delayRoutine);
@@ -151,7 +151,7 @@ public class AIControl : MonoBehaviour
                 }
                 else if (currentTask == TaskIndex.WantToStrongAtk)
                 {
-                    if (distance < (float)aiConfig.strong_atk_range)
+                    if (distance < aiConfig.strong_atk_range)
                     {
                         delayRoutine = DelayChangeState(npc.superMoveState, aiConfig.action_delay);
                         StartCoroutine(delayRoutine);
@@ -163,7 +163,7 @@ public class AIControl : MonoBehaviour
                 }
                 else if (currentTask == TaskIndex.WantToCounter)
                 {
-                    if (distance < (float)aiConfig.melee_range)
+                    if (distance < aiConfig.melee_range)
                     {
                         delayRoutine = DelayChangeState(npc.counterState, aiConfig.action_delay);
                         StartCoroutine(delayRoutine);
@@ -213,7 +213,7 @@ public class AIControl : MonoBehaviour
             SetTask(TaskIndex.WantToTransform);
             return;
         }
-        if (distance > (float)aiConfig.melee_range)
+        if (distance > aiConfig.melee_range)
         {
             // Below 30 ki at range, charging is taken without a roll.
             if (npc.KI < 30)
@@ -238,7 +238,7 @@ public class AIControl : MonoBehaviour
             return;
         }
         // Skills are only tried at range, after the melee roll has failed.
-        if (distance > (float)aiConfig.melee_range)
+        if (distance > aiConfig.melee_range)
         {
             if (WillActive(aiConfig.normal_skill_rate))
             {
@@ -375,25 +375,25 @@ public class AIControl : MonoBehaviour
             }
         }
         var distance = GetOpponentDistance();
-        if (alertAtkCombo && distance < (float)aiConfig.defend_move_range && WillActive(aiConfig.counter_atk_rate))
+        if (alertAtkCombo && distance < aiConfig.defend_move_range && WillActive(aiConfig.counter_atk_rate))
         {
             npc.blockState.SetBlockTime(1.0f);
             SwitchState(npc.blockState);
             return;
         }
-        if (alertSuperMove && distance < (float)aiConfig.defend_move_range && WillActive(aiConfig.counter_strong_atk_rate))
+        if (alertSuperMove && distance < aiConfig.defend_move_range && WillActive(aiConfig.counter_strong_atk_rate))
         {
             SetTaskAndIdle(TaskIndex.WantToAtk);
             return;
         }
-        if (alertCounter && distance < (float)aiConfig.defend_move_range && WillActive(aiConfig.counter_counter_rate))
+        if (alertCounter && distance < aiConfig.defend_move_range && WillActive(aiConfig.counter_counter_rate))
         {
             SetTaskAndIdle(TaskIndex.WantToStrongAtk);
             return;
         }
         // Inside melee range the npc stops and either starts its melee task or drops any other
         // task back to idle.
-        if (distance < (float)aiConfig.melee_range)
+        if (distance < aiConfig.melee_range)
         {
             npc.moveState.moveDirection = Vector2.zero;
             if (currentTask == TaskIndex.WantToAtk)
@@ -414,7 +414,7 @@ public class AIControl : MonoBehaviour
         else {
             // Between melee and strong attack range, only the strong attack task stops to fire;
             // all others keep closing in.
-            if (distance < (float)aiConfig.strong_atk_range)
+            if (distance < aiConfig.strong_atk_range)
             {
                 if (currentTask == TaskIndex.WantToStrongAtk)
                 {
@@ -473,24 +473,24 @@ public class AIControl : MonoBehaviour
             }
         }
         var distance = GetOpponentDistance();
-        if (alertAtkCombo && distance < (float)aiConfig.defend_move_range && WillActive(aiConfig.counter_atk_rate))
+        if (alertAtkCombo && distance < aiConfig.defend_move_range && WillActive(aiConfig.counter_atk_rate))
         {
             npc.blockState.SetBlockTime(1.0f);
             SwitchState(npc.blockState);
             return;
         }
-        if (alertSuperMove && distance < (float)aiConfig.defend_move_range && WillActive(aiConfig.counter_strong_atk_rate))
+        if (alertSuperMove && distance < aiConfig.defend_move_range && WillActive(aiConfig.counter_strong_atk_rate))
         {
             SetTaskAndIdle(TaskIndex.WantToAtk);
             return;
         }
-        if (alertCounter && distance < (float)aiConfig.defend_move_range && WillActive(aiConfig.counter_counter_rate))
+        if (alertCounter && distance < aiConfig.defend_move_range && WillActive(aiConfig.counter_counter_rate))
         {
             SetTaskAndIdle(TaskIndex.WantToStrongAtk);
             return;
         }
         // An opponent within defend_move_range may interrupt charging with a melee task.
-        if (distance < (float)aiConfig.defend_move_range)
+        if (distance < aiConfig.defend_move_range)
         {
             if (WillActive(aiConfig.melee_rate))
             {
@@ -630,7 +630,7 @@ public class AIControl : MonoBehaviour
     public void CounterThinking()
     {
         float distance = GetOpponentDistance();
-        if (distance < (float)aiConfig.melee_range)
+        if (distance < aiConfig.melee_range)
         {
             SetTaskAndIdle(TaskIndex.WantToAtk);
         }
