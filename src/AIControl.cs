@@ -587,8 +587,8 @@ public class AIControl : MonoBehaviour
         // Random.Range with ints excludes the upper bound, so 0..9999 mod 100 gives 0..99 evenly
         // (10000 is a multiple of 100). A rate of 0 never fires, 100 or more always fires, e.g.
         // rate 35 passes for 35 of the 100 values.
-        var num = Random.Range(0, 10000) % 100;
-        if (num < rate)
+        var roll = Random.Range(0, 10000) % 100;
+        if (roll < rate)
         {
             return true;
         }
@@ -601,12 +601,12 @@ public class AIControl : MonoBehaviour
         // atk_strong_rate values pick a strong attack, the rest pick a counter. With 50 and 30,
         // that is 50% combo, 30% strong, 20% counter; if the two rates sum to 100 or more, counter
         // is never chosen.
-        var num = Random.Range(0, 10000) % 100;
-        if (num < aiConfig.atk_combo_rate)
+        var roll = Random.Range(0, 10000) % 100;
+        if (roll < aiConfig.atk_combo_rate)
         {
             return TaskIndex.WantToAtk;
         }
-        if (num < aiConfig.atk_combo_rate + aiConfig.atk_strong_rate)
+        if (roll < aiConfig.atk_combo_rate + aiConfig.atk_strong_rate)
         {
             return TaskIndex.WantToStrongAtk;
         }
