@@ -17,7 +17,7 @@ public class CounterKi : BaseSkill {
 	}
 	private void Update () {
 		// move
-		Vector3 v3 = (Vector3)_tf.right * moveSpeed * Time.deltaTime;
+		Vector3 v3 = _tf.right * moveSpeed * Time.deltaTime;
 		UpdateMoveHitBox(v3);
         _tf.position = _tf.position + v3;
 	}

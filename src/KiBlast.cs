@@ -64,7 +64,7 @@ public class KiBlast : BaseSkill
 		//	進行方向へRaycastし、なにかに当たっていればhit_に入る
 		RaycastHit2D hit_ = Physics2D.Raycast( t.position, t.right, size_.magnitude, targetMask.value );
 		
-		if( (bool) hit_ )
+		if( hit_ )
 		{
 			// Setting this before despawning makes OnDespawned spawn the explosion at the impact.
 			isFired = true;
