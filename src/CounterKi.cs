@@ -17,9 +17,9 @@ public class CounterKi : BaseSkill {
 	}
 	private void Update () {
 		// move
-		Vector3 v3 = _tf.right * moveSpeed * Time.deltaTime;
-		UpdateMoveHitBox(v3);
-        _tf.position = _tf.position + v3;
+		Vector3 step = _tf.right * moveSpeed * Time.deltaTime;
+		UpdateMoveHitBox(step);
+        _tf.position = _tf.position + step;
 	}
 
 	void OnSpawned (SpawnPool pool)

@@ -51,11 +51,11 @@ public class KiBlast : BaseSkill
 	void Update()
 	{
 		// 球の移動量
-		Vector3 position_ = t.right * moveSpeed * Time.deltaTime;
+		Vector3 step_ = t.right * moveSpeed * Time.deltaTime;
 		// 当たり判定
-		CalcCollider( position_ );
+		CalcCollider( step_ );
 		//	球の視覚と位置情報の更新
-		t.position += position_;
+		t.position += step_;
 	}
 	
 	// 球の速度のうち、sizeで指定されている時間での移動を１回辺りの当たり判定とする
