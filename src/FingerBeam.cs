@@ -11,8 +11,8 @@ public class FingerBeam : BaseSkill
 
 	public float moveSpeed = 1f;
 
-	private float _width;
-	private float _middleWidth;
+	private float _midWidth;
+	private float _startWidth;
 	private float _headWidth;
 	private Material _material;
 
@@ -29,8 +29,8 @@ public class FingerBeam : BaseSkill
 		if (hitLists == null) {
 			hitLists = new List<int> ();
 			_material = midPoint.GetComponent<SpriteRenderer> ().material;
-			_middleWidth = startPoint.GetComponent<SpriteRenderer> ().sprite.rect.size.x;
-			_width = midPoint.GetComponent<SpriteRenderer> ().sprite.rect.size.x;
+			_startWidth = startPoint.GetComponent<SpriteRenderer> ().sprite.rect.size.x;
+			_midWidth = midPoint.GetComponent<SpriteRenderer> ().sprite.rect.size.x;
 			_headWidth = endPoint.GetComponent<SpriteRenderer> ().sprite.rect.size.x;
 			_collider = GetComponent<BoxCollider2D> ();
 		} else {
@@ -42,20 +42,20 @@ public class FingerBeam : BaseSkill
     private void CalculateDefaults(){
 		// A negative x scale means the beam faces left, so the end point is placed backwards.
 		_front = transform.localScale.x > 0 ? 1 : -1;
-		_endCurrentPosition = _middleWidth + _width + _headWidth;
-		Vector3 v3 = startPoint.right * _front;
-		endPoint.position = startPoint.position + v3 * _endCurrentPosition;
-		Vector2 v2 = _collider.size;
-		v2.x = _endCurrentPosition;
-		_collider.size = v2;
-		v2.y = 0;
+		_endCurrentPosition = _startWidth + _midWidth + _headWidth;
+		Vector3 forward = startPoint.right * _front;
+		endPoint.position = startPoint.position + forward * _endCurrentPosition;
+		Vector2 box = _collider.size;
+		box.x = _endCurrentPosition;
+		_collider.size = box;
+		box.y = 0;
 		// The box starts at the base and extends forward, so its centre sits at half the beam
 		// length.
-		v2.x = v2.x / 2.0f;
-		_collider.offset = v2;
-		Vector3 endScale = midPoint.localScale;
-		endScale.x = 1;
-		midPoint.localScale = endScale;
+		box.x = box.x / 2.0f;
+		_collider.offset = box;
+		Vector3 midScale = midPoint.localScale;
+		midScale.x = 1;
+		midPoint.localScale = midScale;
 	}
 
 	void OnSpawned (SpawnPool pool)
@@ -72,22 +72,22 @@ public class FingerBeam : BaseSkill
     #region Skill Size
     private void UpdateSize()
     {
-        Vector3 v3 = startPoint.right * _front;
+        Vector3 forward = startPoint.right * _front;
         _endCurrentPosition += moveSpeed * Time.deltaTime;
-        endPoint.position = startPoint.position + v3 * _endCurrentPosition;
-        Vector2 v2 = _collider.size;
-        v2.x = _endCurrentPosition;
-        _collider.size = v2;
-        v2.y = 0;
-        v2.x = v2.x / 2.0f;
-        _collider.offset = v2;
-        Vector3 endScale = midPoint.localScale;
+        endPoint.position = startPoint.position + forward * _endCurrentPosition;
+        Vector2 box = _collider.size;
+        box.x = _endCurrentPosition;
+        _collider.size = box;
+        box.y = 0;
+        box.x = box.x / 2.0f;
+        _collider.offset = box;
+        Vector3 midScale = midPoint.localScale;
         // The middle sprite stretches to fill the length left after the start and end sprites,
         // e.g. 300 total, 40 start, 60 end, 100 mid gives scale 2.
-        endScale.x = (_endCurrentPosition - _middleWidth - _headWidth) / _width;
-        midPoint.localScale = endScale;
+        midScale.x = (_endCurrentPosition - _startWidth - _headWidth) / _midWidth;
+        midPoint.localScale = midScale;
         // Texture tiling follows the stretch so the middle sprite repeats instead of smearing.
-        _material.mainTextureScale = new Vector2(endScale.x, 1f);
+        _material.mainTextureScale = new Vector2(midScale.x, 1f);
     }
 
     private void UpdateVisual()
