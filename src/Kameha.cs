@@ -23,7 +23,7 @@ public class Kameha : BaseSkill
 	private float startRadius;			//	startPointのスプライト幅の4分の1
 	private float pushSpeed;			//	ビームが伸びる速さ（OwnerPushSpeedで加算される）
 	private float opponentPushSpeed;	//	相手のビームに押し返される速さ（毎フレーム0に戻る）
-	private float halfDistance;			//	midPointのスプライト幅の4分の1
+	private float midRadius;			//	midPointのスプライト幅の4分の1
 	private float endRadius;			//	endPointのスプライト幅の4分の1
 	private float beamLength;			//	現在のビームの長さ
 	private bool isClashChecked;		//	相手のビームとのぶつかり合い判定を済ませたか
@@ -135,7 +135,7 @@ public class Kameha : BaseSkill
 			//左の玉の半径
 			startRadius = startPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x/4.0f;
 			//中間の半径
-			halfDistance = midPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x/4.0f;
+			midRadius = midPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x/4.0f;
 			//右の玉の半径
 			endRadius = endPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x/4.0f;
 			boxCollider = GetComponent<BoxCollider2D>();
@@ -167,20 +167,20 @@ public class Kameha : BaseSkill
 
 		endPoint.position = e1V3Endpnt;
 
-		var xboxSize = boxCollider.size;
-		xboxSize.x = beamLength;
-		boxCollider.size = xboxSize;
+		var box = boxCollider.size;
+		box.x = beamLength;
+		boxCollider.size = box;
 		// The offset is half the length along x, so the box starts at the beam origin and extends
 		// forward instead of being centred on it.
-		xboxSize.y = 0.0f;
-		xboxSize.x = xboxSize.x/2.0f;
-		boxCollider.offset = xboxSize;
+		box.y = 0.0f;
+		box.x = box.x/2.0f;
+		boxCollider.offset = box;
 
 
 
-		var xmid = midPoint.localScale;
-		xmid.x = 1.0f;
-		midPoint.localScale = xmid;
+		var midScale = midPoint.localScale;
+		midScale.x = 1.0f;
+		midPoint.localScale = midScale;
 	}
 
 	//	ビームの長さと見た目を更新する
@@ -193,20 +193,20 @@ public class Kameha : BaseSkill
 
 		endPoint.position = startPoint.position + dir_ * (beamLength - 1.0f);
 
-		var xboxSize = boxCollider.size;
-		xboxSize.x = beamLength;
-		boxCollider.size = xboxSize;
-		xboxSize.y = 0.0f;
-		xboxSize.x = xboxSize.x/2.0f;
-		boxCollider.offset = xboxSize;
+		var box = boxCollider.size;
+		box.x = beamLength;
+		boxCollider.size = box;
+		box.y = 0.0f;
+		box.x = box.x/2.0f;
+		boxCollider.offset = box;
 
-		var xmid = midPoint.localScale;
+		var midScale = midPoint.localScale;
 		// The middle sprite is stretched to fill what is left between the end pieces. Example:
-		// length 10, radii 1 and 1, halfDistance 2 gives scale 4.
-		xmid.x = (beamLength - startRadius - endRadius) / halfDistance;
-		midPoint.localScale = xmid;
+		// length 10, radii 1 and 1, midRadius 2 gives scale 4.
+		midScale.x = (beamLength - startRadius - endRadius) / midRadius;
+		midPoint.localScale = midScale;
 
-		mainTextureScale.x = xmid.x;
+		mainTextureScale.x = midScale.x;
 		midRenderer.material.mainTextureScale = mainTextureScale;
 		// The offset is computed here but never applied to the material.
 		offset.x = Time.time * -5.0f;
