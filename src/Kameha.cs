@@ -163,9 +163,7 @@ public class Kameha : BaseSkill
         // The minimum length is the two end sprites touching, with no middle section showing.
         beamLength = startRadius + endRadius;
 
-        var e1V3Endpnt = (startPoint.position + startPoint.right*kamehaDirection*beamLength);
-
-		endPoint.position = e1V3Endpnt;
+		endPoint.position = startPoint.position + startPoint.right*kamehaDirection*beamLength;
 
 		var box = boxCollider.size;
 		box.x = beamLength;
