@@ -37,11 +37,11 @@ public class FighterMoveController2D : MonoBehaviour
     }
     public Vector2 CalDashPosition(Vector2 opPos)
     {
-        Vector2 dashVelocity = new Vector2(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
-        dashVelocity.Normalize();
-        dashVelocity *= 20f;
-        opPos += dashVelocity;
-        return dashVelocity;
+        Vector2 dashOffset = new Vector2(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
+        dashOffset.Normalize();
+        dashOffset *= 20f;
+        opPos += dashOffset;
+        return dashOffset;
     }
     private BoxCollider2D _body;
     private Transform _transform;
@@ -118,30 +118,30 @@ public class FighterMoveController2D : MonoBehaviour
     {
         // Contact is flagged when an edge lies within skinWidth (2 units) of a bound. This uses
         // colliderSize, not the BODY collider size that the clamps use.
-        var leftSide = colliderSize / 2f * 1f;
-        if (_transform.position.y - leftSide.y - mapInfo.ground < skinWidth)
+        var halfSize = colliderSize / 2f * 1f;
+        if (_transform.position.y - halfSize.y - mapInfo.ground < skinWidth)
         {
             collisionState.below = true;
         }
-        if (mapInfo.sky - (_transform.position.y + leftSide.y) < skinWidth)
+        if (mapInfo.sky - (_transform.position.y + halfSize.y) < skinWidth)
         {
             collisionState.above = true;
         }
-        if (_transform.position.x - leftSide.x - mapInfo.left < skinWidth)
+        if (_transform.position.x - halfSize.x - mapInfo.left < skinWidth)
         {
             collisionState.left = true;
         }
-        if (mapInfo.right - (_transform.position.x + leftSide.x) < skinWidth)
+        if (mapInfo.right - (_transform.position.x + halfSize.x) < skinWidth)
         {
             collisionState.right = true;
         }
     }
     private void CheckMapColliderX(ref Vector2 deltaMovement)
     {
-        Vector2 p = _body.size / 2f * 1f;
+        Vector2 halfSize = _body.size / 2f * 1f;
         if (deltaMovement.x > 0f)
         {
-            var right = _transform.position.x + p.x;
+            var right = _transform.position.x + halfSize.x;
             if (right + deltaMovement.x > mapInfo.right)
             {
                 // Moves only as far as the boundary. This can be negative if the body already
@@ -151,7 +151,7 @@ public class FighterMoveController2D : MonoBehaviour
         }
         else
         {
-            var left = _transform.position.x - p.x;
+            var left = _transform.position.x - halfSize.x;
             if (left + deltaMovement.x < mapInfo.left)
             {
                 deltaMovement.x = mapInfo.left - left;
@@ -160,10 +160,10 @@ public class FighterMoveController2D : MonoBehaviour
     }
     private void CheckMapColliderY(ref Vector2 deltaMovement)
     {
-        Vector2 p = _body.size / 2f * 1f;
+        Vector2 halfSize = _body.size / 2f * 1f;
         if (deltaMovement.y > 0f)
         {
-            var up = _transform.position.y + p.y;
+            var up = _transform.position.y + halfSize.y;
             if (up + deltaMovement.y > mapInfo.sky)
             {
                 deltaMovement.y = mapInfo.sky - up;
@@ -171,7 +171,7 @@ public class FighterMoveController2D : MonoBehaviour
         }
         else
         {
-            var down = _transform.position.y - p.y;
+            var down = _transform.position.y - halfSize.y;
             if (down + deltaMovement.y < mapInfo.ground)
             {
                 deltaMovement.y = mapInfo.ground - down;
