@@ -55,8 +55,8 @@ public class NPCAtkComboState : BasicState {
 		// A hit on the opponent or on a block stops the lunge on that frame.
 		if (!_isHitOP & !_isHitBlock) {
 			if (_runStateTime < stateData.moveTime) {
-				Vector2 friction = _atkDirection * _atkSpeed * Time.deltaTime;
-				_parent.moveHandler.moveATK(friction);
+				Vector2 step = _atkDirection * _atkSpeed * Time.deltaTime;
+				_parent.moveHandler.moveATK(step);
 				if (_atkSpeed > 0) {
 					_atkSpeed -= stateData.friction * Time.deltaTime;
 				} else {

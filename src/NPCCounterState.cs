@@ -62,8 +62,8 @@ public class NPCCounterState : BasicState {
 				}
 			}
 		} else if (_runStateTime < stateData.moveTime) {
-			Vector2 friction = _counterDirection * _counterSpeed * Time.deltaTime;
-			_parent.moveHandler.moveATK (friction);
+			Vector2 step = _counterDirection * _counterSpeed * Time.deltaTime;
+			_parent.moveHandler.moveATK (step);
 			_counterSpeed *= stateData.friction;
 		} else {
 			_parent.ghostEffect.StopGhostFx ();

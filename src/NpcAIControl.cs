@@ -111,8 +111,8 @@ public class NPCSuperMoveState : BasicState {
 		// The dash only pushes until contact or until moveTime ends. After that the ghost trail is
 		// stopped every frame.
 		if (!_isHitOP && _runStateTime < stateData.moveTime) {
-			Vector2 velocity = _atkDirection * _pushSpeed * Time.deltaTime;
-			_parent.moveHandler.moveATK(velocity);
+			Vector2 step = _atkDirection * _pushSpeed * Time.deltaTime;
+			_parent.moveHandler.moveATK(step);
 			if (_pushSpeed > 0) {
 				// Speed decays in proportion to itself. For example, with friction 5, speed 100
 				// and a delta of 0.02, speed drops by 10 to 90.

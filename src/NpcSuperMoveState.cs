@@ -24,8 +24,8 @@ public class NpcSuperMoveState : BasicState
         {
             if (_runStateTime < stateData.moveTime)
             {
-                Vector2 vel = _atkDirection * _pushSpeed * Time.deltaTime;
-                _parent.moveHandler.moveATK(vel);
+                Vector2 step = _atkDirection * _pushSpeed * Time.deltaTime;
+                _parent.moveHandler.moveATK(step);
                 if (_pushSpeed > -1057f)
                 {
                     // Friction is proportional to the current speed, so the dash slows
