@@ -39,21 +39,21 @@ public class NPCDashState : BasicState {
 		if (!isAtk) {
 			if (_runStateTime > stateData.waitTime) {
 				Vector3 pos = _parent._opponent._trans.position;
-				Vector2 posP = _parent.moveHandler.CalDashPosition (pos);
-				pos.x += posP.x;
-				pos.y += posP.y;
+				Vector2 dashOffset = _parent.moveHandler.CalDashPosition (pos);
+				pos.x += dashOffset.x;
+				pos.y += dashOffset.y;
 				_parent._trans.position = pos;
 				_parent.UpdateFacingEnemy ();
 				// The strike clip follows the larger offset axis: positive x plays combo 5,
 				// positive y plays combo 4, anything else plays combo 1.
-				if (Mathf.Abs (posP.x) > Mathf.Abs (posP.y)) {
-					if (posP.x > 0) {
+				if (Mathf.Abs (dashOffset.x) > Mathf.Abs (dashOffset.y)) {
+					if (dashOffset.x > 0) {
 						_parent.animator.Play ("Atk_Combo_5");
 					} else {
 						_parent.animator.Play ("Atk_Combo_1");
 					}
 				} else {
-					if (posP.y > 0) {
+					if (dashOffset.y > 0) {
 						_parent.animator.Play ("Atk_Combo_4");
 					} else {
 						_parent.animator.Play ("Atk_Combo_1");
