@@ -55,10 +55,10 @@ public class NPCNormalMoveState : BasicState {
 	}
 	void SpawnProjectile()
 	{
-		Transform tempProj = _parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
-		tempProj.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
-		tempProj.right = _parent.GetSkillDirection();
-		tempProj.GetComponent<BaseSkill>().StartSkill(_parent);
+		Transform projectile = _parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
+		projectile.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
+		projectile.right = _parent.GetSkillDirection();
+		projectile.GetComponent<BaseSkill>().StartSkill(_parent);
 	}
 	public override void ExitState() {
 		// The hand is flipped on exit, so the next entry plays the other hand's animation.
@@ -89,9 +89,9 @@ public class NPCNormalMoveState : BasicState {
 		return false;
 	}
 	void SpawnParticleFX() {
-		Transform tempFX = _parent.effectSpam.SpawnPrefab(stateData.particleFx.prefab);
-		tempFX.position = _parent.CalculatorSpawnPosition(stateData.particleFx.offset);
-		tempFX.right = _parent.GetSkillDirection();
+		Transform particleFx = _parent.effectSpam.SpawnPrefab(stateData.particleFx.prefab);
+		particleFx.position = _parent.CalculatorSpawnPosition(stateData.particleFx.offset);
+		particleFx.right = _parent.GetSkillDirection();
 	}
 	public override void CheckNextState() {
 		// When endTime passes, the AI decides the next move.
@@ -195,11 +195,11 @@ public class NPCUltimateMoveState : BasicState {
 	/// Effects that do not destroy themselves are kept so they can be despawned later.
 	/// </summary>
 	void SpawnPrepareEffect(int _index) {
-		Transform tempFx = _parent.effectSpam.SpawnPrefab(stateData.prepareFx[_index].prefab);
-		tempFx.position = _parent.CalculatorSpawnPosition(stateData.prepareFx[_index].offset);
-		tempFx.right = atkDirection;
+		Transform prepareFx = _parent.effectSpam.SpawnPrefab(stateData.prepareFx[_index].prefab);
+		prepareFx.position = _parent.CalculatorSpawnPosition(stateData.prepareFx[_index].offset);
+		prepareFx.right = atkDirection;
 		if (!stateData.prepareFx[_index].isAutoDestroy)
-			prepareFxSpawn.Add(tempFx);
+			prepareFxSpawn.Add(prepareFx);
 	}
 	public override void EnterState() {
 		_parent.KI -= stateData.kiCost;
@@ -218,18 +218,18 @@ public class NPCUltimateMoveState : BasicState {
 	#region ReloadState
 	public override void ReloadState(ReloadStateParam reloadData) {
 		if (reloadData != null) {
-			SuperSkillReloadParam tempReloadData = reloadData as SuperSkillReloadParam;
+			SuperSkillReloadParam param = reloadData as SuperSkillReloadParam;
 			// On a lost beam clash the button prompt is hidden and the NPC takes the ultimate-lose
 			// hit. This relies on reloadData being a SuperSkillReloadParam.
-			if (tempReloadData.isLosehitFight) {
+			if (param.isLosehitFight) {
 				//ENTER STATE LOSEHIT
 				SingletonMono<InGameGUI>.I.pushBtn.SetActive(false);
 				_parent.OnGetHit(_parent.GetHitData(HitDataIndexName.ULTIMATE_MOVE_LOSE), Vector3.zero);
 			} else {
-				if (tempReloadData.isEndSkill) {
+				if (param.isEndSkill) {
 					_parent.ChangeState(_parent.idleState);
 				} else {
-					if (tempReloadData.isHitSuperSkill) {
+					if (param.isHitSuperSkill) {
 						hitUltimateMove = true;
 					}
 				}
@@ -332,13 +332,13 @@ public class NPCUltimateMoveState : BasicState {
 
 	void SpawnProjectile() {
 		_parent.audioHandle.PlaySound(SoundIndex.FINAL_SKILL_LAUNCH);
-		Transform tempProj = _parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
-		tempProj.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
-		tempProj.right = atkDirection;
-		superSkill = tempProj.GetComponent<BaseSkill>();
+		Transform projectile = _parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
+		projectile.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
+		projectile.right = atkDirection;
+		superSkill = projectile.GetComponent<BaseSkill>();
 		superSkill.StartSkill(_parent);
 		if (!stateData.projectile.isAutoDestroy)
-			auraFxSpawn.Add(tempProj);
+			auraFxSpawn.Add(projectile);
 
 		// When the beam launches, the charge-up effects are removed. A non-auto-destroying
 		// projectile is tracked with the aura effects so that ExitState despawns it.
@@ -348,11 +348,11 @@ public class NPCUltimateMoveState : BasicState {
 		}
 	}
 	void SpawnAuraEffect(int _index) {
-		Transform tempFx = _parent.effectSpam.SpawnPrefab(stateData.auraFx[_index].prefab);
-		tempFx.position = _parent.CalculatorSpawnPosition((stateData.auraFx[_index].offset));
-		tempFx.right = atkDirection;
+		Transform auraFx = _parent.effectSpam.SpawnPrefab(stateData.auraFx[_index].prefab);
+		auraFx.position = _parent.CalculatorSpawnPosition((stateData.auraFx[_index].offset));
+		auraFx.right = atkDirection;
 		if (!stateData.auraFx[_index].isAutoDestroy)
-			auraFxSpawn.Add(tempFx);
+			auraFxSpawn.Add(auraFx);
 	}
 	public override void LoadData() {
 		stateData = _parent.currentPowerData.ultimateMoveData;
