@@ -182,7 +182,7 @@ public class NPCUltimateMoveState : BasicState {
 	private int spawnAuraFxIndex;
 	private Vector3 atkDirection;
 	private bool hitUltimateMove = false;
-	private float _pushUltimateMoveSpd;
+	private float _pushCountdown;
 	private BaseSkill superSkill;
 	
 	public override bool CanEnterState() {
@@ -269,16 +269,16 @@ public class NPCUltimateMoveState : BasicState {
 			isSpawnProjectile = true;
 		}
 		if (hitUltimateMove) {
-			if (_pushUltimateMoveSpd < 0)
+			if (_pushCountdown < 0)
 			{
 				// Once the beam has hit, the owner's push is reapplied at random gaps of 0 to 0.4
 				// seconds; the timer counts down each frame and refires when it drops below zero.
-				_pushUltimateMoveSpd = Random.Range(0, 0.4f);
+				_pushCountdown = Random.Range(0, 0.4f);
 				superSkill.OwnerPushSpeed(stateData.pushSpeed);
 			}
 			else
 			{
-				_pushUltimateMoveSpd -=  Time.deltaTime;
+				_pushCountdown -=  Time.deltaTime;
 			}
 		}
 

@@ -27,7 +27,7 @@ public class NpcUltimateMoveState : BasicState
 
     private bool hitUltimateMove;
 
-    private float _pushUltimateMoveSpd;
+    private float _pushCountdown;
 
     private BaseSkill superSkill;
 
