@@ -172,17 +172,17 @@ public class NpcUltimateMoveState : BasicState
         }
 
 
-        int len1 = stateData.prepareFx.Length;
+        int prepareFxCount = stateData.prepareFx.Length;
         // Effects must be sorted by timeCreate. The loop stops at the first effect not yet due,
         // and a while loop lets several due in the same frame all spawn.
-        while (spawnPrepareFxIndex < len1 && _runStateTime > stateData.prepareFx[spawnPrepareFxIndex].timeCreate)
+        while (spawnPrepareFxIndex < prepareFxCount && _runStateTime > stateData.prepareFx[spawnPrepareFxIndex].timeCreate)
         {
             SpawnPrepareEffect(spawnPrepareFxIndex);
             spawnPrepareFxIndex += 1;
         }
 
-        int len2 = stateData.auraFx.Length;
-        while (spawnAuraFxIndex < len2 && _runStateTime > stateData.auraFx[spawnAuraFxIndex].timeCreate)
+        int auraFxCount = stateData.auraFx.Length;
+        while (spawnAuraFxIndex < auraFxCount && _runStateTime > stateData.auraFx[spawnAuraFxIndex].timeCreate)
         {
             SpawnAuraEffect(spawnAuraFxIndex);
             spawnAuraFxIndex += 1;
