@@ -44,11 +44,11 @@ public class NpcControl : BaseCharacter
         gameObject.name = "NPC_" + currentPowerData.fighterName;
         _trans = transform;
         BodyTransform = _trans.Find("BODY");
-        var newTransform = new GameObject();
-        newTransform.transform.SetParent(BodyTransform);
-        newTransform.transform.localPosition = Vector3.zero;
-        newTransform.transform.localScale = Vector3.one;
-        EffectTransform = newTransform.transform;
+        var effectCenter = new GameObject();
+        effectCenter.transform.SetParent(BodyTransform);
+        effectCenter.transform.localPosition = Vector3.zero;
+        effectCenter.transform.localScale = Vector3.one;
+        EffectTransform = effectCenter.transform;
         effectSpam = GetComponent<FighterEffectSpam>();
         effectSpam.Init();
         audioHandle = GetComponent<AudioHandle>();
@@ -59,10 +59,10 @@ public class NpcControl : BaseCharacter
         // The sprite child is set to a fixed 15x scale, separate from the body's facing flip,
         // which stays at unit size.
         BodyTransform.Find("SPRITE").transform.localScale = new Vector3(15f, 15f, 1);
-        Vector3 temp = BodyTransform.localScale;
+        Vector3 bodyScale = BodyTransform.localScale;
         // Each scale axis keeps only its sign, so x and y become exactly 1 or -1; a zero x or y
         // here divides zero by zero and yields NaN.
-        BodyTransform.localScale = new Vector3(temp.x / Mathf.Abs(temp.x) * 1f, temp.y / Mathf.Abs(temp.y) * 1f, temp.z);
+        BodyTransform.localScale = new Vector3(bodyScale.x / Mathf.Abs(bodyScale.x) * 1f, bodyScale.y / Mathf.Abs(bodyScale.y) * 1f, bodyScale.z);
     }
 
     private void CreateState()
@@ -179,7 +179,7 @@ public class NpcControl : BaseCharacter
 
     public void UpdateFacingEnemy()
     {
-        Vector3 pointA;
+        Vector3 bodyRight;
         Vector3 enemy = _opponent._trans.position;
 
         // On the ground the body only flips by scale; in the air it also rotates to point along
@@ -190,12 +190,12 @@ public class NpcControl : BaseCharacter
             BodyTransform.localScale = new Vector3(1f, 1f, 1f);
             if (moveHandler.isGrounded)
             {
-                pointA = Vector3.right;
+                bodyRight = Vector3.right;
             }
             else
             {
-                pointA = _opponent._trans.position - _trans.position;
-                pointA.Normalize();
+                bodyRight = _opponent._trans.position - _trans.position;
+                bodyRight.Normalize();
             }
         }
         else
@@ -205,35 +205,35 @@ public class NpcControl : BaseCharacter
             BodyTransform.localScale = new Vector3(-1f, 1f, 1f);
             if (moveHandler.isGrounded)
             {
-                pointA = Vector3.right;
+                bodyRight = Vector3.right;
             }
             else
             {
-                pointA = _trans.position - _opponent._trans.position;
-                pointA.Normalize();
+                bodyRight = _trans.position - _opponent._trans.position;
+                bodyRight.Normalize();
             }
         }
-        BodyTransform.right = pointA;
+        BodyTransform.right = bodyRight;
     }
 
     public void ForceFacingEnemy()
     {
-        Vector3 pointA;
+        Vector3 bodyRight;
         Vector3 enemy = _opponent._trans.position;
 
         if (enemy.x > _trans.position.x)
         {
             BodyTransform.localScale = new Vector3(1f, 1f, 1f);
-            pointA = _opponent._trans.position - _trans.position;
+            bodyRight = _opponent._trans.position - _trans.position;
         }
         else
         {
             BodyTransform.localScale = new Vector3(-1f, 1f, 1f);
-            pointA = _trans.position - _opponent._trans.position;
+            bodyRight = _trans.position - _opponent._trans.position;
         }
 
-        pointA.Normalize();
-        BodyTransform.right = pointA;
+        bodyRight.Normalize();
+        BodyTransform.right = bodyRight;
     }
 
     public void StopFacingEnemy()
