@@ -50,8 +50,8 @@ public class AIControl : MonoBehaviour
 
         // The difficulty level picks which AI record supplies every rate, range and delay used
         // below.
-        int aIlevel = SingletonMono<GameManager>.I.GetEnemyAILevel();
-        aiConfig = ConfigDataManager.configAI.GetRecord(aIlevel);
+        int aiLevel = SingletonMono<GameManager>.I.GetEnemyAILevel();
+        aiConfig = ConfigDataManager.configAI.GetRecord(aiLevel);
     }
 
     /// <summary>
