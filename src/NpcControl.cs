@@ -58,7 +58,7 @@ public class NpcControl : BaseCharacter
         moveHandler = GetComponent<FighterMoveController2D>();
         // The sprite child is set to a fixed 15x scale, separate from the body's facing flip,
         // which stays at unit size.
-        BodyTransform.Find("SPRITE").transform.localScale = new Vector3(15f, 15f, 1);
+        BodyTransform.Find("SPRITE").transform.localScale = new Vector3(GameConfig.RESKIN_CONFIG_SPRITE_SCALE, GameConfig.RESKIN_CONFIG_SPRITE_SCALE, 1);
         Vector3 bodyScale = BodyTransform.localScale;
         // Each scale axis keeps only its sign, so x and y become exactly 1 or -1; a zero x or y
         // here divides zero by zero and yields NaN.
@@ -73,7 +73,7 @@ public class NpcControl : BaseCharacter
         // Six slots are allocated but only indices 0 to 3 are built here and in LoadAllData; any
         // use of slots 4 or 5 finds null.
         atkComboState = new NPCAtkComboState[6];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++)
         {
             atkComboState[i] = new NPCAtkComboState(this, i);
         }
@@ -100,7 +100,7 @@ public class NpcControl : BaseCharacter
         idleState.LoadData();
         moveState.LoadData();
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++)
         {
             atkComboState[i].LoadData();
         }
