@@ -19,12 +19,12 @@ public class BaseSkill : MonoBehaviour {
     public virtual void OwnerPushSpeed(float speed)
     { }
 
-    public virtual void OppenentPushSpeed(float speed)
+    public virtual void OpponentPushSpeed(float speed)
     { }
     /// <summary>
     /// Check this Skill Is Hit target
     /// </summary>
-    public virtual bool CanHitOppenent()
+    public virtual bool CanHitOpponent()
     {
         // The base skill never reports a hit. Subclasses override this to report one.
         return false;

@@ -60,7 +60,7 @@ public class Kameha : BaseSkill
 		group = group_;
 	}
 	//	ビームの向きの線上に相手のヒットボックスがあるかどうか
-	public override bool CanHitOppenent()
+	public override bool CanHitOpponent()
 	{
 		// この構文は自分のいるいないに関わらず1度の構文でHitLine上にいるすべてのオブジェクトを調べ上げます
 		RaycastHit2D[] 	hits_;
@@ -108,7 +108,7 @@ public class Kameha : BaseSkill
 	}
 
 	//	push speed override function
-	public override void OppenentPushSpeed(float speed)
+	public override void OpponentPushSpeed(float speed)
 	{
 		opponentPushSpeed = speed;
 	}
@@ -257,7 +257,7 @@ public class Kameha : BaseSkill
 							{
 								if( isClashing )
 								{
-									beam_.OppenentPushSpeed(pushSpeed);
+									beam_.OpponentPushSpeed(pushSpeed);
 									// While clashing, the loop stops at the enemy beam, so
 									// hitboxes further along the same cast are not hit that frame.
 									break;
@@ -268,10 +268,10 @@ public class Kameha : BaseSkill
 								isClashChecked = true;
 								// Both beams must reach an opponent's hitbox along their lines
 								// before they count as clashing head-on.
-								if( beam_.CanHitOppenent() && CanHitOppenent() )
+								if( beam_.CanHitOpponent() && CanHitOpponent() )
 								{
 									isClashing = true;
-									beam_.OppenentPushSpeed(pushSpeed);
+									beam_.OpponentPushSpeed(pushSpeed);
 									SuperSkillReloadParam clashParam_ = new SuperSkillReloadParam(false, true, false);
 									owner.currentState.ReloadState(clashParam_);
 									break;
