@@ -18,7 +18,7 @@ public class GameManager : SingletonMono<GameManager>
 
     [HideInInspector] public int currentHP;
     [HideInInspector] public bool isWin = false;
-    [HideInInspector] public bool isPrefectWin = false;
+    [HideInInspector] public bool isPerfectWin = false;
     [HideInInspector] public bool BoostPower = false;
     public bool BoostHp = false;
     public bool BoostKi = false;

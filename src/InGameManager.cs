@@ -145,8 +145,8 @@ public class InGameManager : SingletonMono<InGameManager>
     void CheckPerfectWin()
     {
         GameManager gameManager = SingletonMono<GameManager>.I;
-        gameManager.isPrefectWin = isWin && player.HP >= startHP;
-        if (gameManager.isPrefectWin)
+        gameManager.isPerfectWin = isWin && player.HP >= startHP;
+        if (gameManager.isPerfectWin)
             gameManager.totalBonus += 5;
     }
 }

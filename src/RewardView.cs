@@ -201,7 +201,7 @@ public class RewardView : View
 		{
 			LBL_TITLE.text = "YOU WIN";
 
-			if(SingletonMono<GameManager>.I.isPrefectWin)
+			if(SingletonMono<GameManager>.I.isPerfectWin)
 			{
 				// Perfect win adds a flat 5 zeni before any gold buff.
 				incomeBonus = 5;

@@ -66,7 +66,7 @@ namespace Game.Tests
             Save.buffgold = true;
             P1.HP = 100000;
             string screen = Win();
-            Assert.True(Game.isPrefectWin);
+            Assert.True(Game.isPerfectWin);
             Assert.Contains("LblReward: x20 | LblBonus: x10", screen);
         }
 
